@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Logo_Kutuphanesi
 {
-    public class lobjectsdll
+    public partial class lobjectsdll
     {
 
         public int isyeri { get; set; }
