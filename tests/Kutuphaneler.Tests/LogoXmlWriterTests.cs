@@ -36,5 +36,21 @@ namespace Kutuphaneler.Tests
             Assert.Null(kartlar[1].Element("UNITSET_CODE"));
             Assert.Null(kartlar[1].Element("UNITS"));
         }
+    
+
+        [Fact]
+        public void BosKuyrukYalnizKokuYazar_NullListeMesajVerir()
+        {
+            var yazici = new LogoXmlWriter { Dosyayol = YeniKlasor() };
+            yazici.writeXmlMalzeme();
+            var kok = XDocument.Load(Path.Combine(yazici.Dosyayol, "StokKart.xml")).Root;
+            Assert.Equal("ITEMS", kok.Name.LocalName);
+            Assert.Empty(kok.Elements());
+
+            MesajKutulari.Baslat();
+            yazici.AktarilacakCariler = null;
+            yazici.writeXmlCari();
+            Assert.Contains(MesajKutulari.Metinler, m => m.StartsWith("Logo Xml Oluşturma Hatası: Object reference"));
+        }
     }
 }
