@@ -81,7 +81,7 @@ namespace SqlServerStandIn
             Match m;
             while ((m = Top.Match(sql)).Success)
             {
-                string bas = "SELECT" + m.Groups[1].Value;
+                string bas = "SELECT" + m.Groups[1].Value + " ";
                 int son = Son(sql, m.Index + m.Length, false);
                 sql = sql.Substring(0, m.Index) + bas + sql.Substring(m.Index + m.Length, son - m.Index - m.Length).TrimEnd()
                       + " LIMIT " + m.Groups[2].Value + " " + sql.Substring(son);
