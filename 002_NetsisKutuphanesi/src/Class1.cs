@@ -17,6 +17,7 @@ namespace Netsis_Kutuphanesi
         /// </summary>
         public static SqlConnection SqlBaglanti2;
         public static OleDbConnection olebaglanti;
+        public static bool Hata; public static string Hata_Mesaj; // set by NetOpenIslemleri.SirketAc / SirketKapat
         public static void sqlbaglantiayarla(string netsissqladi, string netsissqlkullanici, string netsisVeritabani, string netsissqlsifre)
         {
             // Builds the shared connection every helper without an explicit connection uses.
@@ -54,6 +55,8 @@ namespace Netsis_Kutuphanesi
 
         }
     }   
+    public enum TcikisYeriNetsis { cyStokKod, cyAnaMalGrp, cyMasrafMer, cySerbest }
+    public enum TAmbarHarTurNetsis { htUretim, htDepolar, htDevir, htKonsinye, htMuhtelif }
     public class Datatable_islem
     {
         public static DataTable data_tablo_doldur_sql_d_source_sqlcon_met(string sqlcumle, SqlConnection sqlconnesne)

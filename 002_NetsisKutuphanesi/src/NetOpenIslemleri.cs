@@ -4,12 +4,11 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using Kutuphane;
-using sqlilemleri;
+using MyType = Netsis_Kutuphanesi.mytype;
 
 namespace Netsis_Kutuphanesi
 {
-    public class NetOpenIslemleri
+    public partial class NetOpenIslemleri
     {
 
 
