@@ -28,17 +28,17 @@ namespace NetOpenX50
     {
         static Kernel() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
 
-        public readonly List<Fatura> Faturalar = new List<Fatura>();
-        public readonly List<Cari> Cariler = new List<Cari>();
-        public readonly List<Stok> Stoklar = new List<Stok>();
-        public readonly List<Kur> Kurlar = new List<Kur>();
-        public readonly List<Kasa> KasaIslemleri = new List<Kasa>();
-        public readonly List<CekSenetAna> CekSenetKayitlari = new List<CekSenetAna>();
+        public List<Fatura> Faturalar { get; } = new List<Fatura>();
+        public List<Cari> Cariler { get; } = new List<Cari>();
+        public List<Stok> Stoklar { get; } = new List<Stok>();
+        public List<Kur> Kurlar { get; } = new List<Kur>();
+        public List<Kasa> KasaIslemleri { get; } = new List<Kasa>();
+        public List<CekSenetAna> CekSenetKayitlari { get; } = new List<CekSenetAna>();
         public bool KutuphaneSerbest { get; private set; }
         readonly Dictionary<string, int> sayaclar = new Dictionary<string, int>();
 
         public Sirket yeniSirket(TVTTipi vtTipi, string veritabani, string temelSet, string sifre2, string kullanici, string sifre, int sube)
-        { return new Sirket(this) { VTTipi = vtTipi, Veritabani = veritabani, TemelSet = temelSet, Kullanici = kullanici, Sifre = sifre, Sube = sube }; }
+        { return new Sirket { VTTipi = vtTipi, Veritabani = veritabani, TemelSet = temelSet, Kullanici = kullanici, Sifre = sifre, Sube = sube }; }
         public Fatura yeniFatura(Sirket sirket, TFaturaTip tip) { return new Fatura(this, tip); }
         public Cari yeniCari(Sirket sirket) { return new Cari(this); }
         public Stok yeniStok(Sirket sirket) { return new Stok(this); }
@@ -55,16 +55,17 @@ namespace NetOpenX50
             return seri + n.ToString().PadLeft(Math.Max(1, 15 - seri.Length), '0');
         }
 
-        // Copies every settable property, as the host does when it reads a record into an object.
-        internal static void Kopyala<T>(T kaynak, T hedef)
-        { foreach (var p in typeof(T).GetProperties()) if (p.CanWrite) p.SetValue(hedef, p.GetValue(kaynak)); }
+        // Copy a header or line, as the host does when it reads a record into an object. Reflection
+        // can't go through Mono's COM proxy, so each side reads or writes its own properties (this).
+        internal static object[] Degerler(object o) { return Array.ConvertAll(o.GetType().GetProperties(), p => p.GetValue(o)); }
+        internal static void Yukle(object o, object[] d)
+        { var ps = o.GetType().GetProperties(); for (int i = 0; i < ps.Length; i++) if (ps[i].CanWrite) ps[i].SetValue(o, d[i]); }
     }
 
     public class Sirket : ComNesne
     {
         static Sirket() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
-        public readonly Kernel Kernel;
-        internal Sirket(Kernel kernel) { Kernel = kernel; }
+        internal Sirket() { }
         public TVTTipi VTTipi { get; internal set; }
         public string Veritabani { get; internal set; }
         public string TemelSet { get; internal set; }
@@ -85,8 +86,8 @@ namespace NetOpenX50
         readonly Kernel kernel;
         readonly FatUst ust = new FatUst();
         Fatura okunan;
-        public readonly TFaturaTip Tip;
-        public readonly List<FatKalem> Kalemler = new List<FatKalem>();
+        public TFaturaTip Tip { get; }
+        public List<FatKalem> Kalemler { get; } = new List<FatKalem>();
         internal Fatura(Kernel kernel, TFaturaTip tip) { this.kernel = kernel; Tip = tip; }
 
         public bool KosulluHesapla { get; set; }
@@ -94,7 +95,7 @@ namespace NetOpenX50
         public bool OtoVadeGunGetir { get; set; }
         public bool FiyatSistemineGoreHesapla { get; set; }
         // The calculations asked for, in order, e.g. "KosullariHazirla", "KosulKalemHesapla(0)".
-        public readonly List<string> Hesaplamalar = new List<string>();
+        public List<string> Hesaplamalar { get; } = new List<string>();
 
         public FatUst Ust() { return ust; }
         public string YeniNumara(string seri) { return kernel.SiradakiNumara("Fatura", seri); }
@@ -108,15 +109,15 @@ namespace NetOpenX50
         // Reads a saved document of the same type by number and account code into this object.
         public void OkuUst(string fatirsNo, string cariKod)
         {
-            okunan = kernel.Faturalar.Find(f => f.Tip == Tip && f.ust.FATIRS_NO == fatirsNo && f.ust.CariKod == cariKod);
+            okunan = kernel.Faturalar.Find(f => f.Tip == Tip && f.Ust().FATIRS_NO == fatirsNo && f.Ust().CariKod == cariKod);
             if (okunan == null) throw new COMException("Belge bulunamadı: " + Tip + " " + fatirsNo + " " + cariKod);
-            Kernel.Kopyala(okunan.ust, ust);
+            ust.Yukle(okunan.Ust().Degerler());
         }
         public void OkuKalem()
         {
             if (okunan == null) throw new COMException("Önce OkuUst çağrılmalı");
             Kalemler.Clear();
-            foreach (var k in okunan.Kalemler) Kernel.Kopyala(k, kalemYeni(k.StokKodu));
+            foreach (var k in okunan.Kalemler) kalemYeni(k.StokKodu).Yukle(k.Degerler());
         }
         public void kayitSil()
         {
@@ -127,8 +128,8 @@ namespace NetOpenX50
         // copied onto it, and it is saved.
         public void Siparis2IrsFat(Fatura hedef)
         {
-            if (string.IsNullOrEmpty(hedef.ust.CariKod)) hedef.ust.CariKod = ust.CariKod;
-            foreach (var k in Kalemler) Kernel.Kopyala(k, hedef.kalemYeni(k.StokKodu));
+            if (string.IsNullOrEmpty(hedef.Ust().CariKod)) hedef.Ust().CariKod = ust.CariKod;
+            foreach (var k in Kalemler) hedef.kalemYeni(k.StokKodu).Yukle(k.Degerler());
             hedef.kayitYeni();
         }
     }
@@ -136,6 +137,8 @@ namespace NetOpenX50
     public class FatUst : ComNesne
     {
         static FatUst() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
+        internal object[] Degerler() { return Kernel.Degerler(this); }
+        internal void Yukle(object[] d) { Kernel.Yukle(this, d); }
         public string FATIRS_NO { get; set; }
         public string CariKod { get; set; }
         public string CARI_KOD2 { get; set; }
@@ -171,6 +174,8 @@ namespace NetOpenX50
     public class FatKalem : ComNesne
     {
         static FatKalem() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
+        internal object[] Degerler() { return Kernel.Degerler(this); }
+        internal void Yukle(object[] d) { Kernel.Yukle(this, d); }
         // The stock code the line was created with (Fatura.kalemYeni).
         public string StokKodu { get; internal set; }
         public int DEPO_KODU { get; set; }
@@ -324,8 +329,8 @@ namespace NetOpenX50
     {
         static CekSenetAna() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
         readonly Kernel kernel;
-        public readonly TCekSenType Tip;
-        public readonly List<CekSenet> Evraklar = new List<CekSenet>();
+        public TCekSenType Tip { get; }
+        public List<CekSenet> Evraklar { get; } = new List<CekSenet>();
         public TCekSenetEvrakKaydetmeTipi? KaydetmeTipi { get; private set; }
         internal CekSenetAna(Kernel kernel, TCekSenType tip) { this.kernel = kernel; Tip = tip; }
 
