@@ -22,7 +22,7 @@ namespace NetOpenX50
 
     // The managed object behind the IUnknown that the creation callbacks hand to Mono.
     [ComVisible(true)]
-    public class ComKabuk { }
+    internal class ComKabuk { }
 
     public class Kernel : ComNesne
     {
@@ -37,8 +37,8 @@ namespace NetOpenX50
         public bool KutuphaneSerbest { get; private set; }
         readonly Dictionary<string, int> sayaclar = new Dictionary<string, int>();
 
-        public Sirket yeniSirket(TVTTipi vtTipi, string veritabani, string temelSet, string sifre2, string kullanici, string sifre, int sube)
-        { return new Sirket { VTTipi = vtTipi, Veritabani = veritabani, TemelSet = temelSet, Kullanici = kullanici, Sifre = sifre, Sube = sube }; }
+        public Sirket yeniSirket(TVTTipi vtTipi, string sirketAdi, string vtKullanici, string vtSifre, string netsisKullanici, string netsisSifre, int sube)
+        { return new Sirket { VTTipi = vtTipi, SirketAdi = sirketAdi, VTKullanici = vtKullanici, VTSifre = vtSifre, NetsisKullanici = netsisKullanici, NetsisSifre = netsisSifre, Sube = sube }; }
         public Fatura yeniFatura(Sirket sirket, TFaturaTip tip) { return new Fatura(this, tip); }
         public Cari yeniCari(Sirket sirket) { return new Cari(this); }
         public Stok yeniStok(Sirket sirket) { return new Stok(this); }
@@ -67,10 +67,11 @@ namespace NetOpenX50
         static Sirket() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
         internal Sirket() { }
         public TVTTipi VTTipi { get; internal set; }
-        public string Veritabani { get; internal set; }
-        public string TemelSet { get; internal set; }
-        public string Kullanici { get; internal set; }
-        public string Sifre { get; internal set; }
+        public string SirketAdi { get; internal set; }
+        public string VTKullanici { get; internal set; }
+        public string VTSifre { get; internal set; }
+        public string NetsisKullanici { get; internal set; }
+        public string NetsisSifre { get; internal set; }
         public int Sube { get; internal set; }
     }
 
