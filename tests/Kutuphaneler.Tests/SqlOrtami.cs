@@ -1,4 +1,5 @@
 using Logo_Kutuphanesi;
+using Netsis_Kutuphanesi;
 using SqlServerStandIn;
 
 namespace Kutuphaneler.Tests
@@ -19,6 +20,14 @@ namespace Kutuphaneler.Tests
             mytype_logo.sqlbaglantiayarla(SunucuAdi, "sa", "sifre", "LOGO");
             mytype_logo.Sirketno = "001";
             mytype_logo.Donemno = "01";
+            return sunucu;
+        }
+
+        // The same for the Netsis part: mytype.SqlBaglanti is opened on a new stand-in.
+        public static TdsSunucu NetsisBaglan(params string[] tsql)
+        {
+            YeniSunucu(tsql);
+            mytype.sqlbaglantiayarla(SunucuAdi, "sa", "NETSIS", "sifre");
             return sunucu;
         }
 
