@@ -100,6 +100,7 @@ namespace SqlServerStandIn
                 Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:" + s.Port + " (SQLite " + s.VeritabaniYolu + ")");
                 var dur = new ManualResetEvent(false);
                 Console.CancelKeyPress += (a, e) => { e.Cancel = true; dur.Set(); };
+                AppDomain.CurrentDomain.ProcessExit += (a, e) => s.Dispose();
                 dur.WaitOne();
             }
             return 0;
