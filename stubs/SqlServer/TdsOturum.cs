@@ -31,8 +31,10 @@ namespace SqlServerStandIn
             {
                 while (true)
                 {
-                    byte[] m = MesajOku(out byte tip);
+                    byte[] m = MesajOku(out byte tip, out byte durum);
                     if (m == null) return;
+                    // RESETCONNECTION on a pooled connection's first request: like sp_reset_connection, drop an open transaction
+                    if ((durum & 0x08) != 0 && SQLitePCL.raw.sqlite3_get_autocommit(db.Handle) == 0) try { Komut("ROLLBACK"); } catch (SqlHatasi) { }
                     switch (tip)
                     {
                         case 0x12: Gonder(OnGiris()); break;
@@ -40,6 +42,7 @@ namespace SqlServerStandIn
                         case 0x01: Gonder(Yurut(Encoding.Unicode.GetString(m, BitConverter.ToInt32(m, 0), m.Length - BitConverter.ToInt32(m, 0)), null, false)); break;
                         case 0x03: Gonder(Rpc(m)); break;
                         case 0x0E: Gonder(Islem(m)); break;
+                        // Attention: acknowledged. Mono 6.8 sends none on Cancel()/timeout (it drops the connection instead).
                         case 0x06: var w = new Yazici(); w.Done(0xFD, 0x20, 0, 0); Gonder(w.ToArray()); break;
                         default: var e = new Yazici(); e.Hata("Unsupported TDS message type " + tip); e.Done(0xFD, 0x02, 0, 0); Gonder(e.ToArray()); break;
                     }
@@ -54,15 +57,15 @@ namespace SqlServerStandIn
         public void Dispose() { try { istemci.Close(); } catch { } try { db.Dispose(); } catch { } }
 
         // ---- packets ----
-        byte[] MesajOku(out byte tip)
+        byte[] MesajOku(out byte tip, out byte durum)
         {
-            tip = 0;
+            tip = 0; durum = 0;
             var ms = new MemoryStream();
             while (true)
             {
                 byte[] h = TamOku(8);
                 if (h == null) return null;
-                tip = h[0];
+                if (ms.Length == 0) { tip = h[0]; durum = h[1]; }
                 byte[] g = TamOku(((h[2] << 8) | h[3]) - 8);
                 if (g == null) return null;
                 ms.Write(g, 0, g.Length);
