@@ -340,7 +340,7 @@ namespace Logo_Kutuphanesi
         /// This must be set before the method is called. Otherwise the first call fails and the
         /// outer catch returns an empty string.
         /// </summary>
-        UnityObjects.UnityApplication unity;
+        public UnityObjects.UnityApplication unity;
 
 
     }
