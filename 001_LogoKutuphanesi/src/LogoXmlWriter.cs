@@ -354,10 +354,10 @@ namespace Logo_Kutuphanesi
                     {
                         writer.WriteElementString("VAT_INCL", "1");
                     }
-                    // The price start date uses month.day.year order, while the slip methods below
-                    // write day.month.year.
+                    // The price start and end dates use month.day.year order, while the slip methods
+                    // below write day.month.year.
                     writer.WriteElementString("DATE_STARTED", String.Format("{0:MM.dd.yyyy}", item.Baslangictarihi));
-                    writer.WriteElementString("DATE_ENDED", String.Format("{0:MM.dd.yyyy}", item.Bitistarihi.ToShortDateString()));
+                    writer.WriteElementString("DATE_ENDED", String.Format("{0:MM.dd.yyyy}", item.Bitistarihi));
                     writer.WriteElementString("CREATED_BY", "1");
                     writer.WriteElementString("END_TIME", "389757701");
                     writer.WriteEndElement();
@@ -407,7 +407,7 @@ namespace Logo_Kutuphanesi
                         writer.WriteElementString("VAT_INCL", "1");
                     }
                     writer.WriteElementString("DATE_STARTED", String.Format("{0:MM.dd.yyyy}", item.Baslangictarihi));
-                    writer.WriteElementString("DATE_ENDED", String.Format("{0:MM.dd.yyyy}", item.Bitistarihi.ToShortDateString()));
+                    writer.WriteElementString("DATE_ENDED", String.Format("{0:MM.dd.yyyy}", item.Bitistarihi));
                     writer.WriteElementString("CREATED_BY", "1");
                     writer.WriteElementString("END_TIME", "389757701");
                     writer.WriteEndElement();
@@ -572,31 +572,31 @@ namespace Logo_Kutuphanesi
                         {
                             isktut2 = (toplam / 100) * siparisKalem.Isk2;
                             isktut7 = (isktut7 + isktut2);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut2);
                         }
                         if (siparisKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * siparisKalem.Isk3;
                             isktut7 = (isktut7 + isktut3);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut3);
                         }
                         if (siparisKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * siparisKalem.Isk4;
                             isktut7 = (isktut7 + isktut4);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut4);
                         }
                         if (siparisKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * siparisKalem.Isk5;
                             isktut7 = (isktut7 + isktut5);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut5);
                         }
                         if (siparisKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * siparisKalem.Isk6;
                             isktut7 = (isktut7 + isktut6);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut6);
                         }
                         #region Iskontolar
                         // A discount line is written only for a positive rate.
@@ -861,31 +861,31 @@ namespace Logo_Kutuphanesi
                         {
                             isktut2 = (toplam / 100) * faturaKalem.Isk2;
                             isktut7 = (isktut7 + isktut2);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut2);
                         }
                         if (faturaKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * faturaKalem.Isk3;
                             isktut7 = (isktut7 + isktut3);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut3);
                         }
                         if (faturaKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * faturaKalem.Isk4;
                             isktut7 = (isktut7 + isktut4);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut4);
                         }
                         if (faturaKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * faturaKalem.Isk5;
                             isktut7 = (isktut7 + isktut5);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut5);
                         }
                         if (faturaKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * faturaKalem.Isk6;
                             isktut7 = (isktut7 + isktut6);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut6);
                         }
                         #region Iskontolar
                         if (faturaKalem.Isk1 > 0) //İSKONTO1
@@ -1145,31 +1145,31 @@ namespace Logo_Kutuphanesi
                         {
                             isktut2 = (toplam / 100) * faturaKalem.Isk2;
                             isktut7 = (isktut7 + isktut2);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut2);
                         }
                         if (faturaKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * faturaKalem.Isk3;
                             isktut7 = (isktut7 + isktut3);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut3);
                         }
                         if (faturaKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * faturaKalem.Isk4;
                             isktut7 = (isktut7 + isktut4);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut4);
                         }
                         if (faturaKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * faturaKalem.Isk5;
                             isktut7 = (isktut7 + isktut5);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut5);
                         }
                         if (faturaKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * faturaKalem.Isk6;
                             isktut7 = (isktut7 + isktut6);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut6);
                         }
                         #region Iskontolar
                         if (faturaKalem.Isk1 > 0) //İSKONTO1
