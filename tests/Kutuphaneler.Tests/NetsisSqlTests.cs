@@ -47,6 +47,7 @@ namespace Kutuphaneler.Tests
             SqlOrtami.NetsisBaglan(Stok, "INSERT INTO TBLSTSABIT (STOK_KODU) VALUES ('S1')");
             SqlConnection ilk = mytype.SqlBaglanti;
             Assert.Equal(ConnectionState.Closed, ilk.State);
+            Assert.Equal("NETSIS", ilk.Database);
             Assert.Equal("S1", sqlsorgularım.sqloku_sorgu("SELECT STOK_KODU FROM TBLSTSABIT", false));
 
             mytype.sqlbaglantiayarla2(SqlOrtami.SunucuAdi, "sa", "NETSIS", "sifre");
@@ -143,8 +144,10 @@ namespace Kutuphaneler.Tests
             Assert.False(sqlsorgularım.kayıtkont_komut_nesne(Komut(q, "S9"), false));
             Assert.Null(sqlsorgularım.sqloku_komut_nesne(Komut(q, "S2"), false));
             Assert.Equal("", sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S2'", false));
-            Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
             Assert.Null(sqlsorgularım.sqloku_komut_nesne(Komut(q, "S9"), false));
+            // With no row the reader above stays open; the stand-in has no MARS, so close before the next command.
+            mytype.SqlBaglanti.Close();
+            Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
         }
 
         [Fact] // a SQL error is shown only when asked; the results say it failed
