@@ -30,8 +30,9 @@ namespace Kutuphaneler.Tests
         {
             using (var c = s.SqliteAc())
             using (var k = c.CreateCommand())
-            using (var r = (k.CommandText = sql) != null ? k.ExecuteReader() : null)
             {
+                k.CommandText = sql;
+                var r = k.ExecuteReader();
                 var sb = new StringBuilder();
                 while (r.Read())
                     sb.Append(sb.Length > 0 ? ";" : "").Append(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => Convert.ToString(r.GetValue(i), CultureInfo.InvariantCulture))));
