@@ -23,7 +23,7 @@ namespace Kutuphaneler.Tests
             return sunucu;
         }
 
-        // The same for the Netsis part: mytype.SqlBaglanti is opened on a new stand-in.
+        // The same for the Netsis part: mytype.SqlBaglanti is built for a new stand-in (the helpers open it).
         public static TdsSunucu NetsisBaglan(params string[] tsql)
         {
             YeniSunucu(tsql);
