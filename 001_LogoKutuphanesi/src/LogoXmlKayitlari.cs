@@ -82,30 +82,8 @@ namespace Logo_Kutuphanesi
         public DateTime Bitistarihi { get; set; }
     }
 
-    public class SiparisKalem
-    {
-        public string Stkod { get; set; }
-        public string MalzemeKodu { get; set; }
-        public string Birimkodu { get; set; }
-        public double Miktar { get; set; }
-        public double Fiyat { get; set; }
-        public double Brut { get; set; }
-        public double KdvOrani { get; set; }
-        public double Cevrim1 { get; set; }
-        public double Cevrim2 { get; set; }
-        public int Ambar { get; set; }
-        public double Isk1 { get; set; }
-        public double Isk2 { get; set; }
-        public double Isk3 { get; set; }
-        public double Isk4 { get; set; }
-        public double Isk5 { get; set; }
-        public double Isk6 { get; set; }
-        public string SatirOdemeKodu { get; set; } = "";
-        public string MalzemeMuhasebeHesabi { get; set; }
-        public string MalzemeKdvHesabi { get; set; }
-    }
-
-    public class FaturaKalem
+    // The line of orders, invoices, waybills and material slips.
+    public class TXmlKalem
     {
         public string Stkod { get; set; }
         public string MalzemeKodu { get; set; }
@@ -128,6 +106,43 @@ namespace Logo_Kutuphanesi
         public string MalzemeKdvHesabi { get; set; }
     }
 
+    public class SiparisKalem : TXmlKalem { }
+
+    public class FaturaKalem : TXmlKalem { }
+
+    // The header that invoices, waybills and material slips share.
+    public class TXmlFis
+    {
+        public int Tur { get; set; }
+        public string No { get; set; }
+        public DateTime Tarih { get; set; }
+        public string BelgeNo { get; set; }
+        public string OzelKodu { get; set; }
+        public string Aciklama { get; set; }
+        public int Ambar { get; set; }
+        public double ToplamTutar { get; set; }
+        public List<FaturaKalem> Kalemler { get; set; } = new List<FaturaKalem>();
+    }
+
+    public class TXmlFatura : TXmlFis
+    {
+        public string CariKodu { get; set; }
+        public string CariHesapMuhasebeKodu { get; set; }
+        public string StKodu { get; set; }
+        public string OdemeKodu { get; set; }
+        public string GenelVade { get; set; } = "";
+    }
+
+    public class TXmlIrsaliye : TXmlFis
+    {
+        public string CariKodu { get; set; }
+        public string CariHesapMuhasebeKodu { get; set; }
+        public string StKodu { get; set; }
+        public string GenelVade { get; set; } = "";
+    }
+
+    public class TXmlMalzemeFisi : TXmlFis { }
+
     public class TXmlSiparis
     {
         public string SiparisNo { get; set; }
@@ -145,54 +160,6 @@ namespace Logo_Kutuphanesi
         public bool Rezerver { get; set; }
         public double ToplamTutar { get; set; }
         public List<SiparisKalem> Kalemler { get; set; } = new List<SiparisKalem>();
-    }
-
-    public class TXmlFatura
-    {
-        public int Tur { get; set; }
-        public string No { get; set; }
-        public DateTime Tarih { get; set; }
-        public string BelgeNo { get; set; }
-        public string CariKodu { get; set; }
-        public string CariHesapMuhasebeKodu { get; set; }
-        public string OzelKodu { get; set; }
-        public string StKodu { get; set; }
-        public string OdemeKodu { get; set; }
-        public string GenelVade { get; set; } = "";
-        public string Aciklama { get; set; }
-        public int Ambar { get; set; }
-        public double ToplamTutar { get; set; }
-        public List<FaturaKalem> Kalemler { get; set; } = new List<FaturaKalem>();
-    }
-
-    public class TXmlIrsaliye
-    {
-        public int Tur { get; set; }
-        public string No { get; set; }
-        public DateTime Tarih { get; set; }
-        public string BelgeNo { get; set; }
-        public string CariKodu { get; set; }
-        public string CariHesapMuhasebeKodu { get; set; }
-        public string OzelKodu { get; set; }
-        public string StKodu { get; set; }
-        public string GenelVade { get; set; } = "";
-        public string Aciklama { get; set; }
-        public int Ambar { get; set; }
-        public double ToplamTutar { get; set; }
-        public List<FaturaKalem> Kalemler { get; set; } = new List<FaturaKalem>();
-    }
-
-    public class TXmlMalzemeFisi
-    {
-        public int Tur { get; set; }
-        public string No { get; set; }
-        public DateTime Tarih { get; set; }
-        public string BelgeNo { get; set; }
-        public string OzelKodu { get; set; }
-        public string Aciklama { get; set; }
-        public int Ambar { get; set; }
-        public double ToplamTutar { get; set; }
-        public List<FaturaKalem> Kalemler { get; set; } = new List<FaturaKalem>();
     }
 
     public class CariHesapFisKalemi
