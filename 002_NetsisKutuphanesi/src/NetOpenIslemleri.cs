@@ -552,13 +552,13 @@ namespace Netsis_Kutuphanesi
 
                             int urundepokod = Anadepokodu;
                             // With the flag set, the warehouse comes from the product card's
-                            // DEPO_KODU. A missing row or a non-numeric value falls back to the
-                            // main warehouse.
+                            // DEPO_KODU. A missing row (null, which int.Parse refuses) or a
+                            // non-numeric value falls back to the main warehouse.
                             if (UrunKayitlideposundanOku == true)
                             {
                                 try
                                 {
-                                    urundepokod = Convert.ToInt32(sqlsorgularım.sqloku_sorgu("SELECT DEPO_KODU FROM TBLSTSABIT WHERE STOK_KODU LIKE'" + tablo.Rows[i][0].ToString().Replace("'", "''") + "'", true));
+                                    urundepokod = int.Parse(sqlsorgularım.sqloku_sorgu("SELECT DEPO_KODU FROM TBLSTSABIT WHERE STOK_KODU LIKE'" + tablo.Rows[i][0].ToString().Replace("'", "''") + "'", true));
                                 }
                                 catch
                                 {

@@ -290,6 +290,15 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void UrunDeposu_KartDeposuYoksaAnaDepo()
+        {
+            var k = Ac("CREATE TABLE TBLSTSABIT (STOK_KODU VARCHAR(35), DEPO_KODU INT)", "INSERT INTO TBLSTSABIT VALUES ('A',7), ('C',NULL)");
+            // C: no depot on its card, B: no card (last, as its reader stays open and the stand-in has no MARS).
+            NetOpenIslemleri.siparisKaydetUrunDepo("C1", T, T, "", "U1", "", "", "", Tablo("C|1||1|1|1", "A|1||1|1|1", "B|1||1|1|1"), 4, true, false, "", "", "", "", "");
+            Assert.Equal("C:4,A:7,B:4", string.Join(",", k.Faturalar[0].Kalemler.Select(x => x.StokKodu + ":" + x.DEPO_KODU)));
+        }
+
+        [Fact]
         public void HostHatasi_KutudaGosterilir_BosDoner()
         {
             var k = Ac();
