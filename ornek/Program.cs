@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.IO;
 using Logo_Kutuphanesi;
+using NetOpenX50;
+using Netsis_Kutuphanesi;
 using SqlServerStandIn;
 
 namespace Ornek
@@ -45,6 +47,19 @@ namespace Ornek
                 satirlar.Rows.Add("M001", 5, 12.5);
                 Console.WriteLine(lobjects.depo_fisi_ekleme_lobject_anabirim(11, DateTime.Now, "B-1", "", 0, "Ornek fis", satirlar, false, false));
             }
+
+            // Netsis: SirketAc creates the kernel from its CLSID, which only Windows can do, so the
+            // caller's part of the host is the NetOpenX50 stand-in's company.
+            var kernel = new Kernel();
+            NetOpenIslemleri.kernel = kernel;
+            NetOpenIslemleri.sirket = kernel.yeniSirket(TVTTipi.vtMSSQL, "NETSIS", "TEMELSET", "", "NETSIS", "sifre", 0);
+            // Columns: 0 stock code, 1 quantity, 3 unit multiplier, 4 unit index, 5 price, 6-11 discounts, 12 payment days.
+            var kalemler = new DataTable();
+            for (int i = 0; i < 14; i++) kalemler.Columns.Add("K" + i);
+            kalemler.Rows.Add("M001", "2", "", "1", "1", "10", "0", "0", "0", "0", "0", "0", "30");
+            Console.WriteLine(NetOpenIslemleri.faturaKaydet("120.01.001", DateTime.Today, DateTime.Today, "", "", "A", "", "Ornek fatura", 1, kalemler,
+                0, 0, 0, "", "", true, true, false, false));
+            NetOpenIslemleri.SirketKapat(true);
         }
     }
 }
