@@ -105,7 +105,12 @@ namespace NetOpenX50
         public void KosulUstHesapla() { Hesaplamalar.Add("KosulUstHesapla"); }
         public void KosulKalemHesapla(int kalemIndeks) { Hesaplamalar.Add("KosulKalemHesapla(" + kalemIndeks + ")"); }
         public void HesaplamalariYap() { Hesaplamalar.Add("HesaplamalariYap"); }
-        public void kayitYeni() { kernel.Faturalar.Add(this); }
+        // The host refuses a second document of the same type under a number already saved.
+        public void kayitYeni()
+        {
+            if (kernel.Faturalar.Exists(f => f.Tip == Tip && f.Ust().FATIRS_NO == ust.FATIRS_NO)) throw new COMException("Belge numarası zaten kayıtlı: " + Tip + " " + ust.FATIRS_NO);
+            kernel.Faturalar.Add(this);
+        }
 
         // Reads a saved document of the same type by number and account code into this object.
         public void OkuUst(string fatirsNo, string cariKod)
