@@ -358,7 +358,6 @@ namespace Netsis_Kutuphanesi
                     // Append lines to the invoice
                     for (int i = 0; i < tablo.Rows.Count; i++)
                     {
-                        retry:
                         if (tablo.Rows[i][0].ToString() != "")
                         {
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
@@ -406,7 +405,7 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
-                                goto retry;
+                                continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             try
                             {
@@ -644,7 +643,6 @@ namespace Netsis_Kutuphanesi
                     // Append lines to the invoice
                     for (int i = 0; i < tablo.Rows.Count; i++)
                     {
-                        retry:
                         if (tablo.Rows[i][0].ToString() != "")
                         {
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
@@ -692,7 +690,7 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
-                                goto retry;
+                                continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             
 
@@ -933,7 +931,6 @@ namespace Netsis_Kutuphanesi
                     // Append lines to the invoice
                     for (int i = 0; i < tablo.Rows.Count; i++)
                     {
-                        retry:
                         if (tablo.Rows[i][0].ToString() != "")
                         {
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
@@ -978,7 +975,7 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
-                                goto retry;
+                                continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             
 
