@@ -423,8 +423,8 @@ namespace Netsis_Kutuphanesi
                  dr1 = dr.ExecuteReader();
                 dr1.Read();
                 deger = dr1.GetValue(0).ToString();
-                // Closing the shared connection also ends the reader. The catch closes it too: an
-                // empty result left the reader open and every later command on it failed.
+                // Closing the shared connection also ends the reader. On failure the connection
+                // stays open.
                 mytype.SqlBaglanti.Close();
                 return deger;
             }
@@ -432,7 +432,6 @@ namespace Netsis_Kutuphanesi
             {
                 if (hata_goster == true) { MessageBox.Show(hata.Message.ToString()); }
                 deger = "";
-                mytype.SqlBaglanti.Close();
                 // Returns null, not the "" just set, on any error, including an empty result.
                 return null;
             }

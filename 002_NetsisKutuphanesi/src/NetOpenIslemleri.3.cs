@@ -82,7 +82,6 @@ namespace Netsis_Kutuphanesi
                     // Append lines to the invoice
                     for (int i = 0; i < tablo.Rows.Count; i++)
                     {
-                        retry:
                         if (tablo.Rows[i][0].ToString() != "")
                         {
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
@@ -130,7 +129,7 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
-                                goto retry;
+                                continue; // the same cell can never convert: retrying the row looped for ever
                             }
 
                         }

@@ -103,6 +103,8 @@ namespace Kutuphaneler.Tests
                 "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
             Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 2.5, false, "SP1"));
             Assert.False(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 3, "B", "SR8", "", 1, false, ""));   // no movement on line 3
+            // With no row sqloku_sorgu leaves its reader open; the stand-in has no MARS, so close before the next command.
+            mytype.SqlBaglanti.Close();
             Assert.Equal("A|SR9|S2|12|2024-03-05 00:00:00|C|2.5|0|F1|B|C1|1|2|SP1", Oku(s, "SELECT KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, GCKOD, MIKTAR, MIKTAR2, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO FROM TBLSERITRA"));
             Assert.True(NetOpenIslemleri.SayimEkle("S1", T, 1, 0, 5, false));
             Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));

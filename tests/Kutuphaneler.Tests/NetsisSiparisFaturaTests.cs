@@ -270,6 +270,9 @@ namespace Kutuphaneler.Tests
                 Assert.Equal("A|0,4,0,0,0,0|1", string.Join("|", kalemler.Single().StokKodu,
                     string.Join(",", new[] { kalemler[0].STra_SatIsk, kalemler[0].STra_SatIsk2, kalemler[0].STra_SatIsk3, kalemler[0].STra_SatIsk4, kalemler[0].STra_SatIsk5, kalemler[0].STra_SatIsk6 }.Select(D)), kalemler[0].STra_ODEGUN));
             }
+            // An unreadable price leaves its line unpriced and goes on with the next row (it once retried the row for ever).
+            Assert.NotEqual("", Kaydeticiler[6]("", "", Tablo("A|1||1|1|x", "B|2||1|1|7")));
+            Assert.Equal("A:0,B:7", string.Join(",", k.Faturalar.Last().Kalemler.Select(x => x.StokKodu + ":" + D(x.STra_BF))));
         }
 
         [Fact]
