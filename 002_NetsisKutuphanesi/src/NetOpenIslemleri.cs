@@ -288,6 +288,7 @@ namespace Netsis_Kutuphanesi
                         {
                             continue;
                         }
+                        // One pass: an unreadable unit, quantity or price leaves the block, as in faturaKaydet.
                         while (tablo.Rows[i][0].ToString() != "")
                         {
 
@@ -297,13 +298,13 @@ namespace Netsis_Kutuphanesi
                             {
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { continue; }
+                            catch { break; }
 
                             try
                             {
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString());
                             }
-                            catch { continue; }
+                            catch { break; }
 
                             try
                             {
@@ -312,7 +313,7 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString());
                                 break;
                             }
-                            catch { }
+                            catch { break; }
 
                         }
                         // The flag is set before the six discounts so they are stored in this
@@ -544,6 +545,7 @@ namespace Netsis_Kutuphanesi
                         {
                             continue;
                         }
+                        // One pass: an unreadable unit, quantity or price leaves the block, as in faturaKaydet.
                         while (tablo.Rows[i][0].ToString() != "")
                         {
 
@@ -584,7 +586,7 @@ namespace Netsis_Kutuphanesi
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                                 urunkacli = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { continue; }
+                            catch { break; }
 
                             try
                             {
@@ -595,7 +597,7 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) * kalitcarpan;
                             }
 
-                            catch { continue; }
+                            catch { break; }
 
                             try
                             {
@@ -606,7 +608,7 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString())/kalitcarpan;
                                 break;
                             }
-                            catch { }
+                            catch { break; }
 
                         }
                         kalem.Isk_Flag = TFatKalemIskTipi.fkitOran;

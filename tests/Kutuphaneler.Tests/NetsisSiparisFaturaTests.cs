@@ -273,6 +273,12 @@ namespace Kutuphaneler.Tests
             // An unreadable price leaves its line unpriced and goes on with the next row (it once retried the row for ever).
             Assert.NotEqual("", Kaydeticiler[6]("", "", Tablo("A|1||1|1|x", "B|2||1|1|7")));
             Assert.Equal("A:0,B:7", string.Join(",", k.Faturalar.Last().Kalemler.Select(x => x.StokKodu + ":" + D(x.STra_BF))));
+            // Orders: an unreadable quantity or price ends that row's line and goes on (it once looped for ever).
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.NotEqual("", Kaydeticiler[i]("", "", Tablo("A|x||1|1|5", "B|2||1|1|y", "C|2||1|1|8")));
+                Assert.Equal("A:0:0,B:2:0,C:2:8", string.Join(",", k.Faturalar.Last().Kalemler.Select(x => x.StokKodu + ":" + D(x.STra_GCMIK) + ":" + D(x.STra_BF))));
+            }
         }
 
         [Fact]
