@@ -79,7 +79,7 @@ namespace Logo_Kutuphanesi
             try
             {
                 DataTable tablo = new DataTable();
-                SqlConnection conho = new SqlConnection(mytype_logo.SqlBaglanti .ConnectionString  );
+                SqlConnection conho = new SqlConnection(mytype_logo.sqlbaglantistring);
                 conho.Open();
                 SqlDataAdapter doldurucu = new SqlDataAdapter(sqlcumle, conho);
                 doldurucu.Fill(tablo);

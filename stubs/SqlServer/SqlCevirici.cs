@@ -18,6 +18,7 @@ namespace SqlServerStandIn
         static readonly Regex UcParca = new Regex(@"(\[[^\]\s]+\]|\b\w+)\s*\.\s*(\[dbo\]|dbo)?\s*\.\s*(?=[\[\w])", I);
         static readonly Regex Dbo = new Regex(@"(?<![\w\]\.])(\[dbo\]|dbo)\s*\.\s*(?=[\[\w])", I);
         static readonly Regex Convert = new Regex(@"\bCONVERT\s*\(\s*(small)?datetime\s*,\s*'([^']*)'\s*(?:,\s*(\d+)\s*)?\)", I);
+        static readonly Regex KisaTarih = new Regex(@"(?<!')'(\d{4}-\d{2}-\d{2})'(?!')");
         static readonly Regex GetDate = new Regex(@"\bGETDATE\s*\(\s*\)", I);
         static readonly Regex IsNull = new Regex(@"\bISNULL\s*\(", I);
         static readonly Regex Len = new Regex(@"\bLEN\s*\(", I);
@@ -37,6 +38,8 @@ namespace SqlServerStandIn
             sql = UcParca.Replace(sql, m => IsDboPart(m) ? "" : m.Value);
             sql = Dbo.Replace(sql, "");
             sql = Convert.Replace(sql, TarihLiterali);
+            sql = KisaTarih.Replace(sql, m => DateTime.TryParseExact(m.Groups[1].Value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _)
+                                              ? "'" + m.Groups[1].Value + " 00:00:00'" : m.Value); // the short 'yyyy-MM-dd' in the stored form too
             sql = GetDate.Replace(sql, "datetime('now','localtime')");
             sql = IsNull.Replace(sql, "IFNULL(");
             sql = Len.Replace(sql, "LENGTH(");

@@ -16,12 +16,21 @@ namespace SqlServerStandIn
         static readonly byte[] Harmanlama = { 0x1F, 0x04, 0xD0, 0x00, 0x00 };
         static readonly Encoding AnsiKod = AnsiKodlama();
         readonly TcpClient istemci;
-        readonly NetworkStream ag;
+        readonly Stream ag;
         readonly SqliteConnection db;
+        readonly string sifre;
+        readonly TdsOturum ana; // the connection's own session: its packet size, transaction number and SQLite connection serve every MARS session
         int paketBoyu = 4096;
         long islemNo;
+        bool mars;
 
-        public TdsOturum(TcpClient istemci, SqliteConnection db) { this.istemci = istemci; this.db = db; ag = istemci.GetStream(); }
+        public TdsOturum(TcpClient istemci, SqliteConnection db, string sifre)
+        {
+            this.istemci = istemci; this.db = db; this.sifre = sifre; ana = this; ag = istemci.GetStream();
+        }
+
+        // One MARS session of the connection ana, reading and writing through its SMP stream.
+        public TdsOturum(SmpAkisi akis, TdsOturum ana) { ag = akis; db = ana.db; this.ana = ana; paketBoyu = ana.paketBoyu; }
 
         static Encoding AnsiKodlama() { try { return Encoding.GetEncoding(1254); } catch { return Encoding.GetEncoding(28591); } }
 
@@ -33,19 +42,16 @@ namespace SqlServerStandIn
                 {
                     byte[] m = MesajOku(out byte tip, out byte durum);
                     if (m == null) return;
-                    // RESETCONNECTION on a pooled connection's first request: like sp_reset_connection, drop an open transaction
-                    if ((durum & 0x08) != 0 && SQLitePCL.raw.sqlite3_get_autocommit(db.Handle) == 0) try { Komut("ROLLBACK"); } catch (SqlHatasi) { }
-                    switch (tip)
+                    byte[] cevap;
+                    lock (db) // the sessions of one connection take turns on its SQLite connection
                     {
-                        case 0x12: Gonder(OnGiris()); break;
-                        case 0x10: Gonder(Giris(m)); break;
-                        case 0x01: Gonder(Yurut(Encoding.Unicode.GetString(m, BitConverter.ToInt32(m, 0), m.Length - BitConverter.ToInt32(m, 0)), null, false)); break;
-                        case 0x03: Gonder(Rpc(m)); break;
-                        case 0x0E: Gonder(Islem(m)); break;
-                        // Attention: acknowledged. Mono 6.8 sends none on Cancel()/timeout (it drops the connection instead).
-                        case 0x06: var w = new Yazici(); w.Done(0xFD, 0x20, 0, 0); Gonder(w.ToArray()); break;
-                        default: var e = new Yazici(); e.Hata("Unsupported TDS message type " + tip); e.Done(0xFD, 0x02, 0, 0); Gonder(e.ToArray()); break;
+                        // RESETCONNECTION on a pooled connection's first request: like sp_reset_connection, drop an open transaction
+                        if ((durum & 0x08) != 0 && SQLitePCL.raw.sqlite3_get_autocommit(db.Handle) == 0) try { Komut("ROLLBACK"); } catch (SqlHatasi) { }
+                        cevap = Cevap(tip, m);
                     }
+                    Gonder(cevap);
+                    // after a LOGINACK with MARS agreed in PRELOGIN the client speaks SMP: this thread reads its sessions from now on
+                    if (tip == 0x10 && mars && cevap[0] != 0xAA) { new SmpBaglanti(ag, this).Calis(); return; }
                 }
             }
             catch (IOException) { }
@@ -54,7 +60,28 @@ namespace SqlServerStandIn
             finally { Dispose(); }
         }
 
-        public void Dispose() { try { istemci.Close(); } catch { } try { db.Dispose(); } catch { } }
+        byte[] Cevap(byte tip, byte[] m)
+        {
+            switch (tip)
+            {
+                case 0x12: return OnGiris(m);
+                case 0x10: return Giris(m);
+                case 0x01: return Yurut(Encoding.Unicode.GetString(m, BitConverter.ToInt32(m, 0), m.Length - BitConverter.ToInt32(m, 0)), null, false);
+                case 0x03: return Rpc(m);
+                case 0x0E: return Islem(m);
+                // Attention: acknowledged. Mono 6.8 sends none on Cancel()/timeout (it drops the connection instead).
+                case 0x06: var w = new Yazici(); w.Done(0xFD, 0x20, 0, 0); return w.ToArray();
+                default: var e = new Yazici(); e.Hata("Unsupported TDS message type " + tip); e.Done(0xFD, 0x02, 0, 0); return e.ToArray();
+            }
+        }
+
+        // A MARS session leaves the connection and its SQLite connection to the connection's own session.
+        public void Dispose()
+        {
+            if (ana != this) return;
+            try { istemci.Close(); } catch { }
+            lock (db) try { db.Dispose(); } catch { }
+        }
 
         // ---- packets ----
         byte[] MesajOku(out byte tip, out byte durum)
@@ -97,11 +124,14 @@ namespace SqlServerStandIn
         }
 
         // ---- PRELOGIN / LOGIN7 ----
-        static byte[] OnGiris()
+        byte[] OnGiris(byte[] m)
         {
-            // options: VERSION(6) ENCRYPT(1)=NOT_SUP INSTOPT(1) THREADID(0) MARS(1)=0
+            // MARS is spoken when the client asks for it (option 4 = 1)
+            for (int i = 0; i + 4 < m.Length && m[i] != 0xFF; i += 5)
+                if (m[i] == 4) { int o = (m[i + 1] << 8) | m[i + 2]; mars = o < m.Length && m[o] == 1; }
+            // options: VERSION(6) ENCRYPT(1)=NOT_SUP INSTOPT(1) THREADID(0) MARS(1)
             var w = new Yazici();
-            byte[][] veri = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { 0 } };
+            byte[][] veri = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { (byte)(mars ? 1 : 0) } };
             int ofs = veri.Length * 5 + 1;
             for (int i = 0; i < veri.Length; i++) { w.B((byte)i); w.U16BE(ofs); w.U16BE(veri[i].Length); ofs += veri[i].Length; }
             w.B(0xFF);
@@ -115,12 +145,27 @@ namespace SqlServerStandIn
             if (paket >= 512 && paket <= 32767) paketBoyu = (int)paket;
             string vt = Encoding.Unicode.GetString(m, BitConverter.ToUInt16(m, 68), BitConverter.ToUInt16(m, 70) * 2);
             var w = new Yazici();
+            if (sifre != null && Sifre(m) != sifre)
+            {
+                string kullanici = Encoding.Unicode.GetString(m, BitConverter.ToUInt16(m, 40), BitConverter.ToUInt16(m, 42) * 2);
+                w.Hata("Login failed for user '" + kullanici + "'.", 18456, 14);
+                w.Done(0xFD, 0x02, 0, 0);
+                return w.ToArray();
+            }
             w.EnvChange(1, t => { t.BVarchar(vt); t.BVarchar("master"); });
             w.EnvChange(7, t => { t.B(5); t.Yaz(Harmanlama); t.B(0); });
             w.Uzunluklu(0xAD, t => { t.B(1); t.Yaz(new byte[] { 0x74, 0, 0, 0x04 }); t.BVarchar("Microsoft SQL Server"); t.Yaz(new byte[] { 11, 0, 0x08, 0x34 }); });
             w.EnvChange(4, t => { t.BVarchar(paketBoyu.ToString(CultureInfo.InvariantCulture)); t.BVarchar("4096"); });
             w.Done(0xFD, 0, 0, 0);
             return w.ToArray();
+        }
+
+        // LOGIN7 sends the password with each byte's nibbles swapped and XORed with 0xA5 (MS-TDS 2.2.6.4).
+        static string Sifre(byte[] m)
+        {
+            var b = new byte[BitConverter.ToUInt16(m, 46) * 2];
+            for (int i = 0; i < b.Length; i++) { int x = m[BitConverter.ToUInt16(m, 44) + i] ^ 0xA5; b[i] = (byte)((x >> 4) | ((x & 0xF) << 4)); }
+            return Encoding.Unicode.GetString(b);
         }
 
         // ---- RPC (sp_executesql) ----
@@ -207,7 +252,7 @@ namespace SqlServerStandIn
                 {
                     case 5: // begin
                         Komut("BEGIN");
-                        w.EnvChange(8, t => { t.B(8); t.I64(++islemNo); t.B(0); });
+                        w.EnvChange(8, t => { t.B(8); t.I64(++ana.islemNo); t.B(0); });
                         break;
                     case 7: case 8: // commit, rollback
                         {
@@ -216,8 +261,8 @@ namespace SqlServerStandIn
                             if (istek == 8 && ad.Length > 0) { Komut("ROLLBACK TO \"" + ad.Replace("\"", "\"\"") + "\""); break; }
                             if (istek == 7) Komut("COMMIT");
                             else try { Komut("ROLLBACK"); } catch (SqlHatasi) { } // SQLite may have rolled it back already
-                            w.EnvChange((byte)(istek == 7 ? 9 : 10), t => { t.B(0); t.B(8); t.I64(islemNo); });
-                            if (yeniden) { Komut("BEGIN"); w.EnvChange(8, t => { t.B(8); t.I64(++islemNo); t.B(0); }); }
+                            w.EnvChange((byte)(istek == 7 ? 9 : 10), t => { t.B(0); t.B(8); t.I64(ana.islemNo); });
+                            if (yeniden) { Komut("BEGIN"); w.EnvChange(8, t => { t.B(8); t.I64(++ana.islemNo); t.B(0); }); }
                             break;
                         }
                     case 9: // save

@@ -19,14 +19,19 @@ namespace SqlServerStandIn
         readonly TcpListener dinleyici;
         readonly SqliteConnection yonetici; // keeps the database alive and runs setup SQL
         readonly List<TdsOturum> oturumlar = new List<TdsOturum>();
+        readonly string sifre;
         Thread kabul;
         volatile bool bitti;
 
         static TdsSunucu() => Batteries_V2.Init();
 
-        /// <summary>Binds 127.0.0.1:port at once (0 = a free port, see Port); Start() begins answering.</summary>
-        public TdsSunucu(int port = 0)
+        /// <summary>
+        /// Binds 127.0.0.1:port at once (0 = a free port, see Port); Start() begins answering. With a password
+        /// set, a login with any other password is refused as SQL Server refuses it; with none, any login is taken.
+        /// </summary>
+        public TdsSunucu(int port = 0, string sifre = null)
         {
+            this.sifre = sifre;
             VeritabaniYolu = Path.Combine(Path.GetTempPath(), "sqlserver-standin-" + Guid.NewGuid().ToString("N") + ".db");
             yonetici = SqliteAc();
             SqliteMotoru.Calistir(yonetici, "PRAGMA journal_mode=WAL", null);
@@ -68,7 +73,7 @@ namespace SqlServerStandIn
                 try
                 {
                     c.NoDelay = true;
-                    var o = new TdsOturum(c, SqliteAc());
+                    var o = new TdsOturum(c, SqliteAc(), sifre);
                     lock (oturumlar) oturumlar.Add(o);
                     new Thread(() => { o.Calis(); lock (oturumlar) oturumlar.Remove(o); }) { IsBackground = true }.Start();
                 }
@@ -89,12 +94,16 @@ namespace SqlServerStandIn
             foreach (var ek in new[] { "", "-wal", "-shm" }) try { File.Delete(VeritabaniYolu + ek); } catch { }
         }
 
-        /// <summary>SqlServer.exe [port]: the port comes from the argument, else SQLSERVER_STANDIN_PORT.</summary>
+        /// <summary>
+        /// SqlServer.exe [port [password]]: the port comes from the argument, else SQLSERVER_STANDIN_PORT; the
+        /// password from the argument, else SQLSERVER_STANDIN_PASSWORD (none: any login).
+        /// </summary>
         public static int Main(string[] args)
         {
             string p = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_PORT");
-            if (!int.TryParse(p, out int port)) { Console.Error.WriteLine("usage: SqlServer.exe PORT (or set SQLSERVER_STANDIN_PORT)"); return 2; }
-            using (var s = new TdsSunucu(port))
+            if (!int.TryParse(p, out int port)) { Console.Error.WriteLine("usage: SqlServer.exe PORT [PASSWORD] (or set SQLSERVER_STANDIN_PORT, SQLSERVER_STANDIN_PASSWORD)"); return 2; }
+            string sifre = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_PASSWORD");
+            using (var s = new TdsSunucu(port, sifre))
             {
                 s.Start();
                 Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:" + s.Port + " (SQLite " + s.VeritabaniYolu + ")");

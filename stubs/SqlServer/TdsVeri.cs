@@ -33,9 +33,10 @@ namespace SqlServerStandIn
 
         public void Done(byte token, ushort durum, ushort komut, long adet) { B(token); U16(durum); U16(komut); I64(adet); }
 
-        public void Hata(string mesaj) => Uzunluklu(0xAA, t =>
+        // class 16: a user error, SqlException on the client; a refused login is 18456, class 14
+        public void Hata(string mesaj, int no = 50000, byte sinif = 16) => Uzunluklu(0xAA, t =>
         {
-            t.I32(50000); t.B(1); t.B(16); // number, state, class 16: a user error, SqlException on the client
+            t.I32(no); t.B(1); t.B(sinif); // number, state, class
             t.UsVarchar(mesaj.Length > 4000 ? mesaj.Substring(0, 4000) : mesaj);
             t.BVarchar("SQLSERVER-STANDIN"); t.BVarchar(""); t.I32(1);
         });

@@ -103,8 +103,6 @@ namespace Kutuphaneler.Tests
                 "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
             Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 2.5, false, "SP1"));
             Assert.False(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 3, "B", "SR8", "", 1, false, ""));   // no movement on line 3
-            // With no row sqloku_sorgu leaves its reader open; the stand-in has no MARS, so close before the next command.
-            mytype.SqlBaglanti.Close();
             Assert.Equal("A|SR9|S2|12|2024-03-05 00:00:00|C|2.5|0|F1|B|C1|1|2|SP1", Oku(s, "SELECT KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, GCKOD, MIKTAR, MIKTAR2, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO FROM TBLSERITRA"));
             Assert.True(NetOpenIslemleri.SayimEkle("S1", T, 1, 0, 5, false));
             Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));
@@ -152,8 +150,8 @@ namespace Kutuphaneler.Tests
             var p = k.CekSenetKayitlari[2]; var e = p.Evraklar.Single();
             Assert.Equal("csMSEN ektParcaliTahsilat S9 C1/C1 50 K1 051030/051030 P1", $"{p.Tip} {p.KaydetmeTipi} {e.SC_NO} {e.SC_VERENK}/{e.SC_VERILENK} {e.Tutar} {e.KasaKodu} {e.SC_CIKTRH:ddHHmm}/{e.KayitTarihi:ddHHmm} {e.Plasiyer_Kodu}");
             // After the save: 121 accounts take the document date; the note of C1 loses its issue fields.
-            Assert.Equal("121.01|2024-03-02|2024-03-02;120.01|2024-03-01|2024-03-02", Oku(s, "SELECT * FROM TBLMUHAGEC"));
-            Assert.Equal("S9|C1||;S9|C2|C2|2024-03-05", Oku(s, "SELECT * FROM TBLMSEN"));
+            Assert.Equal("121.01|2024-03-02 00:00:00|2024-03-02 00:00:00;120.01|2024-03-01 00:00:00|2024-03-02 00:00:00", Oku(s, "SELECT * FROM TBLMUHAGEC"));
+            Assert.Equal("S9|C1||;S9|C2|C2|2024-03-05 00:00:00", Oku(s, "SELECT * FROM TBLMSEN"));
             Assert.Empty(MesajKutulari.Metinler);
         }
 

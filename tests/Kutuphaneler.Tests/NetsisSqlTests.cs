@@ -146,8 +146,6 @@ namespace Kutuphaneler.Tests
             Assert.Null(sqlsorgularım.sqloku_komut_nesne(Komut(q, "S2"), false));
             Assert.Equal("", sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S2'", false));
             Assert.Null(sqlsorgularım.sqloku_komut_nesne(Komut(q, "S9"), false));
-            // With no row the reader above stays open; the stand-in has no MARS, so close before the next command.
-            mytype.SqlBaglanti.Close();
             Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
         }
 

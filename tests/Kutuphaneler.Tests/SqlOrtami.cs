@@ -4,8 +4,8 @@ using SqlServerStandIn;
 
 namespace Kutuphaneler.Tests
 {
-    // Each test gets a fresh SQL Server stand-in (stubs/SqlServer) with an empty database, and the
-    // library's shared connection is opened on it as a caller would.
+    // Each test gets a fresh SQL Server stand-in (stubs/SqlServer) with an empty database, which takes
+    // only the password "sifre", and the library's shared connection is opened on it as a caller would.
     public static class SqlOrtami
     {
         static TdsSunucu sunucu;
@@ -34,7 +34,7 @@ namespace Kutuphaneler.Tests
         public static TdsSunucu YeniSunucu(params string[] tsql)
         {
             sunucu?.Dispose();
-            sunucu = new TdsSunucu(0);
+            sunucu = new TdsSunucu(0, "sifre");
             sunucu.Start();
             foreach (string komut in tsql) sunucu.Calistir(komut);
             return sunucu;
