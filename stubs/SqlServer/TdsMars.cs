@@ -26,11 +26,11 @@ namespace SqlServerStandIn
             {
                 while (true)
                 {
-                    byte[] h = Oku(16);
+                    byte[] h = TdsOturum.TamOku(ag, 16);
                     if (h == null || h[0] != 0x53) return;
                     ushort sid = BitConverter.ToUInt16(h, 2);
                     uint pencere = BitConverter.ToUInt32(h, 12);
-                    byte[] veri = Oku((int)BitConverter.ToUInt32(h, 4) - 16);
+                    byte[] veri = TdsOturum.TamOku(ag, (int)BitConverter.ToUInt32(h, 4) - 16);
                     if (veri == null) return;
                     oturumlar.TryGetValue(sid, out SmpAkisi a);
                     switch (h[1])
@@ -54,14 +54,6 @@ namespace SqlServerStandIn
                 }
             }
             finally { foreach (var a in oturumlar.Values) a.Kapat(); }
-        }
-
-        byte[] Oku(int n)
-        {
-            if (n < 0) return null;
-            var b = new byte[n];
-            for (int o = 0; o < n;) { int k = ag.Read(b, o, n - o); if (k <= 0) return null; o += k; }
-            return b;
         }
 
         /// <summary>Writes one SMP packet (header, then data) whole, whichever session's thread sends it.</summary>

@@ -90,18 +90,20 @@ namespace SqlServerStandIn
             var ms = new MemoryStream();
             while (true)
             {
-                byte[] h = TamOku(8);
+                byte[] h = TamOku(ag, 8);
                 if (h == null) return null;
                 if (ms.Length == 0) { tip = h[0]; durum = h[1]; }
-                byte[] g = TamOku(((h[2] << 8) | h[3]) - 8);
+                byte[] g = TamOku(ag, ((h[2] << 8) | h[3]) - 8);
                 if (g == null) return null;
                 ms.Write(g, 0, g.Length);
                 if ((h[1] & 1) != 0) return ms.ToArray();
             }
         }
 
-        byte[] TamOku(int n)
+        /// <summary>Reads exactly n bytes, or null when the stream ends first (or n is negative).</summary>
+        internal static byte[] TamOku(Stream ag, int n)
         {
+            if (n < 0) return null;
             var b = new byte[n];
             for (int o = 0; o < n;) { int k = ag.Read(b, o, n - o); if (k <= 0) return null; o += k; }
             return b;
