@@ -84,11 +84,12 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(tablo);
             }
-            catch
+            catch (Exception hata)
             {
                 // On a failed Fill, da1 becomes null, so the Dispose in finally throws. Its catch
-                // then closes the shared connection a second time. The error is swallowed and the
+                // then closes the shared connection a second time. The error is shown and the
                 // table stays cleared or partly filled.
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null; 
                 try { mytype.SqlBaglanti.Close(); } catch { }
               
@@ -118,8 +119,9 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(dtsource);
             }
-            catch
+            catch (Exception hata)
             {
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null; 
             }
             finally
@@ -149,8 +151,9 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(tablo);
             }
-            catch
+            catch (Exception hata)
             {
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null;
                 try { mytype.SqlBaglanti.Close(); }
                 catch { }

@@ -172,13 +172,15 @@ namespace Kutuphaneler.Tests
             var t = new DataTable();
             Datatable_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT STOK_KODU FROM TBLSTHAR");
             Datatable_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK");
-            Assert.Equal(0, t.Rows.Count);                                                   // cleared, error swallowed
+            Assert.Equal(0, t.Rows.Count);                                                   // cleared, error shown
             Assert.Equal(0, Datatable_islem.data_tablo_doldur_sql_d_source_met(Komut("SELECT X FROM YOK")).Rows.Count);
+            Datatable_islem.data_tablo_doldur_sql_d_source_met_NetsisTurkceSorunu(t, "SELECT X FROM YOK");
             Datatable_islem.data_table_doldur_sql_manual_liste(t, "SELECT X FROM YOK", 1);   // always shown
             NetsisIslemlerSql.KurKaydet(new DateTime(2024, 3, 1), 1, 30, 31);                // no DOVIZ: check and insert both shown
-            Assert.Equal(3, MesajKutulari.Metinler.Count);
-            Assert.StartsWith("Hata Table To Sql for met. mod Manual: ", MesajKutulari.Metinler[0]);
-            Assert.Contains("DOVIZ", MesajKutulari.Metinler[2]);
+            Assert.Equal(6, MesajKutulari.Metinler.Count);
+            Assert.All(MesajKutulari.Metinler.Take(3), m => Assert.Matches("^: .*YOK", m));  // the three fills
+            Assert.StartsWith("Hata Table To Sql for met. mod Manual: ", MesajKutulari.Metinler[3]);
+            Assert.Contains("DOVIZ", MesajKutulari.Metinler[5]);
         }
     }
 }
