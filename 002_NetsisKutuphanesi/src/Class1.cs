@@ -383,7 +383,7 @@ namespace Netsis_Kutuphanesi
             if (conn.State.ToString() == "Closed") { conn.Open(); }
             komut.Connection = conn;
             string deger;
-            SqlDataReader dr1;
+            SqlDataReader dr1 = null;
             try
             {  dr1 = komut.ExecuteReader();
                 dr1.Read();
@@ -408,6 +408,7 @@ namespace Netsis_Kutuphanesi
                
                 if (hata_goster == true) { MessageBox.Show(hata.Message.ToString()); }
                 deger = "";
+                if (dr1 != null) { dr1.Close(); }
                 dr1 = null;
                 return null;
             }
@@ -426,8 +427,7 @@ namespace Netsis_Kutuphanesi
                  dr1 = dr.ExecuteReader();
                 dr1.Read();
                 deger = dr1.GetValue(0).ToString();
-                // Closing the shared connection also ends the reader. On failure the connection
-                // stays open.
+                // Closing the shared connection also ends the reader. The catch closes it too.
                 mytype.SqlBaglanti.Close();
                 return deger;
             }
@@ -435,6 +435,7 @@ namespace Netsis_Kutuphanesi
             {
                 if (hata_goster == true) { MessageBox.Show(hata.Message.ToString()); }
                 deger = "";
+                mytype.SqlBaglanti.Close();
                 // Returns null, not the "" just set, on any error, including an empty result.
                 return null;
             }

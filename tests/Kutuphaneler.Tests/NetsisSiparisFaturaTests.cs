@@ -302,7 +302,7 @@ namespace Kutuphaneler.Tests
         public void UrunDeposu_KartDeposuYoksaAnaDepo()
         {
             var k = Ac("CREATE TABLE TBLSTSABIT (STOK_KODU VARCHAR(35), DEPO_KODU INT)", "INSERT INTO TBLSTSABIT VALUES ('A',7), ('C',NULL)");
-            // C: no depot on its card, B: no card (its reader stays open, so A's lookup needs MARS).
+            // C: no depot on its card, B: no card.
             NetOpenIslemleri.siparisKaydetUrunDepo("C1", T, T, "", "U1", "", "", "", Tablo("C|1||1|1|1", "B|1||1|1|1", "A|1||1|1|1"), 4, true, false, "", "", "", "", "");
             Assert.Equal("C:4,B:4,A:7", string.Join(",", k.Faturalar[0].Kalemler.Select(x => x.StokKodu + ":" + x.DEPO_KODU)));
         }

@@ -149,6 +149,18 @@ namespace Kutuphaneler.Tests
             Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
         }
 
+        [Fact] // no row: the reader is closed, so the same command runs again and sqloku_sorgu closes as on success
+        public void SatirYokOkuyucuKapanir()
+        {
+            SqlOrtami.NetsisBaglan(Har, HarSatir);
+            SqlCommand k = Komut("SELECT MIKTAR FROM TBLSTHAR WHERE STOK_KODU=@P0", "S9");
+            Assert.Null(sqlsorgularım.sqloku_komut_nesne(k, false));
+            k.Parameters[0].Value = "S1";
+            Assert.Equal("2", sqlsorgularım.sqloku_komut_nesne(k, false));
+            Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
+            Assert.Equal(ConnectionState.Closed, mytype.SqlBaglanti.State);
+        }
+
         [Fact] // a SQL error is shown only when asked; the results say it failed
         public void SqlHatasiIstenirseGosterilir()
         {
