@@ -183,9 +183,18 @@ namespace Netsis_Kutuphanesi
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                if (kalem != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                }
+                if (ust != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                }
+                if (fatura != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                }
             }
         }
 
@@ -452,9 +461,18 @@ namespace Netsis_Kutuphanesi
                 {
                     // Only the last line object is held in kalem, so it is the only line released
                     // here.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)
@@ -716,9 +734,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)
@@ -953,9 +980,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)

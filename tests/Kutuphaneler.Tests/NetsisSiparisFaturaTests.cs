@@ -281,6 +281,16 @@ namespace Kutuphaneler.Tests
             }
         }
 
+        [Fact] // no line at all: saved, and the number comes back without an error box
+        public void Satirlar_SatirsizSiparisKaydedilirNumaraDoner()
+        {
+            var k = Ac();
+            Assert.Equal("S1", NetOpenIslemleri.siparisKaydet("C1", T, T, "", "S1", "", "", "", 1, Tablo("|1||1|1|1"), "", false));
+            Assert.Equal("S2", NetOpenIslemleri.siparisKaydetUrunDepo("C1", T, T, "", "S2", "", "", "", Tablo(), 1, false, false, "", "", "", "", ""));
+            Assert.Equal(2, k.Faturalar.Count);
+            Assert.Empty(MesajKutulari.Metinler);
+        }
+
         [Fact]
         public void KosulluFiyat_AcikHesaplar_KapaliKoduSiler()
         {
@@ -332,6 +342,17 @@ namespace Kutuphaneler.Tests
             Assert.StartsWith(kutu + "Belge numarası zaten kayıtlı: ftSFat F1\n Hata Kaynağı :", m[0]);
             Assert.StartsWith(kutu + "Belge bulunamadı: ftSSip YOK C1\n Hata Kaynağı :", m[1]);
             Assert.StartsWith(kutu + "Belge bulunamadı: ftSFat YOK C1\n Hata Kaynağı :", m[2]);
+        }
+
+        [Fact] // no company: the real error comes out, not a failed release of the objects never made
+        public void HostHatasi_SirketAcilmadanAsilHataGosterilir()
+        {
+            Ac();
+            NetOpenIslemleri.kernel = null;
+            Assert.Throws<NullReferenceException>(() => NetOpenIslemleri.MusteriSiparisiKaydet());
+            foreach (int i in new[] { 0, 1, 7 }) Assert.Equal("", Kaydeticiler[i]("", "", Tablo("A|1||1|1|1")));
+            Assert.Equal(3, MesajKutulari.Metinler.Count);
+            Assert.All(MesajKutulari.Metinler, m => Assert.StartsWith("Hata Oluştu Netopenx: Hata Oluştu Netsis Openx Hata Detayı : \nObject reference not set", m));
         }
     }
 }
