@@ -307,13 +307,23 @@ namespace Netsis_Kutuphanesi
                             {
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -322,7 +332,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString());
                                 break;
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                break;
+                            }
 
                         }
                         // The flag is set before the six discounts so they are stored in this
@@ -604,7 +619,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                                 urunkacli = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -615,7 +635,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) * kalitcarpan;
                             }
 
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -626,7 +651,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString())/kalitcarpan;
                                 break;
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                break;
+                            }
 
                         }
                         kalem.Isk_Flag = TFatKalemIskTipi.fkitOran;
@@ -840,25 +870,37 @@ namespace Netsis_Kutuphanesi
                     }
                     kalem = fatura.kalemYeni(malzemekod);
                     kalem.DEPO_KODU = depokod;
-                    // Failures setting the unit, quantity or price are ignored, and the line is
-                    // saved with whatever values it already holds.
+                    // Failures setting the unit, quantity or price are counted and shown in the
+                    // prompt below before the line is saved.
                     try
                     {
                         kalem.Olcubr = brmsira;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Birimi Hatalı! \n ";
+                    }
 
                     try
                     {
                         kalem.STra_GCMIK = miktar;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Miktarı Hatalı! \n ";
+                    }
 
                     try
                     {
                         kalem.STra_BF =brmfiyat;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Fiyatı Hatalı! \n ";
+                    }
 
 
                     kalem.Isk_Flag = TFatKalemIskTipi.fkitOran;

@@ -281,6 +281,16 @@ namespace Kutuphaneler.Tests
             }
         }
 
+        [Fact]
+        public void Satirlar_SiparisteOkunamayanHucreSayilirSorulur()
+        {
+            Ac();
+            for (int i = 0; i < 2; i++)
+                Assert.NotEqual("", Kaydeticiler[i]("", "", Tablo("A|1||1|x|5", "B|x||1|1|5", "C|2||1|1|y")));
+            Assert.Equal(Enumerable.Repeat("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n"
+                + "1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n ", 2), MesajKutulari.Metinler);
+        }
+
         [Fact] // no line at all: saved, and the number comes back without an error box
         public void Satirlar_SatirsizSiparisKaydedilirNumaraDoner()
         {
