@@ -283,6 +283,7 @@ namespace Netsis_Kutuphanesi
 
                     int hatasay = 0;
                     string hatalar = "";
+                    int kalemsayisi = 0;
                     if (kosulhesapla)
                     {
                         // Conditions are prepared and the header condition is calculated before
@@ -302,6 +303,7 @@ namespace Netsis_Kutuphanesi
                         {
 
                             kalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
+                            kalemsayisi = kalemsayisi + 1;
                             kalem.DEPO_KODU = depokod;
                             try
                             {
@@ -424,8 +426,9 @@ namespace Netsis_Kutuphanesi
                     if (kosulhesapla)
                     {
 
-                        // Line conditions are calculated by row index once all lines exist.
-                        for (int i = 0; i < tablo.Rows.Count; i++)
+                        // Line conditions are calculated by line index once all lines exist; rows
+                        // with an empty stock code have no line.
+                        for (int i = 0; i < kalemsayisi; i++)
                         {
                             fatura.KosulKalemHesapla(i);
                         }

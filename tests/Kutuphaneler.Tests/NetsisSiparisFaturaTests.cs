@@ -319,6 +319,14 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void KosulluFiyat_BosStokKodluSatirKalemSirasiniKaydirmaz()
+        {
+            var k = Ac("CREATE TABLE TBLCASABIT (CARI_KOD VARCHAR(15), KOSULKODU VARCHAR(8))", "INSERT INTO TBLCASABIT VALUES ('C1','K7')");
+            NetOpenIslemleri.siparisKaydet("C1", T, T, "", "SA", "", "", "", 1, Tablo("|1||1|1|1", "A|1||1|1|1"), "", true);
+            Assert.Equal("KosullariHazirla,KosulUstHesapla,KosulKalemHesapla(0)", string.Join(",", k.Faturalar[0].Hesaplamalar));
+        }
+
+        [Fact]
         public void UrunDeposu_KartDeposuYoksaAnaDepo()
         {
             var k = Ac("CREATE TABLE TBLSTSABIT (STOK_KODU VARCHAR(35), DEPO_KODU INT)", "INSERT INTO TBLSTSABIT VALUES ('A',7), ('C',NULL)");
