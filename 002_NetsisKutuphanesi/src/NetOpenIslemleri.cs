@@ -1064,13 +1064,12 @@ namespace Netsis_Kutuphanesi
             // Cleared first so the report only holds errors from this call.
             SiparisIrsaliyeKaydetRapor = "";
             string donut = "";
+            NetOpenX50.Fatura fat = null;
+            NetOpenX50.Fatura fat2 = null;
+            FatUst ust = null;
+            FatKalem kalem = null;
             try
             {
-                NetOpenX50.Fatura fat = null;
-                NetOpenX50.Fatura fat2 = null;
-                FatUst ust = null;
-                FatKalem kalem = null;
-
                 fat = kernel.yeniFatura(sirket, TFaturaTip.ftSSip);
                 // The order is looked up by number and customer. The header must be read before
                 // OkuKalem loads that order's lines.
@@ -1123,6 +1122,18 @@ namespace Netsis_Kutuphanesi
                 if (mesajgoster)
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + ex.Message + "\n Hata Kaynağı :" + ex.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                if (ust != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                }
+                if (fat2 != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fat2);
+                }
+                if (fat != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fat);
                 }
                 string donut1 = "";
                 return donut1;
