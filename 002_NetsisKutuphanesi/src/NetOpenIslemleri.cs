@@ -13,15 +13,16 @@ namespace Netsis_Kutuphanesi
 
 
         /// <summary>
-        /// Connection settings read by SirketAc; they must be assigned before it is called.
+        /// Connection settings read by SirketAc; they must be assigned before it is called (the
+        /// SQL user and password default to TEMELSET and an empty password).
         /// </summary>
         public static string netsiskulad;
         public static string netsissifre;
         public static string netsissirket;
         public static string netsisVeritabani;
         public static string netsissqladi;
-        public static string netsissqlkullanici;
-        public static string netsissqlsifre;
+        public static string netsissqlkullanici = "TEMELSET";
+        public static string netsissqlsifre = "";
         public static int netsisSube;
 
 
@@ -78,7 +79,7 @@ namespace Netsis_Kutuphanesi
                 // than pointing at the previous company.
                 sirket = null;
 
-                sirket = kernel.yeniSirket(NetOpenX50.TVTTipi.vtMSSQL, netsisVeritabani, "TEMELSET", "", netsiskulad, netsissifre, netsisSube);
+                sirket = kernel.yeniSirket(NetOpenX50.TVTTipi.vtMSSQL, netsisVeritabani, netsissqlkullanici, netsissqlsifre, netsiskulad, netsissifre, netsisSube);
 
                 return true;
             }
