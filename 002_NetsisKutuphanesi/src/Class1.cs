@@ -84,11 +84,12 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(tablo);
             }
-            catch
+            catch (Exception hata)
             {
                 // On a failed Fill, da1 becomes null, so the Dispose in finally throws. Its catch
-                // then closes the shared connection a second time. The error is swallowed and the
+                // then closes the shared connection a second time. The error is shown and the
                 // table stays cleared or partly filled.
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null; 
                 try { mytype.SqlBaglanti.Close(); } catch { }
               
@@ -118,8 +119,9 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(dtsource);
             }
-            catch
+            catch (Exception hata)
             {
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null; 
             }
             finally
@@ -149,8 +151,9 @@ namespace Netsis_Kutuphanesi
             {
                 da1.Fill(tablo);
             }
-            catch
+            catch (Exception hata)
             {
+                MessageBox.Show(hata.Message.ToString());
                 da1 = null;
                 try { mytype.SqlBaglanti.Close(); }
                 catch { }
@@ -380,7 +383,7 @@ namespace Netsis_Kutuphanesi
             if (conn.State.ToString() == "Closed") { conn.Open(); }
             komut.Connection = conn;
             string deger;
-            SqlDataReader dr1;
+            SqlDataReader dr1 = null;
             try
             {  dr1 = komut.ExecuteReader();
                 dr1.Read();
@@ -405,6 +408,7 @@ namespace Netsis_Kutuphanesi
                
                 if (hata_goster == true) { MessageBox.Show(hata.Message.ToString()); }
                 deger = "";
+                if (dr1 != null) { dr1.Close(); }
                 dr1 = null;
                 return null;
             }
@@ -423,8 +427,7 @@ namespace Netsis_Kutuphanesi
                  dr1 = dr.ExecuteReader();
                 dr1.Read();
                 deger = dr1.GetValue(0).ToString();
-                // Closing the shared connection also ends the reader. On failure the connection
-                // stays open.
+                // Closing the shared connection also ends the reader. The catch closes it too.
                 mytype.SqlBaglanti.Close();
                 return deger;
             }
@@ -432,6 +435,7 @@ namespace Netsis_Kutuphanesi
             {
                 if (hata_goster == true) { MessageBox.Show(hata.Message.ToString()); }
                 deger = "";
+                mytype.SqlBaglanti.Close();
                 // Returns null, not the "" just set, on any error, including an empty result.
                 return null;
             }

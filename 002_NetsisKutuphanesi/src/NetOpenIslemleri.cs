@@ -13,15 +13,16 @@ namespace Netsis_Kutuphanesi
 
 
         /// <summary>
-        /// Connection settings read by SirketAc; they must be assigned before it is called.
+        /// Connection settings read by SirketAc; they must be assigned before it is called (the
+        /// SQL user and password default to TEMELSET and an empty password).
         /// </summary>
         public static string netsiskulad;
         public static string netsissifre;
         public static string netsissirket;
         public static string netsisVeritabani;
         public static string netsissqladi;
-        public static string netsissqlkullanici;
-        public static string netsissqlsifre;
+        public static string netsissqlkullanici = "TEMELSET";
+        public static string netsissqlsifre = "";
         public static int netsisSube;
 
 
@@ -78,7 +79,7 @@ namespace Netsis_Kutuphanesi
                 // than pointing at the previous company.
                 sirket = null;
 
-                sirket = kernel.yeniSirket(NetOpenX50.TVTTipi.vtMSSQL, netsisVeritabani, "TEMELSET", "", netsiskulad, netsissifre, netsisSube);
+                sirket = kernel.yeniSirket(NetOpenX50.TVTTipi.vtMSSQL, netsisVeritabani, netsissqlkullanici, netsissqlsifre, netsiskulad, netsissifre, netsisSube);
 
                 return true;
             }
@@ -183,9 +184,18 @@ namespace Netsis_Kutuphanesi
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                if (kalem != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                }
+                if (ust != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                }
+                if (fatura != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                }
             }
         }
 
@@ -274,6 +284,7 @@ namespace Netsis_Kutuphanesi
 
                     int hatasay = 0;
                     string hatalar = "";
+                    int kalemsayisi = 0;
                     if (kosulhesapla)
                     {
                         // Conditions are prepared and the header condition is calculated before
@@ -293,18 +304,29 @@ namespace Netsis_Kutuphanesi
                         {
 
                             kalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
+                            kalemsayisi = kalemsayisi + 1;
                             kalem.DEPO_KODU = depokod;
                             try
                             {
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -313,7 +335,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString());
                                 break;
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                break;
+                            }
 
                         }
                         // The flag is set before the six discounts so they are stored in this
@@ -400,8 +427,9 @@ namespace Netsis_Kutuphanesi
                     if (kosulhesapla)
                     {
 
-                        // Line conditions are calculated by row index once all lines exist.
-                        for (int i = 0; i < tablo.Rows.Count; i++)
+                        // Line conditions are calculated by line index once all lines exist; rows
+                        // with an empty stock code have no line.
+                        for (int i = 0; i < kalemsayisi; i++)
                         {
                             fatura.KosulKalemHesapla(i);
                         }
@@ -452,9 +480,18 @@ namespace Netsis_Kutuphanesi
                 {
                     // Only the last line object is held in kalem, so it is the only line released
                     // here.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)
@@ -586,7 +623,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                                 urunkacli = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -597,7 +639,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) * kalitcarpan;
                             }
 
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                break;
+                            }
 
                             try
                             {
@@ -608,7 +655,12 @@ namespace Netsis_Kutuphanesi
                                 kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString())/kalitcarpan;
                                 break;
                             }
-                            catch { break; }
+                            catch
+                            {
+                                hatasay = hatasay + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                break;
+                            }
 
                         }
                         kalem.Isk_Flag = TFatKalemIskTipi.fkitOran;
@@ -716,9 +768,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)
@@ -813,25 +874,37 @@ namespace Netsis_Kutuphanesi
                     }
                     kalem = fatura.kalemYeni(malzemekod);
                     kalem.DEPO_KODU = depokod;
-                    // Failures setting the unit, quantity or price are ignored, and the line is
-                    // saved with whatever values it already holds.
+                    // Failures setting the unit, quantity or price are counted and shown in the
+                    // prompt below before the line is saved.
                     try
                     {
                         kalem.Olcubr = brmsira;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Birimi Hatalı! \n ";
+                    }
 
                     try
                     {
                         kalem.STra_GCMIK = miktar;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Miktarı Hatalı! \n ";
+                    }
 
                     try
                     {
                         kalem.STra_BF =brmfiyat;
                     }
-                    catch { }
+                    catch
+                    {
+                        hatasay = hatasay + 1;
+                        hatalar = hatalar + "1.Satırda Fiyatı Hatalı! \n ";
+                    }
 
 
                     kalem.Isk_Flag = TFatKalemIskTipi.fkitOran;
@@ -953,9 +1026,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (kalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
+                    }
+                    if (ust != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
             }
             catch (Exception exc)
@@ -983,13 +1065,12 @@ namespace Netsis_Kutuphanesi
             // Cleared first so the report only holds errors from this call.
             SiparisIrsaliyeKaydetRapor = "";
             string donut = "";
+            NetOpenX50.Fatura fat = null;
+            NetOpenX50.Fatura fat2 = null;
+            FatUst ust = null;
+            FatKalem kalem = null;
             try
             {
-                NetOpenX50.Fatura fat = null;
-                NetOpenX50.Fatura fat2 = null;
-                FatUst ust = null;
-                FatKalem kalem = null;
-
                 fat = kernel.yeniFatura(sirket, TFaturaTip.ftSSip);
                 // The order is looked up by number and customer. The header must be read before
                 // OkuKalem loads that order's lines.
@@ -1042,6 +1123,18 @@ namespace Netsis_Kutuphanesi
                 if (mesajgoster)
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + ex.Message + "\n Hata Kaynağı :" + ex.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                if (ust != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
+                }
+                if (fat2 != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fat2);
+                }
+                if (fat != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fat);
                 }
                 string donut1 = "";
                 return donut1;

@@ -282,6 +282,26 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void Satirlar_SiparisteOkunamayanHucreSayilirSorulur()
+        {
+            Ac();
+            for (int i = 0; i < 2; i++)
+                Assert.NotEqual("", Kaydeticiler[i]("", "", Tablo("A|1||1|x|5", "B|x||1|1|5", "C|2||1|1|y")));
+            Assert.Equal(Enumerable.Repeat("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n"
+                + "1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n ", 2), MesajKutulari.Metinler);
+        }
+
+        [Fact] // no line at all: saved, and the number comes back without an error box
+        public void Satirlar_SatirsizSiparisKaydedilirNumaraDoner()
+        {
+            var k = Ac();
+            Assert.Equal("S1", NetOpenIslemleri.siparisKaydet("C1", T, T, "", "S1", "", "", "", 1, Tablo("|1||1|1|1"), "", false));
+            Assert.Equal("S2", NetOpenIslemleri.siparisKaydetUrunDepo("C1", T, T, "", "S2", "", "", "", Tablo(), 1, false, false, "", "", "", "", ""));
+            Assert.Equal(2, k.Faturalar.Count);
+            Assert.Empty(MesajKutulari.Metinler);
+        }
+
+        [Fact]
         public void KosulluFiyat_AcikHesaplar_KapaliKoduSiler()
         {
             var k = Ac("CREATE TABLE TBLSIPAMAS (CARI_KODU VARCHAR(15), FATIRS_NO VARCHAR(15), KOSULKODU VARCHAR(8))",
@@ -299,10 +319,18 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void KosulluFiyat_BosStokKodluSatirKalemSirasiniKaydirmaz()
+        {
+            var k = Ac("CREATE TABLE TBLCASABIT (CARI_KOD VARCHAR(15), KOSULKODU VARCHAR(8))", "INSERT INTO TBLCASABIT VALUES ('C1','K7')");
+            NetOpenIslemleri.siparisKaydet("C1", T, T, "", "SA", "", "", "", 1, Tablo("|1||1|1|1", "A|1||1|1|1"), "", true);
+            Assert.Equal("KosullariHazirla,KosulUstHesapla,KosulKalemHesapla(0)", string.Join(",", k.Faturalar[0].Hesaplamalar));
+        }
+
+        [Fact]
         public void UrunDeposu_KartDeposuYoksaAnaDepo()
         {
             var k = Ac("CREATE TABLE TBLSTSABIT (STOK_KODU VARCHAR(35), DEPO_KODU INT)", "INSERT INTO TBLSTSABIT VALUES ('A',7), ('C',NULL)");
-            // C: no depot on its card, B: no card (its reader stays open, so A's lookup needs MARS).
+            // C: no depot on its card, B: no card.
             NetOpenIslemleri.siparisKaydetUrunDepo("C1", T, T, "", "U1", "", "", "", Tablo("C|1||1|1|1", "B|1||1|1|1", "A|1||1|1|1"), 4, true, false, "", "", "", "", "");
             Assert.Equal("C:4,B:4,A:7", string.Join(",", k.Faturalar[0].Kalemler.Select(x => x.StokKodu + ":" + x.DEPO_KODU)));
         }
@@ -332,6 +360,17 @@ namespace Kutuphaneler.Tests
             Assert.StartsWith(kutu + "Belge numarası zaten kayıtlı: ftSFat F1\n Hata Kaynağı :", m[0]);
             Assert.StartsWith(kutu + "Belge bulunamadı: ftSSip YOK C1\n Hata Kaynağı :", m[1]);
             Assert.StartsWith(kutu + "Belge bulunamadı: ftSFat YOK C1\n Hata Kaynağı :", m[2]);
+        }
+
+        [Fact] // no company: the real error comes out, not a failed release of the objects never made
+        public void HostHatasi_SirketAcilmadanAsilHataGosterilir()
+        {
+            Ac();
+            NetOpenIslemleri.kernel = null;
+            Assert.Throws<NullReferenceException>(() => NetOpenIslemleri.MusteriSiparisiKaydet());
+            foreach (int i in new[] { 0, 1, 7 }) Assert.Equal("", Kaydeticiler[i]("", "", Tablo("A|1||1|1|1")));
+            Assert.Equal(3, MesajKutulari.Metinler.Count);
+            Assert.All(MesajKutulari.Metinler, m => Assert.StartsWith("Hata Oluştu Netopenx: Hata Oluştu Netsis Openx Hata Detayı : \nObject reference not set", m));
         }
     }
 }

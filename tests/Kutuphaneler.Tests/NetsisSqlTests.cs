@@ -149,6 +149,18 @@ namespace Kutuphaneler.Tests
             Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
         }
 
+        [Fact] // no row: the reader is closed, so the same command runs again and sqloku_sorgu closes as on success
+        public void SatirYokOkuyucuKapanir()
+        {
+            SqlOrtami.NetsisBaglan(Har, HarSatir);
+            SqlCommand k = Komut("SELECT MIKTAR FROM TBLSTHAR WHERE STOK_KODU=@P0", "S9");
+            Assert.Null(sqlsorgularım.sqloku_komut_nesne(k, false));
+            k.Parameters[0].Value = "S1";
+            Assert.Equal("2", sqlsorgularım.sqloku_komut_nesne(k, false));
+            Assert.Null(sqlsorgularım.sqloku_sorgu("SELECT ADI FROM TBLSTHAR WHERE STOK_KODU='S9'", false));
+            Assert.Equal(ConnectionState.Closed, mytype.SqlBaglanti.State);
+        }
+
         [Fact] // a SQL error is shown only when asked; the results say it failed
         public void SqlHatasiIstenirseGosterilir()
         {
@@ -172,13 +184,15 @@ namespace Kutuphaneler.Tests
             var t = new DataTable();
             Datatable_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT STOK_KODU FROM TBLSTHAR");
             Datatable_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK");
-            Assert.Equal(0, t.Rows.Count);                                                   // cleared, error swallowed
+            Assert.Equal(0, t.Rows.Count);                                                   // cleared, error shown
             Assert.Equal(0, Datatable_islem.data_tablo_doldur_sql_d_source_met(Komut("SELECT X FROM YOK")).Rows.Count);
+            Datatable_islem.data_tablo_doldur_sql_d_source_met_NetsisTurkceSorunu(t, "SELECT X FROM YOK");
             Datatable_islem.data_table_doldur_sql_manual_liste(t, "SELECT X FROM YOK", 1);   // always shown
             NetsisIslemlerSql.KurKaydet(new DateTime(2024, 3, 1), 1, 30, 31);                // no DOVIZ: check and insert both shown
-            Assert.Equal(3, MesajKutulari.Metinler.Count);
-            Assert.StartsWith("Hata Table To Sql for met. mod Manual: ", MesajKutulari.Metinler[0]);
-            Assert.Contains("DOVIZ", MesajKutulari.Metinler[2]);
+            Assert.Equal(6, MesajKutulari.Metinler.Count);
+            Assert.All(MesajKutulari.Metinler.Take(3), m => Assert.Matches("^: .*YOK", m));  // the three fills
+            Assert.StartsWith("Hata Table To Sql for met. mod Manual: ", MesajKutulari.Metinler[3]);
+            Assert.Contains("DOVIZ", MesajKutulari.Metinler[5]);
         }
     }
 }
