@@ -134,7 +134,8 @@ namespace Logo_Kutuphanesi
                     try
                     {
                         // i counts only lines that were appended, so mylines[i] stays on the new
-                        // line. A failed append skips the row without moving i.
+                        // line. A failed append skips the row without moving i, and a row that
+                        // fails after its append moves i past its line in the catch.
                         if (mylines.AppendLine())
                         {
 
@@ -277,6 +278,7 @@ namespace Logo_Kutuphanesi
                     }
                     catch (Exception e)
                     {
+                        i = mylines.Count;
                         MessageBox.Show("Hata oluştu : " + e.Message + " \n Hata Konumu :" + e.InnerException, " Depo Fişi Satır Bilgi Aktarım Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     }

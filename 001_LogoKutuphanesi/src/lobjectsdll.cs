@@ -109,8 +109,9 @@ namespace Logo_Kutuphanesi
                 {
                     try
                     {
-                        // The line index i only advances when AppendLine succeeds and the row
-                        // completes, so dataDetay[i] always refers to the line just appended.
+                        // The line index i advances when AppendLine succeeds and the row
+                        // completes, or in the catch to the line count, so dataDetay[i] always
+                        // refers to the line just appended.
                         if (dataDetay.AppendLine())
                         {
                             string malzemeKodu = row[0].ToString();
@@ -283,7 +284,7 @@ namespace Logo_Kutuphanesi
                             i++;
                         }
                     }
-                    catch(Exception ex) { MessageBox.Show("Hata oluştu : " + ex.Message + " \n Hata Konumu :" + ex.InnerException, " Depo Fişi Satır Bilgi Aktarım Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Hand);  }
+                    catch(Exception ex) { i = dataDetay.Count; MessageBox.Show("Hata oluştu : " + ex.Message + " \n Hata Konumu :" + ex.InnerException, " Depo Fişi Satır Bilgi Aktarım Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Hand);  }
 
 
 
