@@ -157,9 +157,9 @@ namespace Logo_Kutuphanesi
                             }
 
                             string muhasebe_kodu = "153.01.018";
-                            // Whatever the query returns replaces the 153.01.018 default,
-                            // including null when the item has no account link of TYP 1.
-                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "')  AND TYP = 1 )", false);
+                            // The 153.01.018 default is kept when the item has no account link
+                            // of TYP 1 (the query returns null).
+                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "')  AND TYP = 1 )", false) ?? muhasebe_kodu;
 
 
                             double miktar = 0;

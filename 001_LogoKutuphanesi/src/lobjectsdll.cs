@@ -131,10 +131,9 @@ namespace Logo_Kutuphanesi
 
 
                             string glkodu = "153.01.018";
-                            // The fallback account code is overwritten by the query result even
-                            // when the query returns nothing. The value written to GL_CODE2 is
-                            // whatever sqloku_sorgu returns.
-                            glkodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "')  AND TYP = 1 )", false);
+                            // The fallback account code is kept when the item has no linked
+                            // account (sqloku_sorgu returns null).
+                            glkodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "')  AND TYP = 1 )", false) ?? glkodu;
 
                             double miktar = 0; try { miktar = Convert.ToDouble(row[1]); } catch { }
                              

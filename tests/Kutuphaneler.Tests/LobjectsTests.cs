@@ -68,7 +68,8 @@ namespace Kutuphaneler.Tests
             string[] adlar = Birimler.Split(' ');
             // M1's unit is AD.: price and total divided by the 12 AD. of line 2, weight of line 2.
             Assert.Equal("M1 3 AD. 10 30 12 1   13 153.01.001", Satir(fis, 0, adlar));
-            Assert.Equal("M2 2 KG 40 80 1 1 1  5 ", Satir(fis, 1, adlar));
+            // M2 has no linked account: the default one.
+            Assert.Equal("M2 2 KG 40 80 1 1 1  5 153.01.018", Satir(fis, 1, adlar));
             Assert.Equal("3 3", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP"));
             Assert.Equal("00000001 Nolu " + Tarih + " Tarihli  Fiş Eklendi", lo.donen_bilgi_hata);
         }
@@ -85,7 +86,7 @@ namespace Kutuphaneler.Tests
             string[] adlar = Birimler.Split(' ');
             // No unit conversion here: weight of line 1; M2's unit is its main unit.
             Assert.Equal("M1 3 AD. 120 360 1 1   1 153.01.001", Satir(fis, 0, adlar));
-            Assert.Equal("M2 2 KG 40 80 1 1   5 ", Satir(fis, 1, adlar));
+            Assert.Equal("M2 2 KG 40 80 1 1   5 153.01.018", Satir(fis, 1, adlar));
             Assert.Equal("1 1 2 2", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP", "DESTINDEX", "DESTCOSTGRP"));
         }
 
