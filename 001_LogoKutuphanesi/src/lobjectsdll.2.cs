@@ -141,8 +141,8 @@ namespace Logo_Kutuphanesi
 
                             string stokkodu = r[0].ToString();
                             // Quotes are doubled because the item code is pasted into LIKE clauses
-                            // as a literal. A % or _ in the code still acts as a wildcard.
-                            string stokkodu_sql = stokkodu.Replace("'", "''");
+                            // as a literal, and \, %, _ and [ are escaped for ESCAPE '\'.
+                            string stokkodu_sql = stokkodu.Replace("'", "''").Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[");
 
                             // 18 is kept when the VAT lookup throws. kdv__ is never written to the
                             // line.
@@ -150,7 +150,7 @@ namespace Logo_Kutuphanesi
 
                             try
                             {
-                                kdv__ = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "'", false));
+                                kdv__ = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\'", false));
                             }
                             catch
                             {
@@ -159,7 +159,7 @@ namespace Logo_Kutuphanesi
                             string muhasebe_kodu = "153.01.018";
                             // The 153.01.018 default is kept when the item has no account link
                             // of TYP 1 (the query returns null).
-                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "')  AND TYP = 1 )", false) ?? muhasebe_kodu;
+                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\')  AND TYP = 1 )", false) ?? muhasebe_kodu;
 
 
                             double miktar = 0;
@@ -204,7 +204,7 @@ namespace Logo_Kutuphanesi
                                     // reads the same whatever the culture. The query finds the
                                     // active PTYPE=2 price that covers tarih. If none is found,
                                     // Convert fails and the price stays 0.
-                                    fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "')", false));
+                                    fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\')", false));
 
                                 }
                                 catch
@@ -218,11 +218,11 @@ namespace Logo_Kutuphanesi
 
                             // A unit whose code starts with AD is preferred. Next comes the item's
                             // main unit, and the plain code AD is the last fallback.
-                            string birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ", false);
+                            string birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ", false);
 
                             if (birimi == null)
                             {
-                                birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE MAINUNIT=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ", false);
+                                birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE MAINUNIT=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ", false);
                             }
                             if (birimi == null)
                             {
@@ -247,7 +247,7 @@ namespace Logo_Kutuphanesi
                             {
                                 // The weight is read from unit line 1. A failed lookup or
                                 // conversion leaves it at 0 and does not stop the line.
-                                agirlik = Convert.ToDouble( sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ORDER BY IT.ITEMREF",false));
+                                agirlik = Convert.ToDouble( sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ORDER BY IT.ITEMREF",false));
                             }
                             catch
                             {

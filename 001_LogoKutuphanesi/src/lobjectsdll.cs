@@ -116,8 +116,9 @@ namespace Logo_Kutuphanesi
                         {
                             string malzemeKodu = row[0].ToString();
                             // Single quotes are doubled because the code is concatenated into SQL
-                            // literals. LIKE still treats % and _ in a code as wildcards.
-                            string malzemeKoduSql = malzemeKodu.Replace("'", "''");
+                            // literals, and \, %, _ and [ are escaped so that LIKE ... ESCAPE '\'
+                            // matches only this code.
+                            string malzemeKoduSql = malzemeKodu.Replace("'", "''").Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[");
 
                             // If the lookup fails or returns something that is not a number, the
                             // default of 18 is kept.
@@ -125,7 +126,7 @@ namespace Logo_Kutuphanesi
 
                             try
                             {
-                                vat = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "'", false));
+                                vat = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\'", false));
                             }
                             catch { }
 
@@ -133,7 +134,7 @@ namespace Logo_Kutuphanesi
                             string glkodu = "153.01.018";
                             // The fallback account code is kept when the item has no linked
                             // account (sqloku_sorgu returns null).
-                            glkodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "')  AND TYP = 1 )", false) ?? glkodu;
+                            glkodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\')  AND TYP = 1 )", false) ?? glkodu;
 
                             double miktar = 0; try { miktar = Convert.ToDouble(row[1]); } catch { }
                              
@@ -159,7 +160,7 @@ namespace Logo_Kutuphanesi
                                     try { fiyat = logo_rapor.anabrm_ortdeger_getir(malzemeKodu, mytype_logo.Sirketno, mytype_logo.Donemno); } catch { }
                                 }
                                 else {
-                                    try { fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "')", false)); }
+                                    try { fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\')", false)); }
                                     catch { }
                                 }
                             }
@@ -169,16 +170,16 @@ namespace Logo_Kutuphanesi
                             if (fiyat == 0)
                             {
 
-                                try { fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "')", false)); }
+                                try { fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day + "-" + tarih.Month + "-" + tarih.Year + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\')", false)); }
                                 catch { }
                             }
 
-                            String birim_ad = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ", false);
+                            String birim_ad = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ", false);
                             // Unit resolution prefers a unit whose code starts with "AD", then
                             // line 1 of the item's unit set, and otherwise the literal "AD".
                             if (birim_ad == null)
                             {
-                                birim_ad = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE LINENR=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ", false);
+                                birim_ad = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE LINENR=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ", false);
                             }
                             if (birim_ad == null)
                             {
@@ -199,23 +200,23 @@ namespace Logo_Kutuphanesi
                                 // UNIT_CONV1 is the product of both conversion factors of the
                                 // item's second unit line. It stays 1 when the lookup fails or is
                                 // not a number.
-                                UNIT_CONV1 = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT CONVFACT1 * CONVFACT2  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=2 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ORDER BY IT.ITEMREF", false));
+                                UNIT_CONV1 = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT CONVFACT1 * CONVFACT2  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=2 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ORDER BY IT.ITEMREF", false));
                             }
                             catch { }
 
                             int birim_set = 1;
                             try
                             {
-                                birim_set = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu(" SELECT COUNT(CODE) FROM LG_" + mytype_logo.Sirketno + "_UNITSETL  WHERE  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ) ", false));
+                                birim_set = System.Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu(" SELECT COUNT(CODE) FROM LG_" + mytype_logo.Sirketno + "_UNITSETL  WHERE  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\' ) ", false));
                             }
                             catch { }
                             // This is only true when the unit code found is exactly "AD.". In that
                             // case price and total are divided by UNIT_CONV1 and the weight is
                             // read from unit line 2. For example, a price of 120 with UNIT_CONV1 =
                             // 12 posts a price of 10.
-                            if (sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ", false) == "AD.")
+                            if (sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ", false) == "AD.")
                             {
-                                double UNIT_CONV8=0;try { UNIT_CONV8 = System.Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=2 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ORDER BY IT.ITEMREF", false)); } catch { }
+                                double UNIT_CONV8=0;try { UNIT_CONV8 = System.Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=2 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ORDER BY IT.ITEMREF", false)); } catch { }
                                 // The conversion fields filled depend on how many units the item's
                                 // set has. Each larger count also rewrites the lower fields with
                                 // the same values.
@@ -249,7 +250,7 @@ namespace Logo_Kutuphanesi
                             {
                                 // Other units use line 1 for the weight and post price and total
                                 // unconverted, with every conversion factor set to 1.
-                                double UNIT_CONV8 = 0; try { UNIT_CONV8 = System.Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "') ORDER BY IT.ITEMREF", false)); } catch { }
+                                double UNIT_CONV8 = 0; try { UNIT_CONV8 = System.Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + malzemeKoduSql + "' ESCAPE '\\') ORDER BY IT.ITEMREF", false)); } catch { }
                                 if (birim_set > 1)
                                 {
                                     dataDetay[i].FieldByName("UNIT_CONV2").Value = 1;

@@ -59,7 +59,7 @@ namespace Kutuphaneler.Tests
         {
             lobjectsdll lo = Hazirla();
             string aciklama = new string('a', 49) + new string('b', 49) + new string('c', 49) + new string('d', 60);
-            Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "B-7", "OZ", 3, aciklama, Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }), false, true));
+            Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "B-7", "OZ", 3, aciklama, Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }, new object[] { "M_", 1, 5 }), false, true));
 
             Data fis = lo.unity.PostedSlips.Single();
             Fields b = fis.DataFields;
@@ -68,8 +68,9 @@ namespace Kutuphaneler.Tests
             string[] adlar = Birimler.Split(' ');
             // M1's unit is AD.: price and total divided by the 12 AD. of line 2, weight of line 2.
             Assert.Equal("M1 3 AD. 10 30 12 1   13 153.01.001", Satir(fis, 0, adlar));
-            // M2 has no linked account: the default one.
+            // M2 has no linked account: the default one. "M_" is no item: _ is not a wildcard.
             Assert.Equal("M2 2 KG 40 80 1 1 1  5 153.01.018", Satir(fis, 1, adlar));
+            Assert.Equal("AD 5 153.01.018", Satir(fis, 2, "UNIT_CODE", "PRICE", "GL_CODE2"));
             Assert.Equal("3 3", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP"));
             Assert.Equal("00000001 Nolu " + Tarih + " Tarihli  Fiş Eklendi", lo.donen_bilgi_hata);
         }
@@ -78,7 +79,7 @@ namespace Kutuphaneler.Tests
         public void AmbarFisiEklenir()
         {
             lobjectsdll lo = Hazirla();
-            Assert.Equal("00000001", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "B-8", "OZ", 2, 1, "transfer", Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }), true));
+            Assert.Equal("00000001", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "B-8", "OZ", 2, 1, "transfer", Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }, new object[] { "M_", 1, 5 }), true));
 
             Data fis = lo.unity.PostedSlips.Single();
             Fields b = fis.DataFields;
@@ -87,6 +88,7 @@ namespace Kutuphaneler.Tests
             // No unit conversion here: weight of line 1; M2's unit is its main unit.
             Assert.Equal("M1 3 AD. 120 360 1 1   1 153.01.001", Satir(fis, 0, adlar));
             Assert.Equal("M2 2 KG 40 80 1 1   5 153.01.018", Satir(fis, 1, adlar));
+            Assert.Equal("AD 153.01.018", Satir(fis, 2, "UNIT_CODE", "GL_CODE2"));
             Assert.Equal("1 1 2 2", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP", "DESTINDEX", "DESTCOSTGRP"));
         }
 
