@@ -171,12 +171,15 @@ namespace Logo_Kutuphanesi
                             {
 
                             }
-                            // A zero or unreadable quantity is recorded as an error and shown,
-                            // then posted as 1, so the line is still kept.
+                            // A zero or unreadable quantity is recorded as an error and shown when
+                            // mesajgoster is set, then posted as 1, so the line is still kept.
                             if (miktar == 0)
                             {
                                 donene_satir_hatasi = fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!";
-                                MessageBox.Show(fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (mesajgoster)
+                                {
+                                    MessageBox.Show(fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
 
                                 // This overwrites any earlier row's message, so
                                 // donene_satir_hatasi holds only the last bad row.

@@ -138,12 +138,13 @@ namespace Logo_Kutuphanesi
 
                             double miktar = 0; try { miktar = Convert.ToDouble(row[1]); } catch { }
                              
-                            // A zero or unparsable quantity is reported and then forced to 1, so
-                            // the line is still posted rather than rejected.
+                            // A zero or unparsable quantity is reported (in a box when mesajgoster
+                            // is set) and then forced to 1, so the line is still posted rather than
+                            // rejected.
                             if (miktar == 0)
                             {
                                 donene_satir_hatasi = belgenumarasi + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!";
-                                MessageBox.Show(belgenumarasi + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                if (mesajgoster) MessageBox.Show(belgenumarasi + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 miktar = 1;
                             }
                             

@@ -97,14 +97,14 @@ namespace Kutuphaneler.Tests
         {
             lobjectsdll lo = Hazirla();
             MesajKutulari.Baslat();
-            // Quantity 0 is posted as 1 after a box; price 0 comes from the price list.
+            // Quantity 0 is posted as 1 (no box: mesajgoster is false); price 0 comes from the price list.
             Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(new object[] { "M2", 0, 0 }), false, false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[0], 0, "QUANTITY", "PRICE", "TOTAL"));
             Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
             Assert.Equal("00000002", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "", "", 2, 1, "", Satirlar(new object[] { "M2", 0, 0 }), false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[1], 0, "QUANTITY", "PRICE", "TOTAL"));
             Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
-            Assert.Equal(2, MesajKutulari.Metinler.Count(m => m.StartsWith("Miktar Hatası !: ")));
+            Assert.Empty(MesajKutulari.Metinler);
 
             // ordegerdenfiyatla: the average value (120 per KOLI -> 10 per AD.), else still the price list.
             Assert.Equal("00000003", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(new object[] { "M1", 24, 0 }, new object[] { "M2", 2, 0 }), true, false));
