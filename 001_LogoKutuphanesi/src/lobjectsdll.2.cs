@@ -320,6 +320,11 @@ namespace Logo_Kutuphanesi
                     }
 
                 }
+                // With no validation errors the host's own error text is the reason.
+                if (Valerr.Count == 0)
+                {
+                    donen_bilgi_hata = "Hata : " + dtSlip.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
+                }
 
                 // An empty string means the slip was not posted. Callers must read
                 // donen_bilgi_hata for the reason.

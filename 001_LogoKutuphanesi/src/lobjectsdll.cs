@@ -319,6 +319,11 @@ namespace Logo_Kutuphanesi
                         if (mesajgoster)
                         { MessageBox.Show("Hata Oluştu Fatura Eklenemedi. Teknik Hata Datayı : " + validate[j].Error + validate[j].ID); }
                     }
+                    // With no validation errors the host's own error text is the reason.
+                    if (validate.Count == 0)
+                    {
+                        donen_bilgi_hata = "Hata : " + dataobje.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + dataobje.ErrorDesc + " " + dataobje.ErrorDescDetail;
+                    }
 
                 }
 
