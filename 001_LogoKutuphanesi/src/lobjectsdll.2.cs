@@ -126,8 +126,8 @@ namespace Logo_Kutuphanesi
                 UnityObjects.Lines mylines = dtSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 int i = 0;
                 // This is read before Post, so line error messages carry the value of the NUMBER
-                // field object at this point, not the final slip number.
-                string fisno_mustpost = dtSlip.DataFields.FieldByName("NUMBER").ToString();
+                // field at this point ("~"), not the final slip number.
+                string fisno_mustpost = dtSlip.DataFields.FieldByName("NUMBER").Value.ToString();
 
                 foreach (DataRow r in satirlar.Rows)
                 {
@@ -312,7 +312,7 @@ namespace Logo_Kutuphanesi
                 for (int j = 0; j < Valerr.Count; j++)
                 {
 
-                    donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dtSlip + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + Valerr[j].Error + " " + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
+                    donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dtSlip.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + Valerr[j].Error + " " + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
                     if (mesajgoster)
                     {
 

@@ -100,8 +100,8 @@ namespace Logo_Kutuphanesi
                 Lines dataDetay = dataobje.DataFields.FieldByName("TRANSACTIONS").Lines;
                 int i = 0;
                 // This reads NUMBER before posting, so the quantity warning text is built from the
-                // value held at this point, not the final slip number.
-                string belgenumarasi = dataobje.DataFields.FieldByName("NUMBER").ToString();
+                // value held at this point ("~"), not the final slip number.
+                string belgenumarasi = dataobje.DataFields.FieldByName("NUMBER").Value.ToString();
                 // Each row has its own try, so a failing row shows a message and is skipped while
                 // the remaining rows are still added. The slip is posted with whatever lines were
                 // appended.
@@ -315,7 +315,7 @@ namespace Logo_Kutuphanesi
                     {
                         // Every validation error adds one entry to donen_bilgi_hata, each
                         // repeating the slip header text.
-                        donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dataobje + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + validate[j].Error + " " + dataobje.ErrorDesc + " " + dataobje.ErrorDescDetail;
+                        donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dataobje.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + validate[j].Error + " " + dataobje.ErrorDesc + " " + dataobje.ErrorDescDetail;
                         if (mesajgoster)
                         { MessageBox.Show("Hata Oluştu Fatura Eklenemedi. Teknik Hata Datayı : " + validate[j].Error + validate[j].ID); }
                     }

@@ -100,10 +100,11 @@ namespace Kutuphaneler.Tests
             // Quantity 0 is posted as 1 (no box: mesajgoster is false); price 0 comes from the price list.
             Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(new object[] { "M2", 0, 0 }), false, false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[0], 0, "QUANTITY", "PRICE", "TOTAL"));
-            Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
+            const string miktarHatasi = "~  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!";
+            Assert.Equal(miktarHatasi, lo.donene_satir_hatasi);
             Assert.Equal("00000002", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "", "", 2, 1, "", Satirlar(new object[] { "M2", 0, 0 }), false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[1], 0, "QUANTITY", "PRICE", "TOTAL"));
-            Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
+            Assert.Equal(miktarHatasi, lo.donene_satir_hatasi);
             Assert.Empty(MesajKutulari.Metinler);
 
             // ordegerdenfiyatla: the average value (120 per KOLI -> 10 per AD.), else still the price list.
@@ -119,9 +120,10 @@ namespace Kutuphaneler.Tests
             lobjectsdll lo = Hazirla();
             MesajKutulari.Baslat();
             Assert.Equal("", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(), false, false));
-            Assert.Contains("Fis Eklenemedi.Hata Detayı =Satir yok Fis kaydedilemedi Fisin satiri yok", lo.donen_bilgi_hata);
+            string hata = "Hata : ~ Nolu " + Tarih + " Tarihli Fis Eklenemedi.Hata Detayı =Satir yok Fis kaydedilemedi Fisin satiri yok";
+            Assert.Equal(hata, lo.donen_bilgi_hata);
             Assert.Equal("", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "", "", 2, 1, "", Satirlar(), true));
-            Assert.Contains("Fis Eklenemedi.Hata Detayı =Satir yok", lo.donen_bilgi_hata);
+            Assert.Equal(hata, lo.donen_bilgi_hata);
             Assert.Empty(lo.unity.PostedSlips);
             Assert.Equal(new[] { ": Hata Oluştu Ambar fişi Eklenemedi. Teknik Hata Datayı : Satir yok1" }, MesajKutulari.Metinler);
         }
