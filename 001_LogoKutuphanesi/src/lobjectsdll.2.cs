@@ -126,22 +126,23 @@ namespace Logo_Kutuphanesi
                 UnityObjects.Lines mylines = dtSlip.DataFields.FieldByName("TRANSACTIONS").Lines;
                 int i = 0;
                 // This is read before Post, so line error messages carry the value of the NUMBER
-                // field object at this point, not the final slip number.
-                string fisno_mustpost = dtSlip.DataFields.FieldByName("NUMBER").ToString();
+                // field at this point ("~"), not the final slip number.
+                string fisno_mustpost = dtSlip.DataFields.FieldByName("NUMBER").Value.ToString();
 
                 foreach (DataRow r in satirlar.Rows)
                 {
                     try
                     {
                         // i counts only lines that were appended, so mylines[i] stays on the new
-                        // line. A failed append skips the row without moving i.
+                        // line. A failed append skips the row without moving i, and a row that
+                        // fails after its append moves i past its line in the catch.
                         if (mylines.AppendLine())
                         {
 
                             string stokkodu = r[0].ToString();
                             // Quotes are doubled because the item code is pasted into LIKE clauses
-                            // as a literal. A % or _ in the code still acts as a wildcard.
-                            string stokkodu_sql = stokkodu.Replace("'", "''");
+                            // as a literal, and \, %, _ and [ are escaped for ESCAPE '\'.
+                            string stokkodu_sql = stokkodu.Replace("'", "''").Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[");
 
                             // 18 is kept when the VAT lookup throws. kdv__ is never written to the
                             // line.
@@ -149,16 +150,16 @@ namespace Logo_Kutuphanesi
 
                             try
                             {
-                                kdv__ = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "'", false));
+                                kdv__ = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\'", false));
                             }
                             catch
                             {
                             }
 
                             string muhasebe_kodu = "153.01.018";
-                            // Whatever the query returns replaces the 153.01.018 default,
-                            // including null when the item has no account link of TYP 1.
-                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "')  AND TYP = 1 )", false);
+                            // The 153.01.018 default is kept when the item has no account link
+                            // of TYP 1 (the query returns null).
+                            muhasebe_kodu = sqlsorgularım_logo.sqloku_sorgu("SELECT  TOP 1 CODE FROM LG_" + mytype_logo.Sirketno + "_EMUHACC WHERE LOGICALREF IN(SELECT TOP 1 ACCOUNTREF  FROM LG_" + mytype_logo.Sirketno + "_CRDACREF WHERE CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\')  AND TYP = 1 )", false) ?? muhasebe_kodu;
 
 
                             double miktar = 0;
@@ -170,12 +171,15 @@ namespace Logo_Kutuphanesi
                             {
 
                             }
-                            // A zero or unreadable quantity is recorded as an error and shown,
-                            // then posted as 1, so the line is still kept.
+                            // A zero or unreadable quantity is recorded as an error and shown when
+                            // mesajgoster is set, then posted as 1, so the line is still kept.
                             if (miktar == 0)
                             {
                                 donene_satir_hatasi = fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!";
-                                MessageBox.Show(fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                if (mesajgoster)
+                                {
+                                    MessageBox.Show(fisno_mustpost + "  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!", "Miktar Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                }
 
                                 // This overwrites any earlier row's message, so
                                 // donene_satir_hatasi holds only the last bad row.
@@ -203,7 +207,7 @@ namespace Logo_Kutuphanesi
                                     // reads the same whatever the culture. The query finds the
                                     // active PTYPE=2 price that covers tarih. If none is found,
                                     // Convert fails and the price stays 0.
-                                    fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "')", false));
+                                    fiyat = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 PRICE FROM LG_" + mytype_logo.Sirketno + "_PRCLIST WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\')", false));
 
                                 }
                                 catch
@@ -217,11 +221,11 @@ namespace Logo_Kutuphanesi
 
                             // A unit whose code starts with AD is preferred. Next comes the item's
                             // main unit, and the plain code AD is the last fallback.
-                            string birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ", false);
+                            string birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE CODE LIKE 'AD%'  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ", false);
 
                             if (birimi == null)
                             {
-                                birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE MAINUNIT=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ", false);
+                                birimi = sqlsorgularım_logo.sqloku_sorgu("SELECT CODE FROM LG_" + mytype_logo.Sirketno + "_UNITSETL WHERE MAINUNIT=1  AND  UNITSETREF IN (SELECT UNITSETREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ", false);
                             }
                             if (birimi == null)
                             {
@@ -246,7 +250,7 @@ namespace Logo_Kutuphanesi
                             {
                                 // The weight is read from unit line 1. A failed lookup or
                                 // conversion leaves it at 0 and does not stop the line.
-                                agirlik = Convert.ToDouble( sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "') ORDER BY IT.ITEMREF",false));
+                                agirlik = Convert.ToDouble( sqlsorgularım_logo.sqloku_sorgu("SELECT WEIGHT  FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA IT where LINENR=1 AND ITEMREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\') ORDER BY IT.ITEMREF",false));
                             }
                             catch
                             {
@@ -277,6 +281,7 @@ namespace Logo_Kutuphanesi
                     }
                     catch (Exception e)
                     {
+                        i = mylines.Count;
                         MessageBox.Show("Hata oluştu : " + e.Message + " \n Hata Konumu :" + e.InnerException, " Depo Fişi Satır Bilgi Aktarım Hatası !", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     }
@@ -307,13 +312,18 @@ namespace Logo_Kutuphanesi
                 for (int j = 0; j < Valerr.Count; j++)
                 {
 
-                    donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dtSlip + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + Valerr[j].Error + " " + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
+                    donen_bilgi_hata = donen_bilgi_hata + "Hata : " + dtSlip.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + Valerr[j].Error + " " + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
                     if (mesajgoster)
                     {
 
                         MessageBox.Show("Hata Oluştu Ambar fişi Eklenemedi. Teknik Hata Datayı : " + Valerr[j].Error + Valerr[j].ID);
                     }
 
+                }
+                // With no validation errors the host's own error text is the reason.
+                if (Valerr.Count == 0)
+                {
+                    donen_bilgi_hata = "Hata : " + dtSlip.DataFields.FieldByName("NUMBER").Value + " Nolu " + tarih.ToString() + " Tarihli Fis Eklenemedi.Hata Detayı =" + dtSlip.ErrorDesc + " " + dtSlip.ErrorDescDetail;
                 }
 
                 // An empty string means the slip was not posted. Callers must read

@@ -59,7 +59,7 @@ namespace Kutuphaneler.Tests
         {
             lobjectsdll lo = Hazirla();
             string aciklama = new string('a', 49) + new string('b', 49) + new string('c', 49) + new string('d', 60);
-            Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "B-7", "OZ", 3, aciklama, Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }), false, true));
+            Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "B-7", "OZ", 3, aciklama, Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }, new object[] { "M_", 1, 5 }), false, true));
 
             Data fis = lo.unity.PostedSlips.Single();
             Fields b = fis.DataFields;
@@ -68,7 +68,9 @@ namespace Kutuphaneler.Tests
             string[] adlar = Birimler.Split(' ');
             // M1's unit is AD.: price and total divided by the 12 AD. of line 2, weight of line 2.
             Assert.Equal("M1 3 AD. 10 30 12 1   13 153.01.001", Satir(fis, 0, adlar));
-            Assert.Equal("M2 2 KG 40 80 1 1 1  5 ", Satir(fis, 1, adlar));
+            // M2 has no linked account: the default one. "M_" is no item: _ is not a wildcard.
+            Assert.Equal("M2 2 KG 40 80 1 1 1  5 153.01.018", Satir(fis, 1, adlar));
+            Assert.Equal("AD 5 153.01.018", Satir(fis, 2, "UNIT_CODE", "PRICE", "GL_CODE2"));
             Assert.Equal("3 3", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP"));
             Assert.Equal("00000001 Nolu " + Tarih + " Tarihli  Fiş Eklendi", lo.donen_bilgi_hata);
         }
@@ -77,7 +79,7 @@ namespace Kutuphaneler.Tests
         public void AmbarFisiEklenir()
         {
             lobjectsdll lo = Hazirla();
-            Assert.Equal("00000001", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "B-8", "OZ", 2, 1, "transfer", Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }), true));
+            Assert.Equal("00000001", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "B-8", "OZ", 2, 1, "transfer", Satirlar(new object[] { "M1", 3, 120 }, new object[] { "M2", 2, 40 }, new object[] { "M_", 1, 5 }), true));
 
             Data fis = lo.unity.PostedSlips.Single();
             Fields b = fis.DataFields;
@@ -85,7 +87,8 @@ namespace Kutuphaneler.Tests
             string[] adlar = Birimler.Split(' ');
             // No unit conversion here: weight of line 1; M2's unit is its main unit.
             Assert.Equal("M1 3 AD. 120 360 1 1   1 153.01.001", Satir(fis, 0, adlar));
-            Assert.Equal("M2 2 KG 40 80 1 1   5 ", Satir(fis, 1, adlar));
+            Assert.Equal("M2 2 KG 40 80 1 1   5 153.01.018", Satir(fis, 1, adlar));
+            Assert.Equal("AD 153.01.018", Satir(fis, 2, "UNIT_CODE", "GL_CODE2"));
             Assert.Equal("1 1 2 2", Satir(fis, 1, "SOURCEINDEX", "SOURCECOSTGRP", "DESTINDEX", "DESTCOSTGRP"));
         }
 
@@ -94,14 +97,15 @@ namespace Kutuphaneler.Tests
         {
             lobjectsdll lo = Hazirla();
             MesajKutulari.Baslat();
-            // Quantity 0 is posted as 1 after a box; price 0 comes from the price list.
+            // Quantity 0 is posted as 1 (no box: mesajgoster is false); price 0 comes from the price list.
             Assert.Equal("00000001", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(new object[] { "M2", 0, 0 }), false, false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[0], 0, "QUANTITY", "PRICE", "TOTAL"));
-            Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
+            const string miktarHatasi = "~  Nolu Fişte Malzeme Miktarı Hatalı Ürün Var.Logodan Kontrol Ediniz!";
+            Assert.Equal(miktarHatasi, lo.donene_satir_hatasi);
             Assert.Equal("00000002", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "", "", 2, 1, "", Satirlar(new object[] { "M2", 0, 0 }), false));
             Assert.Equal("1 50 50", Satir(lo.unity.PostedSlips[1], 0, "QUANTITY", "PRICE", "TOTAL"));
-            Assert.Contains("Nolu Fişte Malzeme Miktarı Hatalı Ürün Var", lo.donene_satir_hatasi);
-            Assert.Equal(2, MesajKutulari.Metinler.Count(m => m.StartsWith("Miktar Hatası !: ")));
+            Assert.Equal(miktarHatasi, lo.donene_satir_hatasi);
+            Assert.Empty(MesajKutulari.Metinler);
 
             // ordegerdenfiyatla: the average value (120 per KOLI -> 10 per AD.), else still the price list.
             Assert.Equal("00000003", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(new object[] { "M1", 24, 0 }, new object[] { "M2", 2, 0 }), true, false));
@@ -116,9 +120,10 @@ namespace Kutuphaneler.Tests
             lobjectsdll lo = Hazirla();
             MesajKutulari.Baslat();
             Assert.Equal("", lo.depo_fisi_ekleme_lobject_anabirim(11, Tarih, "", "", 3, "", Satirlar(), false, false));
-            Assert.Contains("Fis Eklenemedi.Hata Detayı =Satir yok Fis kaydedilemedi Fisin satiri yok", lo.donen_bilgi_hata);
+            string hata = "Hata : ~ Nolu " + Tarih + " Tarihli Fis Eklenemedi.Hata Detayı =Satir yok Fis kaydedilemedi Fisin satiri yok";
+            Assert.Equal(hata, lo.donen_bilgi_hata);
             Assert.Equal("", lo.depo_Ambarfisi_ekleme_lobject_anabirim(25, Tarih, "", "", 2, 1, "", Satirlar(), true));
-            Assert.Contains("Fis Eklenemedi.Hata Detayı =Satir yok", lo.donen_bilgi_hata);
+            Assert.Equal(hata, lo.donen_bilgi_hata);
             Assert.Empty(lo.unity.PostedSlips);
             Assert.Equal(new[] { ": Hata Oluştu Ambar fişi Eklenemedi. Teknik Hata Datayı : Satir yok1" }, MesajKutulari.Metinler);
         }
