@@ -95,6 +95,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             double malfazlasi = 0;
@@ -116,6 +118,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -129,6 +133,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
 
@@ -376,6 +382,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -394,6 +402,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -404,6 +414,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             try
@@ -662,6 +674,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -680,6 +694,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -689,6 +705,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             
@@ -947,6 +965,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -965,6 +985,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -974,6 +996,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             

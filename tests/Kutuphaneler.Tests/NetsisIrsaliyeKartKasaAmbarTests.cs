@@ -18,6 +18,7 @@ namespace Kutuphaneler.Tests
         const string Sthar = "CREATE TABLE TBLSTHAR (INCKEYNO, STOK_KODU, SIRA, STHAR_ACIKLAMA, FISNO)";
         const string SeriTra = "CREATE TABLE TBLSERITRA (KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, ACIK1, ACIK2, GCKOD, MIKTAR, MIKTAR2, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO, KARSISERI, YEDEK1, YEDEK2, YEDEK3, YEDEK4, YEDEK5, YEDEK6, YEDEK7, YEDEK8, ONAYTIPI, ONAYNUM, ACIK3, SERI_NO_3, SERI_NO_4, ACIKLAMA_4, ACIKLAMA_5, SON_KULLANMA_TARIHI)";
         const string AmbarSthar = "CREATE TABLE TBLSTHAR (FISNO, STHAR_FTIRSIP, STHAR_GCKOD, STHAR_ACIKLAMA)";
+        const string Soru = "Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n";
 
         // The host part a caller does itself: a kernel and company from the stand-in.
         static Kernel Ortam()
@@ -189,7 +190,7 @@ namespace Kutuphaneler.Tests
             Assert.Equal(new[] { "AK0000000000001", "IR0000000000001", "X1" }, k.Faturalar.Select(f => f.Ust().FATIRS_NO));
             // The row without a stock code is left out; the unreadable first discount is 0, the second kept.
             Assert.EndsWith("| S2 d5 m4+0 b2 f100/100/100 i0/5/0/0/0/0 g1 0510/0510", Belge(k.Faturalar[0]));
-            // An unreadable price leaves its line unpriced and goes on with the next row (it once retried the row for ever).
+            // An unreadable price leaves its line unpriced, is named in the row prompt and goes on with the next row (it once retried the row for ever).
             var p = Tablo("S3;1;;;1;x", "S4;2;;;1;7");
             Assert.Equal("I1", NetOpenIslemleri.faturaSatistanIadeIrsaliyesi("C1", T, D, "C2", "I1", "", "P1", "S", 5, p, 0, 0, 0, "", "", true, true));
             Assert.Equal("A1", NetOpenIslemleri.faturaAlimIrsaliyesi("C1", T, D, "C2", "A1", "", "P1", "S", 5, p, 0, 0, 0, "", "", true, true, false, 0, false));
@@ -204,7 +205,18 @@ namespace Kutuphaneler.Tests
                 var f = k.Faturalar.Last();
                 Assert.Equal((i % 2 == 0 ? "ftAmbarG " : "ftAmbarC ") + c + " " + h + " 1", $"{f.Tip} {f.Ust().CikisYeri} {f.Ust().AMBHARTUR} {f.Kalemler.Count}");
             }
-            Assert.Empty(MesajKutulari.Metinler);
+            Assert.Equal(Enumerable.Repeat(Soru + "S3 Fiyatı Hatalı! \n ", 3), MesajKutulari.Metinler);
+        }
+
+        [Fact]
+        public void N10_OkunamayanBirimVeMiktarSorulur()
+        {
+            Ortam();
+            var p = Tablo("S3;1;;;x;1", "S4;y;;;1;7");
+            Assert.Equal("I1", NetOpenIslemleri.faturaSatistanIadeIrsaliyesi("C1", T, D, "C2", "I1", "", "P1", "S", 5, p, 0, 0, 0, "", "", true, true));
+            Assert.Equal("A1", NetOpenIslemleri.faturaAlimIrsaliyesi("C1", T, D, "C2", "A1", "", "P1", "S", 5, p, 0, 0, 0, "", "", true, true, false, 0, false));
+            Assert.Equal("A2", NetOpenIslemleri.faturaAlimIrsaliyesiSerili("C1", T, D, "C2", "A2", "", "P1", "S", 5, p, 0, 0, 0, "", "", true, true, false, 0, false, new DataSet()));
+            Assert.Equal(Enumerable.Repeat(Soru + "S3 Birimi Hatalı! \n S4 Miktarı Hatalı! \n ", 3), MesajKutulari.Metinler);
         }
 
         [Fact]
