@@ -1163,10 +1163,12 @@ namespace Netsis_Kutuphanesi
                                     catch { }
 
                                     // Each serial row is recorded as quantity 1 in direction "G",
-                                    // on the header warehouse depokod, and against line number
-                                    // i+1. For example, table Namespace "0" maps to line 1 of the
-                                    // waybill.
-                                    bool result = SeriEkle(serikod, fatirsno, tarih, "G", carikod, depokod, netsisSube, i+1, "J", seri, lotno, 1, true, "");
+                                    // on the header warehouse depokod, and against the waybill line
+                                    // made from row i. Rows without a stock code make no line, so
+                                    // Namespace "1" after such a row maps to line 1 of the waybill.
+                                    int sira = 0;
+                                    for (int j = 0; j <= i; j++) { if (tablo.Rows[j][0].ToString() != "") { sira++; } }
+                                    bool result = SeriEkle(serikod, fatirsno, tarih, "G", carikod, depokod, netsisSube, sira, "J", seri, lotno, 1, true, "");
 
                                     // A failed serial only sets the flag, and the loop carries on
                                     // with the remaining serials.

@@ -96,6 +96,20 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N10_SeriBosStokSatirindanSonrakiKalemeBaglanir()
+        {
+            Ortam();
+            var s = SqlOrtami.NetsisBaglan(Sthar, "INSERT INTO TBLSTHAR VALUES (11,'S1',1,'C1','AS1')", SeriTra);
+            var seriler = new DataSet();
+            seriler.Tables.Add(Tablo("SR1"));
+            seriler.Tables[0].Namespace = "1";
+            // Row 1 comes after a row without a stock code, so it is the waybill's first line.
+            Assert.Equal("AS1", NetOpenIslemleri.faturaAlimIrsaliyesiSerili("C1", T, D, "", "AS1", "", "P1", "", 5, Tablo(";5;;;1;9", "S1;1;;;1;2"), 0, 0, 0, "", "", true, true, false, 0, false, seriler));
+            Assert.Equal("SR1|S1|11", Oku(s, "SELECT SERI_NO, STOK_KODU, STRA_INC FROM TBLSERITRA"));
+            Assert.Empty(MesajKutulari.Metinler);
+        }
+
+        [Fact]
         public void N11_SeriVeSayimKayitlari()
         {
             Ortam();
