@@ -84,6 +84,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             fatkal.DEPO_KODU = depokod;
                             try
@@ -365,6 +366,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // The header warehouse is the default. A readable column 13 overrides
                             // it right away, whatever KalemAmbarKullanma says.
@@ -656,6 +658,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // Warehouse order: depokod is the default, column 13 overrides it when
                             // readable, and with KalemAmbarKullanma false an unreadable column 13
@@ -950,6 +953,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             int defdepokod = depokod;
                             try
