@@ -89,6 +89,7 @@ namespace Netsis_Kutuphanesi
                             // The continue branches below run after this call. They stop filling
                             // this item but do not undo the call, so an item left that way keeps
                             // only the fields set before the branch was taken.
+                            if (kalemNesne != null) { Marshal.ReleaseComObject(kalemNesne); kalemNesne = null; }
                             kalemNesne = netsisNesnesi.kalemYeni(tablo.Rows[i][0].ToString());
                             // This is the depot for every item, unless KalemAmbarKullanma is false
                             // and column 13 overrides it below.
@@ -100,6 +101,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                KalemHatalari = KalemHatalari + 1;
+                                HataStr = HataStr + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 continue;
                             }
 
@@ -126,6 +129,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                KalemHatalari = KalemHatalari + 1;
+                                HataStr = HataStr + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 continue;
                             }
 
@@ -136,6 +141,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                KalemHatalari = KalemHatalari + 1;
+                                HataStr = HataStr + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
                                 continue;
 
                             }
@@ -287,9 +294,18 @@ namespace Netsis_Kutuphanesi
                 
                     // Runs on every path, including the early return after the No answer.
                     // kalemNesne holds only the item created last.
-                    Marshal.ReleaseComObject(kalemNesne);
-                    Marshal.ReleaseComObject(ustNesne);
-                    Marshal.ReleaseComObject(netsisNesnesi);
+                    if (kalemNesne != null)
+                    {
+                        Marshal.ReleaseComObject(kalemNesne);
+                    }
+                    if (ustNesne != null)
+                    {
+                        Marshal.ReleaseComObject(ustNesne);
+                    }
+                    if (netsisNesnesi != null)
+                    {
+                        Marshal.ReleaseComObject(netsisNesnesi);
+                    }
 
                 }
 

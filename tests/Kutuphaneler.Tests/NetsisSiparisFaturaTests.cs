@@ -282,6 +282,20 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void Satirlar_OkunamayanBirimMiktarFiyatSorulur_KalemsizFaturaNumarasiyla()
+        {
+            var k = Ac();
+            var t = Tablo("A|1||1|x|1", "B|y||1|1|1", "C|1||1|1|z", "D|1||1|1|1");
+            Assert.Equal("I1", NetOpenIslemleri.faturaSatistanIade("C1", T, T, "", "I1", "", "", "", 1, t, 0, 0, 0, "", "", true, true));
+            Assert.Equal("I2", NetOpenIslemleri.faturaAlisKaydetSolvatiaOzel("C1", T, T, "", "I2", "", "", "", 1, t, 0, 0, 0, "", "", true, true));
+            // No row with a stock code: the invoice is saved without lines and its number returned.
+            Assert.Equal("I3", NetOpenIslemleri.faturaAlisKaydetSolvatiaOzel("C1", T, T, "", "I3", "", "", "", 1, Tablo("|1||1|1|1"), 0, 0, 0, "", "", true, true));
+            Assert.Equal("I1,I2,I3", string.Join(",", k.Faturalar.Select(f => f.Ust().FATIRS_NO)));
+            const string soru = "Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n";
+            Assert.Equal(new[] { soru + "A Birimi Hatalı! \n B Miktarı Hatalı! \n C Fiyatı Hatalı! \n ", soru + "1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n " }, MesajKutulari.Metinler);
+        }
+
+        [Fact]
         public void KosulluFiyat_AcikHesaplar_KapaliKoduSiler()
         {
             var k = Ac("CREATE TABLE TBLSIPAMAS (CARI_KODU VARCHAR(15), FATIRS_NO VARCHAR(15), KOSULKODU VARCHAR(8))",
