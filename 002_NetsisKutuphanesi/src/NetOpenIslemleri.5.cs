@@ -686,6 +686,7 @@ namespace Netsis_Kutuphanesi
                         }
 
                       
+                        if (_cekSenet != null) { Marshal.ReleaseComObject(_cekSenet); _cekSenet = null; }
                         _cekSenet = _cekSenetAna.EvrakYeni();
 
 
@@ -730,8 +731,14 @@ namespace Netsis_Kutuphanesi
                 finally
                 {
                 
-                	Marshal.ReleaseComObject(_cekSenet);
-                	Marshal.ReleaseComObject(_cekSenetAna);
+                    if (_cekSenet != null)
+                    {
+                        Marshal.ReleaseComObject(_cekSenet);
+                    }
+                    if (_cekSenetAna != null)
+                    {
+                        Marshal.ReleaseComObject(_cekSenetAna);
+                    }
                 }
             
             }
@@ -786,6 +793,7 @@ namespace Netsis_Kutuphanesi
 
                         string cekbanka = senetlertablosu.Rows[i][3].ToString();
                         string cekil = senetlertablosu.Rows[i][4].ToString();
+                        if (_cekSenet != null) { Marshal.ReleaseComObject(_cekSenet); _cekSenet = null; }
                         _cekSenet = _cekSenetAna.EvrakYeni();
 
 
@@ -817,8 +825,14 @@ namespace Netsis_Kutuphanesi
                 finally
                 {
 
-                    Marshal.ReleaseComObject(_cekSenet);
-                    Marshal.ReleaseComObject(_cekSenetAna);
+                    if (_cekSenet != null)
+                    {
+                        Marshal.ReleaseComObject(_cekSenet);
+                    }
+                    if (_cekSenetAna != null)
+                    {
+                        Marshal.ReleaseComObject(_cekSenetAna);
+                    }
                 }
 
             }

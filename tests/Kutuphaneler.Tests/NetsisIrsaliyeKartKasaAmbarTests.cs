@@ -171,6 +171,19 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N13_BosCekVeSenetTablosuTekKutudaBosDoner()
+        {
+            Ortam();
+            Assert.Equal("", NetOpenIslemleri.MusteriCekiKaydet("C1", "P1", T, Tablo(), true));
+            Assert.Equal("", NetOpenIslemleri.MusteriSenediKaydet("C1", "P1", T, Tablo(), "ack"));
+            // No document to read a number from: one error box each, not a second one from releasing it.
+            var m = MesajKutulari.Metinler;
+            Assert.Equal(2, m.Count);
+            Assert.StartsWith("Hata Oluştu Netopenx: Hata Oluştu Netsis Openx Müşteri Çeki Kaydet Hata Detayı", m[0]);
+            Assert.StartsWith("Hata Oluştu Netopenx: Hata Oluştu Netsis Openx Müşteri Senedi Kaydet Hata Detayı", m[1]);
+        }
+
+        [Fact]
         public void N14_AmbarBelgeleri()
         {
             var k = Ortam();
