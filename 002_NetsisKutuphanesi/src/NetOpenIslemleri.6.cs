@@ -71,6 +71,7 @@ namespace Netsis_Kutuphanesi
                         // kalemYeni adds the line to the document before any value from the row is
                         // read. A row that later hits continue stays on the document with only its
                         // stock code and depot set.
+                        if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                         fatkalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                         fatkalem.DEPO_KODU = depokod;
                         try
@@ -83,6 +84,8 @@ namespace Netsis_Kutuphanesi
                             // A unit column (index 4) that is empty or not an integer skips the
                             // rest of this row. For example, "2" sets unit 2, while "" or "kg"
                             // leaves quantity, price and dates unset for that line.
+                            hata = hata + 1;
+                            hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                             continue;
                         }
                         try
@@ -92,6 +95,8 @@ namespace Netsis_Kutuphanesi
                         catch
                         {
                             
+                           hata = hata + 1;
+                           hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                            continue;
                         }
                          try
@@ -144,9 +149,18 @@ namespace Netsis_Kutuphanesi
                     // caller and also on the early return after the dialog, so every exit from the
                     // inner try passes through here. fatkalem holds only the last line created in
                     // the loop.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (fatkalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
+                    }
+                    if (fatustu != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
 
 
@@ -273,6 +287,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                             fatkalem.DEPO_KODU = depokod;
                             try
@@ -282,6 +297,8 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
 
+                                hata = hata + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 continue;
                             }
                             try
@@ -291,6 +308,8 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
 
+                                hata = hata + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 continue;
                             }
                             try
@@ -329,9 +348,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (fatkalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
+                    }
+                    if (fatustu != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
 
 
@@ -457,6 +485,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                        if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                         fatkalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                         // Both depot codes go on every line. DEPO_KODU is the source and
                         // Gir_Depo_Kodu is the destination.
@@ -472,6 +501,8 @@ namespace Netsis_Kutuphanesi
                         catch
                         {
 
+                            hata = hata + 1;
+                            hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                             continue;
                         }
                         try
@@ -481,6 +512,8 @@ namespace Netsis_Kutuphanesi
                         catch
                         {
 
+                            hata = hata + 1;
+                            hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                             continue;
                         }
                         try
@@ -522,9 +555,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (fatkalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
+                    }
+                    if (fatustu != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
 
                 return sonuc;
@@ -595,6 +637,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                             fatkalem.Gir_Depo_Kodu = girisdepokod;
                             fatkalem.DEPO_KODU = cikisdepokod;
@@ -608,6 +651,8 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
 
+                                hata = hata + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 continue;
                             }
                             try
@@ -617,6 +662,8 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
 
+                                hata = hata + 1;
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 continue;
                             }
                             try
@@ -655,9 +702,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (fatkalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
+                    }
+                    if (fatustu != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
 
                 return sonuc;
@@ -802,6 +858,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                        if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                         fatkalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                         fatkalem.DEPO_KODU = depokod;
                         try
@@ -811,6 +868,8 @@ namespace Netsis_Kutuphanesi
                         catch
                         {
 
+                            hata = hata + 1;
+                            hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                             continue;
                         }
                         try
@@ -820,6 +879,8 @@ namespace Netsis_Kutuphanesi
                         catch
                         {
 
+                            hata = hata + 1;
+                            hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                             continue;
                         }
                         try
@@ -858,9 +919,18 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (fatkalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem);
+                    }
+                    if (fatustu != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatustu);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
 
 

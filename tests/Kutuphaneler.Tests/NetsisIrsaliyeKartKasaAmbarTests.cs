@@ -206,6 +206,27 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N14_HataliSatirSorulurLinesizBelgeNumarasiyla()
+        {
+            var k = Ortam();
+            SqlOrtami.NetsisBaglan(AmbarSthar);
+            var kaydet = new Func<string, DataTable, string>[] {
+                (no, t) => NetOpenIslemleri.AmbarGirisKaydet("C1", T, no, "", "P1", "A", 3, t, "", ""),
+                (no, t) => NetOpenIslemleri.AmbarCikisKaydet("C1", T, no, "", "P1", "A", 3, t, "", ""),
+                (no, t) => NetOpenIslemleri.AmbarTransferKaydet("C1", T, no, "", "P1", "A", 2, 1, t, "", ""),
+                (no, t) => NetOpenIslemleri.AmbarTransferKaydet("C1", "PR", "MM", T, no, "", "P1", "A", 2, 1, t, "", ""),
+                (no, t) => NetOpenIslemleri.AmbarGirisCikisKaydet(true, "C1", "", "", T, TcikisYeriNetsis.cySerbest, TAmbarHarTurNetsis.htMuhtelif, no, "", "", "A", 3, t, "", "") };
+            for (int i = 0; i < kaydet.Length; i++)
+            {
+                // An unreadable unit or quantity is named in the row prompt; a document without lines is saved and its number returned.
+                Assert.Equal("H" + i, kaydet[i]("H" + i, Tablo("S1;1;;;x;1", "S2;y;;;1;1")));
+                Assert.Equal("B" + i, kaydet[i]("B" + i, Tablo()));
+            }
+            Assert.Equal(10, k.Faturalar.Count);
+            Assert.Equal(Enumerable.Repeat(Soru + "1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n ", 5), MesajKutulari.Metinler);
+        }
+
+        [Fact]
         public void NumaraSirasiBosStokSatiriIskontoVeAmbarTurleri()
         {
             var k = Ortam();
