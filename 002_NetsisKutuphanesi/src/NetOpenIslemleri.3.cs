@@ -84,6 +84,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             fatkal.DEPO_KODU = depokod;
                             try
@@ -95,6 +96,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             double malfazlasi = 0;
@@ -116,6 +119,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -129,6 +134,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
 
@@ -359,6 +366,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // The header warehouse is the default. A readable column 13 overrides
                             // it right away, whatever KalemAmbarKullanma says.
@@ -376,6 +384,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -394,6 +404,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -404,6 +416,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             try
@@ -644,6 +658,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // Warehouse order: depokod is the default, column 13 overrides it when
                             // readable, and with KalemAmbarKullanma false an unreadable column 13
@@ -662,6 +677,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -680,6 +697,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -689,6 +708,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             
@@ -932,6 +953,7 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkal != null) { Marshal.ReleaseComObject(fatkal); fatkal = null; }
                             fatkal = netsisFatura.kalemYeni(tablo.Rows[i][0].ToString());
                             int defdepokod = depokod;
                             try
@@ -947,6 +969,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch 
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Birimi Hatalı! \n ";
                                 continue;
                             }
                             //Malfazlası
@@ -965,6 +989,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Miktarı Hatalı! \n ";
                                 continue;
                             }
                             
@@ -974,6 +1000,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hatalisayisi = hatalisayisi + 1;
+                                hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
                                 continue; // the same cell can never convert: retrying the row looped for ever
                             }
                             
@@ -1139,10 +1167,12 @@ namespace Netsis_Kutuphanesi
                                     catch { }
 
                                     // Each serial row is recorded as quantity 1 in direction "G",
-                                    // on the header warehouse depokod, and against line number
-                                    // i+1. For example, table Namespace "0" maps to line 1 of the
-                                    // waybill.
-                                    bool result = SeriEkle(serikod, fatirsno, tarih, "G", carikod, depokod, netsisSube, i+1, "J", seri, lotno, 1, true, "");
+                                    // on the header warehouse depokod, and against the waybill line
+                                    // made from row i. Rows without a stock code make no line, so
+                                    // Namespace "1" after such a row maps to line 1 of the waybill.
+                                    int sira = 0;
+                                    for (int j = 0; j <= i; j++) { if (tablo.Rows[j][0].ToString() != "") { sira++; } }
+                                    bool result = SeriEkle(serikod, fatirsno, tarih, "G", carikod, depokod, netsisSube, sira, "J", seri, lotno, 1, true, "");
 
                                     // A failed serial only sets the flag, and the loop carries on
                                     // with the remaining serials.
