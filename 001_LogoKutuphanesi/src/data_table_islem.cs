@@ -16,7 +16,7 @@ namespace Logo_Kutuphanesi
             doldurucu.SelectCommand.CommandTimeout = 0;
 
             try { doldurucu.Fill(tablo); }
-            catch { doldurucu = null; }
+            catch (Exception hata) { messageboxlarım_logo.hata_mesaj(hata.ToString(), "Hata oluştu!"); doldurucu = null; }
             finally { try { doldurucu.Dispose(); } catch { doldurucu = null; } doldurucu = null; }
 
             try { conho.Close(); } catch { conho = null; }
@@ -36,7 +36,7 @@ namespace Logo_Kutuphanesi
             doldurucu.SelectCommand.CommandTimeout = 0;
             try { tablo.Clear(); } catch { }
             try { doldurucu.Fill(tablo); }
-            catch { doldurucu = null; }
+            catch (Exception hata) { messageboxlarım_logo.hata_mesaj(hata.ToString(), "Hata oluştu!"); doldurucu = null; }
             finally { try { doldurucu.Dispose(); } catch { doldurucu = null; } doldurucu = null; }
 
             try { conho.Close(); } catch { conho = null; }
@@ -55,14 +55,14 @@ namespace Logo_Kutuphanesi
             {
                 
                 try { tablo.Clear(); } catch { }
-                doldurucu.Fill(tablo);
+                try { doldurucu.Fill(tablo); } catch { doldurucu.Dispose(); conho.Close(); throw; }
                 try { doldurucu.Dispose(); } catch { }
             }
             else
             {
                 try { tablo.Clear(); } catch { }
                 try { doldurucu.Fill(tablo); }
-                catch { doldurucu = null; }
+                catch (Exception hata) { messageboxlarım_logo.hata_mesaj(hata.ToString(), "Hata oluştu!"); doldurucu = null; }
                 finally { try { doldurucu.Dispose(); } catch { doldurucu = null; } doldurucu = null; }
 
             }
@@ -76,10 +76,11 @@ namespace Logo_Kutuphanesi
 
         public static DataTable DataTableDoldur(String sqlcumle)//hatayı yakalayan var olarak kalacak buda
         {
+            SqlConnection conho = null;
             try
             {
                 DataTable tablo = new DataTable();
-                SqlConnection conho = new SqlConnection(mytype_logo.sqlbaglantistring);
+                conho = new SqlConnection(mytype_logo.sqlbaglantistring);
                 conho.Open();
                 SqlDataAdapter doldurucu = new SqlDataAdapter(sqlcumle, conho);
                 doldurucu.Fill(tablo);
@@ -89,6 +90,7 @@ namespace Logo_Kutuphanesi
             }
             catch 
             {
+                if (conho != null) { conho.Close(); }
                 return null;
             }
         }

@@ -2849,7 +2849,7 @@ namespace Logo_Kutuphanesi
             sirketno = tablo_no_dogrula(sirketno);
             donemno = tablo_no_dogrula(donemno);
             // faturatur goes after TRCODE = as a single value. A validated list with a comma still
-            // reaches SQL as invalid syntax, and the empty catch then gives 0.
+            // reaches SQL as invalid syntax: the error is shown and the result is 0.
             faturatur = sayi_listesi_dogrula(faturatur);
 
             if (mytype_logo.SqlBaglanti.State.ToString() == "Closed")
@@ -2881,7 +2881,7 @@ namespace Logo_Kutuphanesi
 
             try
             {
-                // A failing query leaves the table empty, so the result is 0 rather than an error.
+                // A failing query is shown and leaves the table empty, so the result is 0.
                 data_table_islem.data_tablo_doldur_sql_d_source_met(tablo, sqlsrg);
             }
             catch { }

@@ -25,7 +25,7 @@ public static Boolean kayıtkont(string alan,string tablo,string filtre){
         komut.CommandText = "Select " + alan + " From " + tablo + " Where "+filtre;
 
 
-    SqlDataReader dr;
+    SqlDataReader dr = null;
     try
     {
         dr = komut.ExecuteReader();
@@ -43,8 +43,9 @@ public static Boolean kayıtkont(string alan,string tablo,string filtre){
     }
     catch (Exception ex)
     {
+        if (dr != null) { dr.Close(); }
         MessageBox.Show(ex.Message.ToString());
-        return false;
+        throw;
     }
     
 }        
@@ -107,8 +108,8 @@ public static string[] sql_arry_getir_parelel(string alan,string tablo,string fi
         dr.Close();
 
     }
-    catch
-    { if (dr != null) { dr.Close(); } }
+    catch (Exception hata)
+    { if (dr != null) { dr.Close(); } MessageBox.Show(hata.Message.ToString()); }
 
     return geridönenalanlar;
 }
@@ -327,6 +328,7 @@ public static void sqlkomutcalistir_transaction(string sqlsorgu,SqlTransaction t
     {
 
         MessageBox.Show(hata.Message.ToString());
+        throw;
     }
 
 }

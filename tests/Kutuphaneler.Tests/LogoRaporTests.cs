@@ -177,7 +177,9 @@ namespace Kutuphaneler.Tests
             Assert.Equal(52, logo_rapor.FaturaToplamHacimGetirBirimeBagliNetHacim("001", "01", "F1", "8"), 6);  // 2 x 20 + 3 x 4
             Assert.Equal(10, logo_rapor.SiparisToplamKgGetir("001", "01", "S1", "1"), 6);                       // 12 x 0.5 + 2 x 10 x 0.2
             Assert.Equal(12, logo_rapor.IrsaliyeToplamKgGetir("001", "01", "I1", "8"), 6);
+            MesajKutulari.Baslat();
             Assert.Equal(0, logo_rapor.FaturaToplamKgGetir("001", "01", "F1", "8,1")); // a list after TRCODE= is bad SQL: 0
+            Assert.Single(MesajKutulari.Metinler);
         }
     }
 }

@@ -108,7 +108,6 @@ namespace Kutuphaneler.Tests
             Assert.Null(sqlsorgularım_logo.sqloku("AD", "T", "ID=9", false));
             Assert.False(sqlsorgularım_logo.kayıtkont("ID", "T", "ID=9"));
             Assert.Null(sqlsorgularım_logo.sqloku_sorgu("SELECT AD FROM T WHERE ID=9", false));
-            Assert.Equal(new string[2], sqlsorgularım_logo.sql_arry_getir_parelel("ID,AD", "T", "ID=9", 2));
             Assert.Empty(sqlsorgularım_logo.sql_arry_getir_seri("AD", "T", "ID=9"));
             // SQL errors: a box only with the flag (sqlkomutcalistir's flag means "do not show")
             Assert.Null(sqlsorgularım_logo.sqloku("X", "YOK1", "", false));
@@ -120,16 +119,23 @@ namespace Kutuphaneler.Tests
             sqlsorgularım_logo.sqlkomutcalistir("UPDATE YOK6 SET X=1", false);
             sqlsorgularım_logo.sqlkomutcalistir("UPDATE YOK7 SET X=1");
             sqlsorgularım_logo.sqlinsert("YOK8", "X", "1");
-            var m = MesajKutulari.Metinler;
-            Assert.Equal(5, m.Count);
-            for (int i = 0; i < 5; i++) Assert.Contains("no such table: YOK" + (i + 4), m[i]);
-            // tables: the error is thrown only when asked for, else an empty table / null
-            var t = new DataTable();
-            data_table_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK9", false);
+            Assert.Equal(new string[1], sqlsorgularım_logo.sql_arry_getir_parelel("X", "YOK9", "", 1));
+            Assert.Throws<SqlException>(() => sqlsorgularım_logo.kayıtkont("X", "YOK10", ""));
+            SqlTransaction tr = mytype_logo.SqlBaglanti.BeginTransaction();
+            Assert.Throws<SqlException>(() => sqlsorgularım_logo.sqlkomutcalistir_transaction("UPDATE YOK11 SET X=1", tr));
+            tr.Rollback();
+            // tables: the error is thrown only when asked for, else shown and an empty table / null
+            DataTable t = data_table_islem.data_tablo_doldur_sql_d_source_met("SELECT X FROM YOK12");
+            data_table_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK13");
+            data_table_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK14", false);
             Assert.Equal(0, t.Rows.Count);
-            Assert.Throws<SqlException>(() => data_table_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK9", true));
-            Assert.Null(data_table_islem.DataTableDoldur("SELECT X FROM YOK9"));
-            Assert.Equal(5, MesajKutulari.Metinler.Count);
+            mytype_logo.sqlbaglantistring += ";Max Pool Size=1;Connect Timeout=1"; // a connection left open blocks the next
+            Assert.Throws<SqlException>(() => data_table_islem.data_tablo_doldur_sql_d_source_met(t, "SELECT X FROM YOK15", true));
+            Assert.Null(data_table_islem.DataTableDoldur("SELECT X FROM YOK16"));
+            Assert.Equal(2, data_table_islem.DataTableDoldur("SELECT ID FROM T").Rows.Count);
+            var m = MesajKutulari.Metinler;
+            Assert.Equal(11, m.Count);
+            for (int i = 0; i < 11; i++) Assert.Contains("no such table: YOK" + (i + 4), m[i]);
         }
     }
 }
