@@ -888,19 +888,18 @@ namespace Logo_Kutuphanesi
 
                 try
                 {
-                    // A NULL quantity (zero AMOUNT or UINFO) fails conversion and stays 0. The
-                    // line then adds nothing and does not reduce the remaining stock.
+                    // A NULL quantity (zero AMOUNT or UINFO) fails conversion and the line is
+                    // skipped: it adds nothing and does not reduce the remaining stock.
                     fiifo_adet = Convert.ToDouble(fifo_tabolo.Rows[i][0].ToString());
                 }
                 catch
                 {
-                   
+                    continue;
                 }
 
                 try
                 {
-                    // If fiifo_adet is 0 this is a double division and does not throw. The product
-                    // with the zero quantity is still used below.
+                    // fiifo_adet is not 0 here: a line without a quantity was skipped above.
                     fifo_birim_tutar = Convert.ToDouble(fifo_tabolo.Rows[i][1].ToString()) / fiifo_adet;
                 }
                 catch
@@ -941,8 +940,8 @@ namespace Logo_Kutuphanesi
             {
                 // Double division never throws here. Zero stock with zero value gives NaN, which
                 // is mapped to 0 below. When receipts run out before the stock is covered, the
-                // value covers fewer units than the divisor.
-                double maliyet = fifo_toplamiştutarı / toplam_stok;
+                // value is divided by the units it covers.
+                double maliyet = fifo_toplamiştutarı / (toplam_stok - kalan_toplam_stok);
 
                 if (double.IsNaN(maliyet))
                     maliyet = 0;
@@ -2307,9 +2306,15 @@ namespace Logo_Kutuphanesi
             // Only the exact string "1" enables scaling.
             if (sqlsorgularım_logo.sqloku_sorgu(sqlsrg3, false) == "1")
             {
-                // This conversion is not inside a try. A missing second unit line makes it throw
-                // out of the method instead of returning 0.
-                carpan = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu(sqlsrg2, false));
+                // A missing second unit line fails conversion, and the factor 0 returns 0.
+                try
+                {
+                    carpan = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu(sqlsrg2, false));
+                }
+                catch
+                {
+                    carpan = 0;
+                }
 
                 sonuc = sonuc * carpan;
 
@@ -3309,11 +3314,16 @@ namespace Logo_Kutuphanesi
                 { }
             }
 
-            // The fallback runs when the first lookup failed or found nothing. It is outside any
-            // try, so an empty result throws out of the method.
+            // The fallback runs when the first lookup failed or found nothing. A failing or empty
+            // result leaves 0.
             if (sonuc == 0)
             {
-                sonuc = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 (CASE WHEN INCVAT=1 THEN ((PRICE/ (CASE  (SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')  WHEN 1 THEN 1.01 WHEN 8 THEN 1.08 WHEN 18 THEN 1.18 ELSE 1 END))) ELSE PRICE END )/(SELECT CONVFACT1*CONVFACT2 FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA WHERE UNITLINEREF=PRC.UOMREF AND ITEMREF=PRC.CARDREF)  FROM LG_"+mytype_logo.Sirketno+"_PRCLIST PRC WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')", false));
+                try
+                {
+                    sonuc = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 (CASE WHEN INCVAT=1 THEN ((PRICE/ (CASE  (SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')  WHEN 1 THEN 1.01 WHEN 8 THEN 1.08 WHEN 18 THEN 1.18 ELSE 1 END))) ELSE PRICE END )/(SELECT CONVFACT1*CONVFACT2 FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA WHERE UNITLINEREF=PRC.UOMREF AND ITEMREF=PRC.CARDREF)  FROM LG_"+mytype_logo.Sirketno+"_PRCLIST PRC WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')", false));
+                }
+                catch
+                { }
             }
 
             return sonuc;

@@ -108,26 +108,31 @@ namespace Kutuphaneler.Tests
             Assert.Equal(156, logo_rapor.alim_getir_anabrm_firma("M1", "001", "01", Bas, Bit));             // 120 + 60 - 24
             Assert.Equal(-40, logo_rapor.satis_getir_anabrm_firma("M1", "001", "01", Bas, Bit));            // 5 - 45
             Assert.Equal(0, logo_rapor.stok_getir_anabrm("M2", "0", Bas, Bit, false));
+            Assert.Equal(0, logo_rapor.stok_getir_adet_firma("M2", "001", "01", "", "0", Bas, Bit));         // no second unit line
         }
 
         // M1 receipts: 1 box of 10 (value 40, net 60), 10 pieces (50), a sales return of 5 (100),
-        // then 5 sold: 20 on hand. M2 (SPECODE 02, 8 to its second unit): 2 at net 48.
+        // then 5 sold: 20 on hand. M2 (SPECODE 02, 8 to its second unit): 2 at net 48. M3: 10 at 50,
+        // 10 transferred in (TRCODE 25) and a line of no quantity.
         [Fact]
         public void MaliyetVeFiyat() // L7
         {
-            Kur(T("LG_001_ITEMS", "LOGICALREF INT, CODE VARCHAR(25), SPECODE VARCHAR(10), CARDTYPE INT, VAT FLOAT", "1,'M1','',1,18", "2,'M2','02',1,8"),
+            Kur(T("LG_001_ITEMS", "LOGICALREF INT, CODE VARCHAR(25), SPECODE VARCHAR(10), CARDTYPE INT, VAT FLOAT", "1,'M1','',1,18", "2,'M2','02',1,8", "3,'M3','',1,18"),
                 T("LG_001_ITMUNITA", "ITEMREF INT, LINENR INT, UNITLINEREF INT, CONVFACT1 FLOAT, CONVFACT2 FLOAT", "1,1,1,1,1", "1,2,2,12,1", "2,2,5,4,2"),
                 T("LG_001_01_STLINE", "STOCKREF INT, TRCODE INT, IOCODE INT, LINETYPE INT, SOURCEINDEX INT, CANCELLED INT, DATE_ DATETIME, AMOUNT FLOAT, UINFO1 FLOAT, UINFO2 FLOAT, UINFO3 FLOAT, VATMATRAH FLOAT, LINENET FLOAT",
                     "1,1,1,0,0,0,'2024-03-01',1,1,10,0,40,60", "1,1,1,0,0,0,'2024-03-10',10,1,1,0,50,50", "1,3,1,0,0,0,'2024-03-12',5,1,1,0,100,100",
-                    "1,8,4,0,0,0,'2024-03-15',5,1,1,0,0,0", "2,1,1,0,0,0,'2024-03-03',2,1,1,0,48,48"),
+                    "1,8,4,0,0,0,'2024-03-15',5,1,1,0,0,0", "2,1,1,0,0,0,'2024-03-03',2,1,1,0,48,48",
+                    "3,1,1,0,0,0,'2024-03-02',10,1,1,0,50,50", "3,25,2,0,0,0,'2024-03-05',10,1,1,0,0,0", "3,1,1,0,0,0,'2024-03-08',0,1,1,0,7,7"),
                 T("LG_001_01_STINVTOT", "STOCKREF INT, DATE_ DATETIME, INVENNO INT, TRANSFERRED FLOAT, PURAMNT FLOAT, ACTPRODIN FLOAT, ACTOTHERIN FLOAT, ACTWHOUSEIN FLOAT, AVGVALUE FLOAT",
                     "1,'2024-03-01',0,10,0,0,0,0,5", "1,'2024-03-05',0,0,20,5,3,2,7", "1,'2024-03-05',1,0,100,0,0,0,99", "1,'2024-03-06',0,0,-4,0,0,0,50"),
                 T("LG_001_PRCLIST", "CARDREF INT, CLIENTCODE VARCHAR(25), PRICE FLOAT, INCVAT INT, UOMREF INT, BEGDATE DATETIME, ENDDATE DATETIME, PTYPE INT, ACTIVE INT",
                     "1,'',60,0,1,'2024-01-01','2024-12-31',2,0", "1,'C1',118,1,2,'2024-01-01','2024-12-31',2,0",
-                    "1,'C2',50,0,1,'2023-01-01','2023-12-31',2,0", "1,'C2',40,0,1,'2024-01-01','2024-12-31',1,0"));
+                    "1,'C2',50,0,1,'2023-01-01','2023-12-31',2,0", "1,'C2',40,0,1,'2024-01-01','2024-12-31',1,0",
+                    "2,'',30,0,9,'2024-01-01','2024-12-31',2,0"));
             // FIFO, newest receipt first: 10 x 5 + 10 x 4 = 90 for 20; with returns 100 + 50 + 5 x 4 = 170
             Assert.Equal(4.5, logo_rapor.MaliyetBulAnabrm_Fifo("0", Bit, false, "M1", false), 6);
             Assert.Equal(8.5, logo_rapor.MaliyetBulAnabrm_Fifo("0", Bit, false, "M1", true), 6);
+            Assert.Equal(5, logo_rapor.MaliyetBulAnabrm_Fifo("0", Bit, false, "M3", false), 6);            // 50 for the 10 it covers
             Assert.Equal(5, logo_rapor.alim_maliyet_getir_son_alisa_gore("001", "01", "M1", false));       // 50 / 10
             Assert.Equal(3, logo_rapor.alim_maliyet_getir_son_alisa_gore("001", "01", "M2", false));       // 48 / (8 x 2)
             Assert.Equal(6, logo_rapor.alim_maliyet_getir_enyuksek_maliyet("001", "01", "M1", false));     // 60 / 10
@@ -136,6 +141,7 @@ namespace Kutuphaneler.Tests
             Assert.Equal(0, logo_rapor.koli_carpan_getir("M9", "001"));
             Assert.Equal(100.0 / 12, logo_rapor.SatisFiyatiGetir(new DateTime(2024, 3, 5), "C1", "M1"), 6); // 118 / 1.18 per box of 12
             Assert.Equal(60, logo_rapor.SatisFiyatiGetir(new DateTime(2024, 3, 5), "C2", "M1"), 6);        // C2's own price expired
+            Assert.Equal(0, logo_rapor.SatisFiyatiGetir(new DateTime(2024, 3, 5), "C1", "M2"));            // its unit has no factor
         }
 
         [Fact]
