@@ -67,13 +67,13 @@ namespace Logo_Kutuphanesi
             }
             
             // The filter is added when either bound is given. With only the upper bound set,
-            // BETWEEN '' AND 'X' covers every code up to X. With only the lower bound set, BETWEEN
-            // 'X' AND '' matches nothing.
+            // BETWEEN '' AND 'X' covers every code up to X. With only the lower bound set, the
+            // empty upper bound becomes the code itself, so every code from X up matches.
             if (carikod_bas != "" || carikod_bit != "")
             { 
                 // tirnak_kacir doubles single quotes so a code containing ' stays inside the
                 // literal.
-                sqlkomut.CommandText +="AND (CLNTC.CODE BETWEEN '"+tirnak_kacir(carikod_bas)+"' AND '"+tirnak_kacir(carikod_bit)+"')  "; 
+                sqlkomut.CommandText +="AND (CLNTC.CODE BETWEEN '"+tirnak_kacir(carikod_bas)+"' AND COALESCE(NULLIF('"+tirnak_kacir(carikod_bit)+"',''),CLNTC.CODE))  "; 
             }
 
             if (stok_refler != "") 
@@ -86,22 +86,22 @@ namespace Logo_Kutuphanesi
                 // LG_SLSMAN has no firm prefix and is filtered by FIRMNR instead. Converting
                 // through Int16 drops leading zeros, for example "012" becomes 12. A firm number
                 // that is not numeric throws here, outside the try.
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR="+Convert.ToInt16(mytype_logo.Sirketno).ToString()+" AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) "; 
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR="+Convert.ToInt16(mytype_logo.Sirketno).ToString()+" AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) "; 
             }
             
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')"; 
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))"; 
             }
             
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')"; 
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))"; 
             }
             
             if (malgrupkodbas != "" || malgrupkodbit != "")
             { 
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')"; 
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))"; 
             }
 
 
@@ -199,7 +199,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -209,22 +209,22 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(mytype_logo.Sirketno).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(mytype_logo.Sirketno).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -323,7 +323,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -335,22 +335,22 @@ namespace Logo_Kutuphanesi
             {
                 // FIRMNR is taken from sirket_no here, not from the shared firm number, so the
                 // salesman lookup follows the requested firm.
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -443,7 +443,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -453,7 +453,7 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkod != "")
@@ -585,7 +585,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -595,22 +595,22 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1008,7 +1008,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1018,17 +1018,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1128,7 +1128,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1138,17 +1138,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1248,7 +1248,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1258,17 +1258,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
             sqlkomut.CommandText += " ORDER BY ST.DATE_";
@@ -1371,7 +1371,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1381,17 +1381,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1490,7 +1490,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1500,17 +1500,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1607,7 +1607,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1617,17 +1617,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1729,7 +1729,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += " AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += " AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (cariozelkod != "")
@@ -1749,17 +1749,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1856,7 +1856,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1866,17 +1866,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 

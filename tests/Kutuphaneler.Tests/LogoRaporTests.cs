@@ -66,6 +66,7 @@ namespace Kutuphaneler.Tests
             Assert.Equal(500, logo_rapor.satis_net_ciro_getir(e, e, "B", "B", e, e, Bas, Bit, e, e, "8,3", false, e));
             Assert.Equal(800, logo_rapor.satis_net_ciro_getir(e, e, e, e, e, "G1", Bas, Bit, e, e, "8,3", false, e));     // upper bound only
             Assert.Equal(-200, logo_rapor.satis_net_ciro_getir(e, e, e, e, e, e, Bas, Bit, "C2", "C3", "8,3", false, e));
+            Assert.Equal(1, logo_rapor.nokta_sayisi_getir(e, e, e, e, e, e, Bas, Bit, "C2", e, "8,3", false, e, e, e)); // lower bound only
             Assert.Equal(500, logo_rapor.satis_net_ciro_getir(e, e, e, e, e, e, Bas, Bit, e, e, "8,3", false, "2"));
             // salesman S2 of firm 1 only (the firm-2 S2 sold to C3)
             Assert.Equal(1, logo_rapor.nokta_sayisi_getir(e, e, e, e, e, e, Bas, Bit, e, e, e, false, e, "S2", "S2"));
