@@ -67,13 +67,13 @@ namespace Logo_Kutuphanesi
             }
             
             // The filter is added when either bound is given. With only the upper bound set,
-            // BETWEEN '' AND 'X' covers every code up to X. With only the lower bound set, BETWEEN
-            // 'X' AND '' matches nothing.
+            // BETWEEN '' AND 'X' covers every code up to X. With only the lower bound set, the
+            // empty upper bound becomes the code itself, so every code from X up matches.
             if (carikod_bas != "" || carikod_bit != "")
             { 
                 // tirnak_kacir doubles single quotes so a code containing ' stays inside the
                 // literal.
-                sqlkomut.CommandText +="AND (CLNTC.CODE BETWEEN '"+tirnak_kacir(carikod_bas)+"' AND '"+tirnak_kacir(carikod_bit)+"')  "; 
+                sqlkomut.CommandText +="AND (CLNTC.CODE BETWEEN '"+tirnak_kacir(carikod_bas)+"' AND COALESCE(NULLIF('"+tirnak_kacir(carikod_bit)+"',''),CLNTC.CODE))  "; 
             }
 
             if (stok_refler != "") 
@@ -86,22 +86,22 @@ namespace Logo_Kutuphanesi
                 // LG_SLSMAN has no firm prefix and is filtered by FIRMNR instead. Converting
                 // through Int16 drops leading zeros, for example "012" becomes 12. A firm number
                 // that is not numeric throws here, outside the try.
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR="+Convert.ToInt16(mytype_logo.Sirketno).ToString()+" AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) "; 
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR="+Convert.ToInt16(mytype_logo.Sirketno).ToString()+" AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) "; 
             }
             
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')"; 
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))"; 
             }
             
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')"; 
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))"; 
             }
             
             if (malgrupkodbas != "" || malgrupkodbit != "")
             { 
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')"; 
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))"; 
             }
 
 
@@ -199,7 +199,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -209,22 +209,22 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(mytype_logo.Sirketno).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(mytype_logo.Sirketno).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -323,7 +323,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -335,22 +335,22 @@ namespace Logo_Kutuphanesi
             {
                 // FIRMNR is taken from sirket_no here, not from the shared firm number, so the
                 // salesman lookup follows the requested firm.
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -443,7 +443,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -453,7 +453,7 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkod != "")
@@ -585,7 +585,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -595,22 +595,22 @@ namespace Logo_Kutuphanesi
 
             if (satkodbas != "" || satkodbit != "")
             {
-                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND '" + tirnak_kacir(satkodbit) + "')) ";
+                sqlkomut.CommandText += " AND (INVFC.SALESMANREF IN (SELECT LOGICALREF FROM LG_SLSMAN WHERE FIRMNR=" + Convert.ToInt16(sirket_no).ToString() + " AND CODE BETWEEN '" + tirnak_kacir(satkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(satkodbit) + "',''),CODE))) ";
             }
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -888,19 +888,18 @@ namespace Logo_Kutuphanesi
 
                 try
                 {
-                    // A NULL quantity (zero AMOUNT or UINFO) fails conversion and stays 0. The
-                    // line then adds nothing and does not reduce the remaining stock.
+                    // A NULL quantity (zero AMOUNT or UINFO) fails conversion and the line is
+                    // skipped: it adds nothing and does not reduce the remaining stock.
                     fiifo_adet = Convert.ToDouble(fifo_tabolo.Rows[i][0].ToString());
                 }
                 catch
                 {
-                   
+                    continue;
                 }
 
                 try
                 {
-                    // If fiifo_adet is 0 this is a double division and does not throw. The product
-                    // with the zero quantity is still used below.
+                    // fiifo_adet is not 0 here: a line without a quantity was skipped above.
                     fifo_birim_tutar = Convert.ToDouble(fifo_tabolo.Rows[i][1].ToString()) / fiifo_adet;
                 }
                 catch
@@ -941,8 +940,8 @@ namespace Logo_Kutuphanesi
             {
                 // Double division never throws here. Zero stock with zero value gives NaN, which
                 // is mapped to 0 below. When receipts run out before the stock is covered, the
-                // value covers fewer units than the divisor.
-                double maliyet = fifo_toplamiştutarı / toplam_stok;
+                // value is divided by the units it covers.
+                double maliyet = fifo_toplamiştutarı / (toplam_stok - kalan_toplam_stok);
 
                 if (double.IsNaN(maliyet))
                     maliyet = 0;
@@ -1009,7 +1008,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1019,17 +1018,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1129,7 +1128,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1139,17 +1138,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1249,7 +1248,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1259,17 +1258,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
             sqlkomut.CommandText += " ORDER BY ST.DATE_";
@@ -1372,7 +1371,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1382,17 +1381,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1491,7 +1490,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1501,17 +1500,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1608,7 +1607,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1618,17 +1617,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1730,7 +1729,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += " AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += " AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (cariozelkod != "")
@@ -1750,17 +1749,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -1857,7 +1856,7 @@ namespace Logo_Kutuphanesi
 
             if (carikod_bas != "" || carikod_bit != "")
             {
-                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND '" + tirnak_kacir(carikod_bit) + "')  ";
+                sqlkomut.CommandText += "AND (CLNTC.CODE BETWEEN '" + tirnak_kacir(carikod_bas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(carikod_bit) + "',''),CLNTC.CODE))  ";
             }
 
             if (stok_refler != "")
@@ -1867,17 +1866,17 @@ namespace Logo_Kutuphanesi
 
             if (malkodbas != "" || malkodbit != "")
             {
-                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND '" + tirnak_kacir(malkodbit) + "')";
+                sqlkomut.CommandText += "AND (ITMSC. CODE  BETWEEN '" + tirnak_kacir(malkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malkodbit) + "',''),ITMSC.CODE))";
             }
 
             if (malozkodbas != "" || malzokodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND '" + tirnak_kacir(malzokodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.SPECODE  BETWEEN '" + tirnak_kacir(malozkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malzokodbit) + "',''),ITMSC.SPECODE))";
             }
 
             if (malgrupkodbas != "" || malgrupkodbit != "")
             {
-                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND '" + tirnak_kacir(malgrupkodbit) + "')";
+                sqlkomut.CommandText += " AND (ITMSC.STGRPCODE  BETWEEN '" + tirnak_kacir(malgrupkodbas) + "' AND COALESCE(NULLIF('" + tirnak_kacir(malgrupkodbit) + "',''),ITMSC.STGRPCODE))";
             }
 
 
@@ -2307,9 +2306,15 @@ namespace Logo_Kutuphanesi
             // Only the exact string "1" enables scaling.
             if (sqlsorgularım_logo.sqloku_sorgu(sqlsrg3, false) == "1")
             {
-                // This conversion is not inside a try. A missing second unit line makes it throw
-                // out of the method instead of returning 0.
-                carpan = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu(sqlsrg2, false));
+                // A missing second unit line fails conversion, and the factor 0 returns 0.
+                try
+                {
+                    carpan = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu(sqlsrg2, false));
+                }
+                catch
+                {
+                    carpan = 0;
+                }
 
                 sonuc = sonuc * carpan;
 
@@ -2849,7 +2854,7 @@ namespace Logo_Kutuphanesi
             sirketno = tablo_no_dogrula(sirketno);
             donemno = tablo_no_dogrula(donemno);
             // faturatur goes after TRCODE = as a single value. A validated list with a comma still
-            // reaches SQL as invalid syntax, and the empty catch then gives 0.
+            // reaches SQL as invalid syntax: the error is shown and the result is 0.
             faturatur = sayi_listesi_dogrula(faturatur);
 
             if (mytype_logo.SqlBaglanti.State.ToString() == "Closed")
@@ -2881,7 +2886,7 @@ namespace Logo_Kutuphanesi
 
             try
             {
-                // A failing query leaves the table empty, so the result is 0 rather than an error.
+                // A failing query is shown and leaves the table empty, so the result is 0.
                 data_table_islem.data_tablo_doldur_sql_d_source_met(tablo, sqlsrg);
             }
             catch { }
@@ -3309,11 +3314,16 @@ namespace Logo_Kutuphanesi
                 { }
             }
 
-            // The fallback runs when the first lookup failed or found nothing. It is outside any
-            // try, so an empty result throws out of the method.
+            // The fallback runs when the first lookup failed or found nothing. A failing or empty
+            // result leaves 0.
             if (sonuc == 0)
             {
-                sonuc = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 (CASE WHEN INCVAT=1 THEN ((PRICE/ (CASE  (SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')  WHEN 1 THEN 1.01 WHEN 8 THEN 1.08 WHEN 18 THEN 1.18 ELSE 1 END))) ELSE PRICE END )/(SELECT CONVFACT1*CONVFACT2 FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA WHERE UNITLINEREF=PRC.UOMREF AND ITEMREF=PRC.CARDREF)  FROM LG_"+mytype_logo.Sirketno+"_PRCLIST PRC WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')", false));
+                try
+                {
+                    sonuc = Convert.ToDouble(sqlsorgularım_logo.sqloku_sorgu("SELECT TOP 1 (CASE WHEN INCVAT=1 THEN ((PRICE/ (CASE  (SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')  WHEN 1 THEN 1.01 WHEN 8 THEN 1.08 WHEN 18 THEN 1.18 ELSE 1 END))) ELSE PRICE END )/(SELECT CONVFACT1*CONVFACT2 FROM LG_" + mytype_logo.Sirketno + "_ITMUNITA WHERE UNITLINEREF=PRC.UOMREF AND ITEMREF=PRC.CARDREF)  FROM LG_"+mytype_logo.Sirketno+"_PRCLIST PRC WHERE (BEGDATE <= CONVERT(dateTime, '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND  (ENDDATE >= CONVERT(dateTime,  '" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "', 103)) AND PTYPE=2 AND ACTIVE=0 AND  CARDREF IN (SELECT LOGICALREF FROM LG_" + mytype_logo.Sirketno + "_ITEMS WHERE CODE LIKE '" + tirnak_kacir(urunkod) + "')", false));
+                }
+                catch
+                { }
             }
 
             return sonuc;
