@@ -70,7 +70,10 @@ namespace Netsis_Kutuphanesi
                 try
                 {
 
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyekalem);
+                    if (irsaliyekalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyekalem);
+                    }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeust);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(Irsaliye);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(Siparis);
@@ -112,12 +115,12 @@ namespace Netsis_Kutuphanesi
                 for (int ik = 0; ik < tabloir.Rows.Count; ik++)
                 {
 
-                    // Lines linked to this order are kept and given the passed quantity. Every
-                    // other line is deleted.
+                    // The line of the passed product code is kept and given the passed quantity.
+                    // Every other line is deleted.
                     bool devamdurumu = false;
 
-                    //SİPARİŞTE SİPARİŞ NUMARASI VAREN YER İÇİN MİKTARI YAZDIRIYORUZ
-                    if (tabloir.Rows[ik][2].ToString() == siparisno)
+                    //SİPARİŞTE ÜRÜN KODU OLAN SATIR İÇİN MİKTARI YAZDIRIYORUZ
+                    if (tabloir.Rows[ik][0].ToString() == urunkod)
                     {
                         devamdurumu = true;
 

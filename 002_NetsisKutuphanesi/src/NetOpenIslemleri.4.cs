@@ -22,9 +22,7 @@ namespace Netsis_Kutuphanesi
         public static string SiparisIrsaliyeKaydetSatisSerili(string carikod, string siparisno, DataTable tablo, string irsaliyenumarasi, DateTime sevktarihi, bool mesajgoster, DataSet Seriler, int depo)
         {
 
-            // Two report fields are in play here. This field is cleared at the start, but both
-            // catch blocks below append to SiparisIrsaliyeKaydetRapor, so this field stays empty
-            // on failure.
+            // This field is cleared at the start, and both catch blocks below append to it.
             SiparisIrsaliyeKaydetSatisSeriliRapor = "";
             string varolanFatítnosu="";
             try
@@ -77,7 +75,7 @@ namespace Netsis_Kutuphanesi
             }
             catch (Exception x)
             {
-                SiparisIrsaliyeKaydetRapor = SiparisIrsaliyeKaydetRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
+                SiparisIrsaliyeKaydetSatisSeriliRapor = SiparisIrsaliyeKaydetSatisSeriliRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
                             x.Message + "  Hata Kaynağı :" + x.StackTrace;
                 if (mesajgoster)
                 {
@@ -100,8 +98,8 @@ namespace Netsis_Kutuphanesi
                 // doubled by TirnakKacir because the values are placed inside the SQL text.
                 Datatable_islem.data_tablo_doldur_sql_d_source_met(tabloooo, " SELECT STOK_KODU,STHAR_GCMIK,STRA_SIPKONT FROM TBLSTHAR " +
                                                  " WHERE FISNO='" + TirnakKacir(varolanFatítnosu) + "' AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA='" + TirnakKacir(carikod) + "' ");
-                // tutar counts failed UPDATE or DELETE statements. hatatext collects a 1-based row
-                // message for each failure, and both are shown to the user at the end.
+                // tutar counts unreadable table quantities and failed UPDATE or DELETE statements.
+                // hatatext collects a 1-based row message for each, and both are shown at the end.
                 int tutar = 0;
                 string hatatext = "";
                 for (int i = 0; i < tabloooo.Rows.Count; i++)
@@ -122,12 +120,17 @@ namespace Netsis_Kutuphanesi
                                 double MiktarTablo = 0;
                                 try
                                 {
-                                    // A quantity that cannot be parsed stays 0. If the table
-                                    // quantity is unparsable, the stored quantity is therefore
-                                    // overwritten with 0.
+                                    // A table quantity that cannot be parsed is counted and
+                                    // listed; the stored line keeps its quantity.
                                     Miktar = Convert.ToDouble(tablo.Rows[ii][1].ToString());
                                 }
-                                catch { }
+                                catch
+                                {
+                                    tutar++;
+                                    hatatext = hatatext + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                    varMi = true;
+                                    continue;
+                                }
 
                                 try
                                 {
@@ -279,7 +282,7 @@ namespace Netsis_Kutuphanesi
             }
             catch (Exception x)
             {
-                SiparisIrsaliyeKaydetRapor = SiparisIrsaliyeKaydetRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
+                SiparisIrsaliyeKaydetSatisSeriliRapor = SiparisIrsaliyeKaydetSatisSeriliRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
                             x.Message + "  Hata Kaynağı :" + x.StackTrace;
                 if (mesajgoster)
                 {

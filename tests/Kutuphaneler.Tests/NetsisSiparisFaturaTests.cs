@@ -175,7 +175,7 @@ namespace Kutuphaneler.Tests
             Assert.Equal("IRS1", NetOpenIslemleri.SiparisIrsaliyeKaydet("C1", "SIP1", Tablo("A|4|1", "|9|2"), "IRS1", Sevk, true));
             var irs = Belge(k, TFaturaTip.ftSIrs, "IRS1");
             Assert.Equal("C1|A,B|5,3", irs.Ust().CariKod + "|" + Hepsi(irs, x => x.StokKodu) + "|" + Hepsi(irs, x => x.STra_GCMIK));
-            // The line of order line 1001 (the order number) gets 7, the other is deleted.
+            // The line of product A gets 7, the other is deleted.
             Assert.Equal("000000000000001", NetOpenIslemleri.SiparisIrsaliyeKaydetTeksatir("C1", "1001", "", Sevk, true, 7, "A"));
             // B to 5; both serials of grid row 0 go to line 1 (INCKEYNO 31).
             var seriler = new DataSet();
@@ -191,6 +191,25 @@ namespace Kutuphaneler.Tests
                 Sql("SELECT FATIRS_NO, CARI_KODU, D_YEDEK10 FROM TBLFATUIRS ORDER BY rowid"));
             Assert.Equal("A|SN1|A|31|2024-03-12 00:00:00|C|1|IRS3|J|C1|3|4|SIP3 / A|SN2|A|31|2024-03-12 00:00:00|C|1|IRS3|J|C1|3|4|SIP3",
                 Sql("SELECT KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, GCKOD, MIKTAR, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO FROM TBLSERITRA"));
+        }
+
+        [Fact]
+        public void N8_TeksatirUrunKodununSatiri_SeriliOkunamayanMiktarVeRapor()
+        {
+            var k = Ac("CREATE TABLE TBLSTHAR (STOK_KODU VARCHAR(35), STHAR_GCMIK FLOAT, STRA_SIPKONT INT, FISNO VARCHAR(15), STHAR_FTIRSIP INT, STHAR_ACIKLAMA VARCHAR(35))",
+                "INSERT INTO TBLSTHAR VALUES ('A',5,1,'IRS2',3,'C1'), ('B',3,2,'IRS2',3,'C1'), ('A',5,1,'IRS4',3,'C1')",
+                "CREATE TABLE TBLFATUIRS (FATIRS_NO VARCHAR(15), FTIRSIP INT, CARI_KODU VARCHAR(15), D_YEDEK10 DATETIME)");
+            Siparis(k, "SIP2", "C1"); Siparis(k, "SIP4", "C1");
+            // Single line: the line of the product given gets the quantity, the other is deleted; the note's objects are released.
+            Assert.Equal("IRS2", NetOpenIslemleri.SiparisIrsaliyeKaydetTeksatir("C1", "SIP2", "IRS2", Sevk, true, 2, "B"));
+            Assert.Equal(-1, Marshal.ReleaseComObject(Belge(k, TFaturaTip.ftSIrs, "IRS2").Ust()));
+            // Serials: an unreadable quantity keeps the line's 5 and is listed in the prompt.
+            Assert.Equal("IRS4", NetOpenIslemleri.SiparisIrsaliyeKaydetSatisSerili("C1", "SIP4", Tablo("A|x|1"), "IRS4", Sevk, true, new DataSet(), 4));
+            Assert.Equal("B|2|IRS2 / A|5|IRS4", Sql("SELECT STOK_KODU, STHAR_GCMIK, FISNO FROM TBLSTHAR"));
+            Assert.Equal("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n1.Satırda Miktarı Hatalı! \n ", MesajKutulari.Metinler.Single());
+            // A missing order is reported in the method's own field.
+            Assert.Equal("", NetOpenIslemleri.SiparisIrsaliyeKaydetSatisSerili("C1", "YOK", Tablo(), "", Sevk, false, new DataSet(), 4));
+            Assert.StartsWith("Hata Oluştu Netsis Openx Hata Detayı : Belge bulunamadı: ftSSip YOK C1", NetOpenIslemleri.SiparisIrsaliyeKaydetSatisSeriliRapor);
         }
 
         [Fact]
