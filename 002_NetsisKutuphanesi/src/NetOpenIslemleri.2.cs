@@ -351,6 +351,7 @@ namespace Netsis_Kutuphanesi
                         // for it.
                         while (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = Fatura.kalemYeni(tablo.Rows[i][0].ToString());//KALEM EKLE İŞLEMLERİ
 
                             fatkalem.DEPO_KODU = depokod;
@@ -360,6 +361,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 break;
                             }
 
@@ -371,6 +374,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 break;
                             }
                             try
@@ -567,6 +572,7 @@ namespace Netsis_Kutuphanesi
             // Sales invoice variant. The price in column 5 is split into a base unit price and an
             // extra amount per unit from column 14, and when ekkdvvar is set, the extra amount
             // goes on its own line.
+            faturaKaydetSolvatiaOzelrapor = "";
             try
             {
                 Fatura Fatura = null;
@@ -648,6 +654,7 @@ namespace Netsis_Kutuphanesi
 
 
 
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = Fatura.kalemYeni(tablo.Rows[i][0].ToString());//KALEM EKLE İŞLEMLERİ
 
                             fatkalem.DEPO_KODU = depokod;
@@ -657,6 +664,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 break;
                             }
 
@@ -669,6 +678,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 break;
                             }
 
@@ -803,6 +814,7 @@ namespace Netsis_Kutuphanesi
                         {
                             // One extra line is added right after each product line. From here on
                             // fatkalem points to the extra line.
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = Fatura.kalemYeni(ekkdvurunkodu);//KALEM EKLE İŞLEMLERİ
 
                             fatkalem.DEPO_KODU = depokod;
@@ -893,8 +905,8 @@ namespace Netsis_Kutuphanesi
                     {
                         System.Windows.Forms.MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + hata.Message + "\n Hata Kaynağı :" + hata.StackTrace, "Hata Oluştu Netopenx", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                     }
-                    // Overwritten rather than appended. It is not cleared on entry, so it can
-                    // still show an earlier call's error after a success.
+                    // Overwritten rather than appended. It is cleared on entry, so a success
+                    // leaves it empty.
                     faturaKaydetSolvatiaOzelrapor = "Hata Oluştu Netsis Openx Hata Detayı : \n" + hata.Message + "\n Hata Kaynağı :" + hata.StackTrace;
                     return "";
                 }
@@ -999,6 +1011,7 @@ namespace Netsis_Kutuphanesi
                         }
                         while (tablo.Rows[i][0].ToString() != "")
                         {
+                            if (fatkalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(fatkalem); fatkalem = null; }
                             fatkalem = Fatura.kalemYeni(tablo.Rows[i][0].ToString());//KALEM EKLE İŞLEMLERİ
 
                             fatkalem.DEPO_KODU = depokod;
@@ -1008,6 +1021,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 break;
                             }
                             // Set before the quantity is parsed, so STra_MALFISK is written even
@@ -1031,6 +1046,8 @@ namespace Netsis_Kutuphanesi
                             }
                             catch
                             {
+                                hata = hata + 1;
+                                istisnalar = istisnalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 break;
                             }
                             try

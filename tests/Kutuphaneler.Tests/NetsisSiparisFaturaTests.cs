@@ -262,6 +262,24 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N9_OkunamayanBirimVeMiktarSorulur_KalemlerSerbest_RaporTemizlenir()
+        {
+            var k = Ac();
+            var t = Tablo("A|1||1|x|5", "B|y||1|1|5", "C|1||1|1|5");
+            Assert.Equal("F1", NetOpenIslemleri.faturaKaydet("C1", T, T, "", "F1", "", "", "", 1, t, 0, 0, 0, "", "", true, true, false, false));
+            Assert.Equal("F2", NetOpenIslemleri.faturaKaydetSolvatiaOzel("C1", T, T, "", "F2", "", "", "", 1, t, 0, 0, 0, "", "", true, "EK", true, true, false));
+            Assert.Equal("F3", NetOpenIslemleri.faturaAlisKaydet("C1", T, T, "", "F3", "", "", "", 1, t, 0, 0, 0, "", "", true, true, false));
+            Assert.Equal(Enumerable.Repeat("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n ", 3), MesajKutulari.Metinler);
+            // Every line object was released by the library: a second release counts below zero.
+            Assert.All(k.Faturalar.SelectMany(f => f.Kalemler).Select(Marshal.ReleaseComObject), n => Assert.Equal(-1, n));
+            // A refused number is reported; the next call starts with an empty report.
+            Assert.Equal("", NetOpenIslemleri.faturaKaydetSolvatiaOzel("C1", T, T, "", "F2", "", "", "", 1, Tablo("A|1||1|1|5"), 0, 0, 0, "", "", true, "", false, false, false));
+            Assert.Contains("Belge numarası zaten kayıtlı: ftSFat F2", NetOpenIslemleri.faturaKaydetSolvatiaOzelrapor);
+            Assert.Equal("F4", NetOpenIslemleri.faturaKaydetSolvatiaOzel("C1", T, T, "", "F4", "", "", "", 1, Tablo("A|1||1|1|5"), 0, 0, 0, "", "", true, "", false, false, false));
+            Assert.Equal("", NetOpenIslemleri.faturaKaydetSolvatiaOzelrapor);
+        }
+
+        [Fact]
         public void Numaralama_AcikNumaraSonraSeriSonraAK()
         {
             var k = Ac();
