@@ -538,9 +538,8 @@ namespace Netsis_Kutuphanesi
         /// <returns>Irsaliyenin Numarası Hatalı durum olursa ise "" gonderir!!</returns>
         public static string faturaSatisIrsaliyesi(string carikod, DateTime tarih, DateTime teslimtarih, string teslimcari, string fatno, string serino, string plasiyerkod, string aciklama, int depokod, DataTable tablo, double genisk1, double genisk2, double genisk3,string ozelkod1,string ozelkod2, bool KalemAmbarKullanma, bool mesajgoster,bool iade)
         {
-            // This clears faturaSatistanIadeIrsaliyesiRapor, but errors are appended to
-            // faturaSatisIrsaliyesiRapor.
-            faturaSatistanIadeIrsaliyesiRapor = "";
+            // Cleared first; errors are appended to it below.
+            faturaSatisIrsaliyesiRapor = "";
             try
             {
                 string varolanFatítnosu;
@@ -610,9 +609,10 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
-                            // The line is created before its fields are checked. A `continue`
-                            // after a parse failure leaves a half-filled line on the document, and
-                            // kayitYeni saves it too.
+                            // The line is created before its fields are checked. A parse failure
+                            // is counted and listed, and `continue` leaves the line half filled;
+                            // the prompt below asks whether to save the note with it.
+                            if (irsaliyeKalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem); irsaliyeKalem = null; }
                             irsaliyeKalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // An unparsable column 13 falls back to depokod.
                             int depo = depokod;
@@ -628,7 +628,12 @@ namespace Netsis_Kutuphanesi
                             {
                                 irsaliyeKalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                continue;
+                            }
 
 
                             double malfazquantity = 0;
@@ -646,7 +651,12 @@ namespace Netsis_Kutuphanesi
                                 // = 8 and STra_MALFISK = 2.
                                 irsaliyeKalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) - malfazquantity;
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                continue;
+                            }
 
 
 
@@ -658,7 +668,12 @@ namespace Netsis_Kutuphanesi
                                 // reached.
                                 irsaliyeKalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString());
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                continue;
+                            }
 
                             try
                             {
@@ -742,7 +757,6 @@ namespace Netsis_Kutuphanesi
 
 
                     varolanFatítnosu = irsaliye.FATIRS_NO;
-                    // hata is never incremented, so this prompt never appears.
                     if (hata > 0)
                     {
                         if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hataa, "Bazı Satılar Hatalı !",
@@ -767,15 +781,20 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    // irsaliyeKalem holds only the last line created; the COM objects of earlier
-                    // lines are not released here. If the kernel call fails, irsaliye may still be
-                    // null, and ReleaseComObject(null) then throws into the outer catch.
+                    // irsaliyeKalem holds only the last line created; earlier lines are released
+                    // as the next one is created. Any of them may be null if a kernel call failed.
                     if (irsaliyeKalem != null)
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (irsaliye != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
                 return (varolanFatítnosu);
             }
@@ -798,6 +817,8 @@ namespace Netsis_Kutuphanesi
         /// </summary>
         public static string faturaSatisIrsaliyesiTekSatir(string carikod, DateTime tarih, DateTime teslimtarih, string teslimcari, string fatno, string serino, string plasiyerkod, string aciklama, int depokod, double genisk1, double genisk2, double genisk3, string ozelkod1, string ozelkod2, bool KalemAmbarKullanma, bool mesajgoster, bool sipariskapat, int siparisgeritarihi, string urunkodu, string brm, double brmcarpan, double brmfiyat, double miktar)
         {
+            // Errors go to the purchase dispatch report, which is cleared first.
+            faturaAlimIrsaliyesiRapor = "";
             try
             {
                 string varolanFatítnosu;
@@ -921,8 +942,6 @@ namespace Netsis_Kutuphanesi
                         }
                     }
 
-                    // The two report fields below are not cleared at the start of this method, so
-                    // earlier error text builds up.
                     fatura.kayitYeni();
                 }
                 catch (Exception x)
@@ -939,12 +958,19 @@ namespace Netsis_Kutuphanesi
                 finally
                 {
                     
-                    // Unlike the table version there is no null check here. If a kernel call
-                    // failed before the line was created, the release throws and the outer catch
-                    // runs.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    // Any of them may be null if a kernel call failed before it was created.
+                    if (irsaliyeKalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
+                    }
+                    if (irsaliye != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
                 return (varolanFatítnosu);
             }

@@ -95,6 +95,26 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N10_SatisIrsaliyesiOkunamayanSatirSorulur_HostHatasiBirKezRaporTemizlenir()
+        {
+            var k = Ortam();
+            // An unreadable unit, quantity or price is listed in the prompt; every line object is released.
+            Assert.Equal("X1", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X1", "", "P1", "S", 5, Tablo("S1;1;;;x;5", "S2;y;;;1;5", "S3;1;;;1;z"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n ", MesajKutulari.Metinler.Single());
+            Assert.All(k.Faturalar[0].Kalemler.Select(System.Runtime.InteropServices.Marshal.ReleaseComObject), n => Assert.Equal(-1, n));
+            // No company open: one box and one report entry each; a good call then clears the report.
+            NetOpenIslemleri.kernel = null;
+            Assert.Equal("", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X2", "", "P1", "S", 5, Tablo("S1;1;;;1;5"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("", NetOpenIslemleri.faturaSatisIrsaliyesiTekSatir("C1", T, D, "C2", "T1", "", "P1", "Tek", 4, 0, 0, 0, "", "", true, true, false, 0, "S7", "AD", 1, 12.5, 3));
+            Assert.Equal(3, MesajKutulari.Metinler.Count);
+            Assert.Equal(1, NetOpenIslemleri.faturaAlimIrsaliyesiRapor.Split(new[] { "Hata Oluştu" }, StringSplitOptions.None).Length - 1);
+            NetOpenIslemleri.kernel = k;
+            Assert.Equal("X2", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X2", "", "P1", "S", 5, Tablo("S1;1;;;1;5"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("T1", NetOpenIslemleri.faturaSatisIrsaliyesiTekSatir("C1", T, D, "C2", "T1", "", "P1", "Tek", 4, 0, 0, 0, "", "", true, true, false, 0, "S7", "AD", 1, 12.5, 3));
+            Assert.Equal("|", NetOpenIslemleri.faturaSatisIrsaliyesiRapor + "|" + NetOpenIslemleri.faturaAlimIrsaliyesiRapor);
+        }
+
+        [Fact]
         public void N11_SeriVeSayimKayitlari()
         {
             Ortam();
