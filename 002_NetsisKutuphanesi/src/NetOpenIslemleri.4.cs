@@ -331,15 +331,15 @@ namespace Netsis_Kutuphanesi
                 {
                     SqlCommand komut = new SqlCommand();
                     komut.Connection = mytype.SqlBaglanti;
-                    // KAYIT_TIPI and ONAYTIPI are fixed to 'A'. serino2 is not written in this
-                    // statement; ACIK1 and ACIK2 are always empty.
+                    // KAYIT_TIPI and ONAYTIPI are fixed to 'A'. serino2 goes into ACIK1, as in
+                    // SayimSeriEkle; ACIK2 is always empty.
                     komut.CommandText = "INSERT INTO TBLSERITRA(KAYIT_TIPI, SERI_NO, STOK_KODU,  STRA_INC, TARIH, " +
                     " ACIK1, ACIK2, GCKOD, MIKTAR, MIKTAR2, " +
                     "BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO, KARSISERI, YEDEK1, YEDEK2,  " +
                     "  YEDEK3, YEDEK4, YEDEK5, YEDEK6, YEDEK7, YEDEK8, ONAYTIPI, ONAYNUM, ACIK3, SERI_NO_3, " +
                     " SERI_NO_4, ACIKLAMA_4, ACIKLAMA_5, SON_KULLANMA_TARIHI) " +
                     "VALUES('A',@P1,@P2,@P3,@P4," +
-                    "'','',@P5,@P6,0,  " +
+                    "@P13,'',@P5,@P6,0,  " +
                     "@P7,@P8,@P9,@P10,@P11,@P12,'','',NULL," +
                     "NULL,0,NULL,NULL,NULL,NULL,'A',0,'','', " +
                     "'','','',NULL)";
@@ -359,6 +359,7 @@ namespace Netsis_Kutuphanesi
                     komut.Parameters.Add("@P10", SqlDbType.SmallInt).Value = sube;
                     komut.Parameters.Add("@P11", SqlDbType.SmallInt).Value = depo;
                     komut.Parameters.Add("@P12", SqlDbType.VarChar).Value = siparisno ?? "";
+                    komut.Parameters.Add("@P13", SqlDbType.VarChar).Value = serino2 ?? "";
 
 
                     
@@ -458,12 +459,10 @@ namespace Netsis_Kutuphanesi
         {
             try
             {
-                // This finds the count row for the stock on that date. The date is written as
-                // d-M-yyyy with style 103 (dd/mm/yyyy), so for example 5 March 2024 becomes
-                // '5-3-2024'. Warehouse and branch are not part of the filter, so a stock counted
-                // in two warehouses on the same day may match the other one's row. SayimEkle must
-                // run first.
-                string Anahtar = sqlsorgularım.sqloku_sorgu("SELECT  TOP 1 INCKEYNO  FROM TBLSAYIM WHERE STOK_KODU='" + TirnakKacir(stokkodu) + "' and TARIH=convert(datetime,'" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "',103)", true);
+                // This finds the count row for the stock in that warehouse on that date. The date
+                // is written as d-M-yyyy with style 103 (dd/mm/yyyy), so for example 5 March 2024
+                // becomes '5-3-2024'. SayimEkle must run first.
+                string Anahtar = sqlsorgularım.sqloku_sorgu("SELECT  TOP 1 INCKEYNO  FROM TBLSAYIM WHERE STOK_KODU='" + TirnakKacir(stokkodu) + "' and DEPO_KODU=" + depo.ToString() + " and TARIH=convert(datetime,'" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "',103)", true);
 
 
                 if (Anahtar != "" && Anahtar != null)

@@ -132,6 +132,22 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N11_IkinciSeriYazilir_SayimSerisiKendiDeposunun()
+        {
+            Ortam();
+            var s = SqlOrtami.NetsisBaglan(Sthar, "INSERT INTO TBLSTHAR VALUES (12,'S2',2,'C1','F1')", SeriTra,
+                "CREATE TABLE TBLSAYIM (INCKEYNO INT IDENTITY(1,1) PRIMARY KEY, SUBE_KODU, DEPO_KODU, STOK_KODU, CEVRIM, MIKTAR, TARIH)",
+                "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
+            Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 1, false, ""));
+            Assert.Equal("SR9|L9", Oku(s, "SELECT SERI_NO, ACIK1 FROM TBLSERITRA"));
+            // The same stock counted in depots 1 and 2 on one day: the serial goes to depot 2's count row.
+            Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));
+            Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 2, 0, 4, false));
+            Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 2, 0, "SR1", "", 1, false));
+            Assert.Equal("2|2", Oku(s, "SELECT DEPOKOD, STRA_INC FROM TBLSAYIMSERI"));
+        }
+
+        [Fact]
         public void N12_CariStokVeKurKartlari()
         {
             var k = Ortam();
