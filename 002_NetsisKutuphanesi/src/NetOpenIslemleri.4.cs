@@ -22,9 +22,7 @@ namespace Netsis_Kutuphanesi
         public static string SiparisIrsaliyeKaydetSatisSerili(string carikod, string siparisno, DataTable tablo, string irsaliyenumarasi, DateTime sevktarihi, bool mesajgoster, DataSet Seriler, int depo)
         {
 
-            // Two report fields are in play here. This field is cleared at the start, but both
-            // catch blocks below append to SiparisIrsaliyeKaydetRapor, so this field stays empty
-            // on failure.
+            // This field is cleared at the start, and both catch blocks below append to it.
             SiparisIrsaliyeKaydetSatisSeriliRapor = "";
             string varolanFatítnosu="";
             try
@@ -77,7 +75,7 @@ namespace Netsis_Kutuphanesi
             }
             catch (Exception x)
             {
-                SiparisIrsaliyeKaydetRapor = SiparisIrsaliyeKaydetRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
+                SiparisIrsaliyeKaydetSatisSeriliRapor = SiparisIrsaliyeKaydetSatisSeriliRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
                             x.Message + "  Hata Kaynağı :" + x.StackTrace;
                 if (mesajgoster)
                 {
@@ -100,8 +98,8 @@ namespace Netsis_Kutuphanesi
                 // doubled by TirnakKacir because the values are placed inside the SQL text.
                 Datatable_islem.data_tablo_doldur_sql_d_source_met(tabloooo, " SELECT STOK_KODU,STHAR_GCMIK,STRA_SIPKONT FROM TBLSTHAR " +
                                                  " WHERE FISNO='" + TirnakKacir(varolanFatítnosu) + "' AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA='" + TirnakKacir(carikod) + "' ");
-                // tutar counts failed UPDATE or DELETE statements. hatatext collects a 1-based row
-                // message for each failure, and both are shown to the user at the end.
+                // tutar counts unreadable table quantities and failed UPDATE or DELETE statements.
+                // hatatext collects a 1-based row message for each, and both are shown at the end.
                 int tutar = 0;
                 string hatatext = "";
                 for (int i = 0; i < tabloooo.Rows.Count; i++)
@@ -122,12 +120,17 @@ namespace Netsis_Kutuphanesi
                                 double MiktarTablo = 0;
                                 try
                                 {
-                                    // A quantity that cannot be parsed stays 0. If the table
-                                    // quantity is unparsable, the stored quantity is therefore
-                                    // overwritten with 0.
+                                    // A table quantity that cannot be parsed is counted and
+                                    // listed; the stored line keeps its quantity.
                                     Miktar = Convert.ToDouble(tablo.Rows[ii][1].ToString());
                                 }
-                                catch { }
+                                catch
+                                {
+                                    tutar++;
+                                    hatatext = hatatext + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                    varMi = true;
+                                    continue;
+                                }
 
                                 try
                                 {
@@ -279,7 +282,7 @@ namespace Netsis_Kutuphanesi
             }
             catch (Exception x)
             {
-                SiparisIrsaliyeKaydetRapor = SiparisIrsaliyeKaydetRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
+                SiparisIrsaliyeKaydetSatisSeriliRapor = SiparisIrsaliyeKaydetSatisSeriliRapor + "Hata Oluştu Netsis Openx Hata Detayı : " +
                             x.Message + "  Hata Kaynağı :" + x.StackTrace;
                 if (mesajgoster)
                 {
@@ -328,15 +331,15 @@ namespace Netsis_Kutuphanesi
                 {
                     SqlCommand komut = new SqlCommand();
                     komut.Connection = mytype.SqlBaglanti;
-                    // KAYIT_TIPI and ONAYTIPI are fixed to 'A'. serino2 is not written in this
-                    // statement; ACIK1 and ACIK2 are always empty.
+                    // KAYIT_TIPI and ONAYTIPI are fixed to 'A'. serino2 goes into ACIK1, as in
+                    // SayimSeriEkle; ACIK2 is always empty.
                     komut.CommandText = "INSERT INTO TBLSERITRA(KAYIT_TIPI, SERI_NO, STOK_KODU,  STRA_INC, TARIH, " +
                     " ACIK1, ACIK2, GCKOD, MIKTAR, MIKTAR2, " +
                     "BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO, KARSISERI, YEDEK1, YEDEK2,  " +
                     "  YEDEK3, YEDEK4, YEDEK5, YEDEK6, YEDEK7, YEDEK8, ONAYTIPI, ONAYNUM, ACIK3, SERI_NO_3, " +
                     " SERI_NO_4, ACIKLAMA_4, ACIKLAMA_5, SON_KULLANMA_TARIHI) " +
                     "VALUES('A',@P1,@P2,@P3,@P4," +
-                    "'','',@P5,@P6,0,  " +
+                    "@P13,'',@P5,@P6,0,  " +
                     "@P7,@P8,@P9,@P10,@P11,@P12,'','',NULL," +
                     "NULL,0,NULL,NULL,NULL,NULL,'A',0,'','', " +
                     "'','','',NULL)";
@@ -356,6 +359,7 @@ namespace Netsis_Kutuphanesi
                     komut.Parameters.Add("@P10", SqlDbType.SmallInt).Value = sube;
                     komut.Parameters.Add("@P11", SqlDbType.SmallInt).Value = depo;
                     komut.Parameters.Add("@P12", SqlDbType.VarChar).Value = siparisno ?? "";
+                    komut.Parameters.Add("@P13", SqlDbType.VarChar).Value = serino2 ?? "";
 
 
                     
@@ -455,12 +459,10 @@ namespace Netsis_Kutuphanesi
         {
             try
             {
-                // This finds the count row for the stock on that date. The date is written as
-                // d-M-yyyy with style 103 (dd/mm/yyyy), so for example 5 March 2024 becomes
-                // '5-3-2024'. Warehouse and branch are not part of the filter, so a stock counted
-                // in two warehouses on the same day may match the other one's row. SayimEkle must
-                // run first.
-                string Anahtar = sqlsorgularım.sqloku_sorgu("SELECT  TOP 1 INCKEYNO  FROM TBLSAYIM WHERE STOK_KODU='" + TirnakKacir(stokkodu) + "' and TARIH=convert(datetime,'" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "',103)", true);
+                // This finds the count row for the stock in that warehouse on that date. The date
+                // is written as d-M-yyyy with style 103 (dd/mm/yyyy), so for example 5 March 2024
+                // becomes '5-3-2024'. SayimEkle must run first.
+                string Anahtar = sqlsorgularım.sqloku_sorgu("SELECT  TOP 1 INCKEYNO  FROM TBLSAYIM WHERE STOK_KODU='" + TirnakKacir(stokkodu) + "' and DEPO_KODU=" + depo.ToString() + " and TARIH=convert(datetime,'" + tarih.Day.ToString() + "-" + tarih.Month.ToString() + "-" + tarih.Year.ToString() + "',103)", true);
 
 
                 if (Anahtar != "" && Anahtar != null)
@@ -535,9 +537,8 @@ namespace Netsis_Kutuphanesi
         /// <returns>Irsaliyenin Numarası Hatalı durum olursa ise "" gonderir!!</returns>
         public static string faturaSatisIrsaliyesi(string carikod, DateTime tarih, DateTime teslimtarih, string teslimcari, string fatno, string serino, string plasiyerkod, string aciklama, int depokod, DataTable tablo, double genisk1, double genisk2, double genisk3,string ozelkod1,string ozelkod2, bool KalemAmbarKullanma, bool mesajgoster,bool iade)
         {
-            // This clears faturaSatistanIadeIrsaliyesiRapor, but errors are appended to
-            // faturaSatisIrsaliyesiRapor.
-            faturaSatistanIadeIrsaliyesiRapor = "";
+            // Cleared first; errors are appended to it below.
+            faturaSatisIrsaliyesiRapor = "";
             try
             {
                 string varolanFatítnosu;
@@ -607,9 +608,10 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[i][0].ToString() != "")
                         {
-                            // The line is created before its fields are checked. A `continue`
-                            // after a parse failure leaves a half-filled line on the document, and
-                            // kayitYeni saves it too.
+                            // The line is created before its fields are checked. A parse failure
+                            // is counted and listed, and `continue` leaves the line half filled;
+                            // the prompt below asks whether to save the note with it.
+                            if (irsaliyeKalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem); irsaliyeKalem = null; }
                             irsaliyeKalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                             // An unparsable column 13 falls back to depokod.
                             int depo = depokod;
@@ -625,7 +627,12 @@ namespace Netsis_Kutuphanesi
                             {
                                 irsaliyeKalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                continue;
+                            }
 
 
                             double malfazquantity = 0;
@@ -643,7 +650,12 @@ namespace Netsis_Kutuphanesi
                                 // = 8 and STra_MALFISK = 2.
                                 irsaliyeKalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) - malfazquantity;
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                continue;
+                            }
 
 
 
@@ -655,7 +667,12 @@ namespace Netsis_Kutuphanesi
                                 // reached.
                                 irsaliyeKalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString());
                             }
-                            catch { continue; }
+                            catch
+                            {
+                                hata = hata + 1;
+                                hataa = hataa + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                continue;
+                            }
 
                             try
                             {
@@ -739,7 +756,6 @@ namespace Netsis_Kutuphanesi
 
 
                     varolanFatítnosu = irsaliye.FATIRS_NO;
-                    // hata is never incremented, so this prompt never appears.
                     if (hata > 0)
                     {
                         if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hataa, "Bazı Satılar Hatalı !",
@@ -764,15 +780,20 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    // irsaliyeKalem holds only the last line created; the COM objects of earlier
-                    // lines are not released here. If the kernel call fails, irsaliye may still be
-                    // null, and ReleaseComObject(null) then throws into the outer catch.
+                    // irsaliyeKalem holds only the last line created; earlier lines are released
+                    // as the next one is created. Any of them may be null if a kernel call failed.
                     if (irsaliyeKalem != null)
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
                     }
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    if (irsaliye != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
                 return (varolanFatítnosu);
             }
@@ -795,6 +816,8 @@ namespace Netsis_Kutuphanesi
         /// </summary>
         public static string faturaSatisIrsaliyesiTekSatir(string carikod, DateTime tarih, DateTime teslimtarih, string teslimcari, string fatno, string serino, string plasiyerkod, string aciklama, int depokod, double genisk1, double genisk2, double genisk3, string ozelkod1, string ozelkod2, bool KalemAmbarKullanma, bool mesajgoster, bool sipariskapat, int siparisgeritarihi, string urunkodu, string brm, double brmcarpan, double brmfiyat, double miktar)
         {
+            // Errors go to the purchase dispatch report, which is cleared first.
+            faturaAlimIrsaliyesiRapor = "";
             try
             {
                 string varolanFatítnosu;
@@ -918,8 +941,6 @@ namespace Netsis_Kutuphanesi
                         }
                     }
 
-                    // The two report fields below are not cleared at the start of this method, so
-                    // earlier error text builds up.
                     fatura.kayitYeni();
                 }
                 catch (Exception x)
@@ -936,12 +957,19 @@ namespace Netsis_Kutuphanesi
                 finally
                 {
                     
-                    // Unlike the table version there is no null check here. If a kernel call
-                    // failed before the line was created, the release throws and the outer catch
-                    // runs.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    // Any of them may be null if a kernel call failed before it was created.
+                    if (irsaliyeKalem != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
+                    }
+                    if (irsaliye != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
+                    }
+                    if (fatura != null)
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
+                    }
                 }
                 return (varolanFatítnosu);
             }

@@ -110,6 +110,26 @@ namespace Kutuphaneler.Tests
         }
 
         [Fact]
+        public void N10_SatisIrsaliyesiOkunamayanSatirSorulur_HostHatasiBirKezRaporTemizlenir()
+        {
+            var k = Ortam();
+            // An unreadable unit, quantity or price is listed in the prompt; every line object is released.
+            Assert.Equal("X1", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X1", "", "P1", "S", 5, Tablo("S1;1;;;x;5", "S2;y;;;1;5", "S3;1;;;1;z"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n ", MesajKutulari.Metinler.Single());
+            Assert.All(k.Faturalar[0].Kalemler.Select(System.Runtime.InteropServices.Marshal.ReleaseComObject), n => Assert.Equal(-1, n));
+            // No company open: one box and one report entry each; a good call then clears the report.
+            NetOpenIslemleri.kernel = null;
+            Assert.Equal("", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X2", "", "P1", "S", 5, Tablo("S1;1;;;1;5"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("", NetOpenIslemleri.faturaSatisIrsaliyesiTekSatir("C1", T, D, "C2", "T1", "", "P1", "Tek", 4, 0, 0, 0, "", "", true, true, false, 0, "S7", "AD", 1, 12.5, 3));
+            Assert.Equal(3, MesajKutulari.Metinler.Count);
+            Assert.Equal(1, NetOpenIslemleri.faturaAlimIrsaliyesiRapor.Split(new[] { "Hata Oluştu" }, StringSplitOptions.None).Length - 1);
+            NetOpenIslemleri.kernel = k;
+            Assert.Equal("X2", NetOpenIslemleri.faturaSatisIrsaliyesi("C1", T, D, "C2", "X2", "", "P1", "S", 5, Tablo("S1;1;;;1;5"), 0, 0, 0, "", "", true, true, false));
+            Assert.Equal("T1", NetOpenIslemleri.faturaSatisIrsaliyesiTekSatir("C1", T, D, "C2", "T1", "", "P1", "Tek", 4, 0, 0, 0, "", "", true, true, false, 0, "S7", "AD", 1, 12.5, 3));
+            Assert.Equal("|", NetOpenIslemleri.faturaSatisIrsaliyesiRapor + "|" + NetOpenIslemleri.faturaAlimIrsaliyesiRapor);
+        }
+
+        [Fact]
         public void N11_SeriVeSayimKayitlari()
         {
             Ortam();
@@ -124,6 +144,22 @@ namespace Kutuphaneler.Tests
             Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 1, 0, "SR1", "SR2", 1, false));
             Assert.Equal("1|0|1|S1|0|5|2024-03-05 00:00:00;2|0|1|S2|0|3|2024-03-05 00:00:00", Oku(s, "SELECT * FROM TBLSAYIM"));
             Assert.Equal("0|1|S2|1|0|2024-03-05 00:00:00|2|SR1|SR2|G|A|0|A", Oku(s, "SELECT * FROM TBLSAYIMSERI"));
+        }
+
+        [Fact]
+        public void N11_IkinciSeriYazilir_SayimSerisiKendiDeposunun()
+        {
+            Ortam();
+            var s = SqlOrtami.NetsisBaglan(Sthar, "INSERT INTO TBLSTHAR VALUES (12,'S2',2,'C1','F1')", SeriTra,
+                "CREATE TABLE TBLSAYIM (INCKEYNO INT IDENTITY(1,1) PRIMARY KEY, SUBE_KODU, DEPO_KODU, STOK_KODU, CEVRIM, MIKTAR, TARIH)",
+                "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
+            Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 1, false, ""));
+            Assert.Equal("SR9|L9", Oku(s, "SELECT SERI_NO, ACIK1 FROM TBLSERITRA"));
+            // The same stock counted in depots 1 and 2 on one day: the serial goes to depot 2's count row.
+            Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));
+            Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 2, 0, 4, false));
+            Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 2, 0, "SR1", "", 1, false));
+            Assert.Equal("2|2", Oku(s, "SELECT DEPOKOD, STRA_INC FROM TBLSAYIMSERI"));
         }
 
         [Fact]
