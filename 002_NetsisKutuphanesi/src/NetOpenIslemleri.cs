@@ -303,6 +303,7 @@ namespace Netsis_Kutuphanesi
                         while (tablo.Rows[i][0].ToString() != "")
                         {
 
+                            if (kalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem); kalem = null; }
                             kalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
                             kalemsayisi = kalemsayisi + 1;
                             kalem.DEPO_KODU = depokod;
@@ -478,8 +479,8 @@ namespace Netsis_Kutuphanesi
                 }
                 finally
                 {
-                    // Only the last line object is held in kalem, so it is the only line released
-                    // here.
+                    // Earlier line objects were released before the next line was created; kalem
+                    // holds the last one.
                     if (kalem != null)
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
@@ -586,6 +587,7 @@ namespace Netsis_Kutuphanesi
                         while (tablo.Rows[i][0].ToString() != "")
                         {
 
+                            if (kalem != null) { System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem); kalem = null; }
                             kalem = fatura.kalemYeni(tablo.Rows[i][0].ToString());
 
 

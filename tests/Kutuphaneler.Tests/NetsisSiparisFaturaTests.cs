@@ -321,9 +321,11 @@ namespace Kutuphaneler.Tests
         [Fact]
         public void Satirlar_SiparisteOkunamayanHucreSayilirSorulur()
         {
-            Ac();
+            var k = Ac();
             for (int i = 0; i < 2; i++)
                 Assert.NotEqual("", Kaydeticiler[i]("", "", Tablo("A|1||1|x|5", "B|x||1|1|5", "C|2||1|1|y")));
+            // Every line object was released once by the library.
+            Assert.All(k.Faturalar.SelectMany(f => f.Kalemler).Select(Marshal.ReleaseComObject), n => Assert.Equal(-1, n));
             Assert.Equal(Enumerable.Repeat("Bazı Satılar Hatalı !: Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n"
                 + "1.Satırda Birimi Hatalı! \n 2.Satırda Miktarı Hatalı! \n 3.Satırda Fiyatı Hatalı! \n ", 2), MesajKutulari.Metinler);
         }
