@@ -23,15 +23,14 @@ namespace Netsis_Kutuphanesi
             SiparisIrsaliyeKaydetRapor = "";
 
             string dondurulecek = "";
+            Fatura Siparis = null;
+            Fatura Irsaliye = null;
+
+            FatUst irsaliyeust = null;
+            FatKalem irsaliyekalem = null;
 
             try
             {
-                Fatura Siparis = null;
-                Fatura Irsaliye = null;
-
-                FatUst irsaliyeust = null;
-                FatKalem irsaliyekalem = null;
-
 
                 // The order is read by number and customer code together, and its lines are loaded
                 // before conversion, so Siparis2IrsFat has lines to copy.
@@ -95,6 +94,18 @@ namespace Netsis_Kutuphanesi
                 if (mesajgoster)
                 {
                     System.Windows.Forms.MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + hata.Message + "\n Hata Kaynağı :" + hata.StackTrace, "Hata Oluştu Netopenx", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                }
+                if (irsaliyeust != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeust);
+                }
+                if (Irsaliye != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Irsaliye);
+                }
+                if (Siparis != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Siparis);
                 }
 
                 return "";

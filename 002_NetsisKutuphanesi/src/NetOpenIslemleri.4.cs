@@ -25,12 +25,12 @@ namespace Netsis_Kutuphanesi
             // This field is cleared at the start, and both catch blocks below append to it.
             SiparisIrsaliyeKaydetSatisSeriliRapor = "";
             string varolanFatítnosu="";
+            Fatura fatura = null;
+            Fatura irsFatura = null;
+            FatUst irsaliye = null;
+            FatKalem irsaliyeKalem = null;
             try
             {
-                Fatura fatura = null;
-                Fatura irsFatura = null;
-                FatUst irsaliye = null;
-                FatKalem irsaliyeKalem = null;
                 // The order is read as a sales-order document (ftSSip) by order number and
                 // customer code, then its lines are loaded. Siparis2IrsFat needs both the header
                 // and the lines to be present.
@@ -82,6 +82,18 @@ namespace Netsis_Kutuphanesi
                     System.Windows.Forms.MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + x.Message + "\n Hata Kaynağı :" + x.StackTrace,
                         "Hata Oluştu Netopenx", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 
+                }
+                if (irsaliye != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliye);
+                }
+                if (irsFatura != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(irsFatura);
+                }
+                if (fatura != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
                 }
                 // An empty string means the order-to-dispatch step failed. Nothing was written
                 // through SQL at this point.
