@@ -138,28 +138,14 @@ namespace Kutuphaneler.Tests
                 "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
             Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 2.5, false, "SP1"));
             Assert.False(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 3, "B", "SR8", "", 1, false, ""));   // no movement on line 3
-            Assert.Equal("A|SR9|S2|12|2024-03-05 00:00:00|C|2.5|0|F1|B|C1|1|2|SP1", Oku(s, "SELECT KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, GCKOD, MIKTAR, MIKTAR2, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO FROM TBLSERITRA"));
+            Assert.Equal("A|SR9|S2|12|2024-03-05 00:00:00|L9|C|2.5|0|F1|B|C1|1|2|SP1", Oku(s, "SELECT KAYIT_TIPI, SERI_NO, STOK_KODU, STRA_INC, TARIH, ACIK1, GCKOD, MIKTAR, MIKTAR2, BELGENO, BELGETIP, HARACIK, SUBE_KODU, DEPOKOD, SIPNO FROM TBLSERITRA"));
             Assert.True(NetOpenIslemleri.SayimEkle("S1", T, 1, 0, 5, false));
             Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));
-            Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 1, 0, "SR1", "SR2", 1, false));
-            Assert.Equal("1|0|1|S1|0|5|2024-03-05 00:00:00;2|0|1|S2|0|3|2024-03-05 00:00:00", Oku(s, "SELECT * FROM TBLSAYIM"));
-            Assert.Equal("0|1|S2|1|0|2024-03-05 00:00:00|2|SR1|SR2|G|A|0|A", Oku(s, "SELECT * FROM TBLSAYIMSERI"));
-        }
-
-        [Fact]
-        public void N11_IkinciSeriYazilir_SayimSerisiKendiDeposunun()
-        {
-            Ortam();
-            var s = SqlOrtami.NetsisBaglan(Sthar, "INSERT INTO TBLSTHAR VALUES (12,'S2',2,'C1','F1')", SeriTra,
-                "CREATE TABLE TBLSAYIM (INCKEYNO INT IDENTITY(1,1) PRIMARY KEY, SUBE_KODU, DEPO_KODU, STOK_KODU, CEVRIM, MIKTAR, TARIH)",
-                "CREATE TABLE TBLSAYIMSERI (SUBE_KODU, DEPOKOD, STOK_KODU, MIKTAR, MIKTAR2, TARIH, STRA_INC, SERI_NO, ACIK1, GCKOD, ONAYTIPI, ONAYNUM, KAYIT_TIPI)");
-            Assert.True(NetOpenIslemleri.SeriEkle("S2", "F1", T, "C", "C1", 2, 1, 2, "B", "SR9", "L9", 1, false, ""));
-            Assert.Equal("SR9|L9", Oku(s, "SELECT SERI_NO, ACIK1 FROM TBLSERITRA"));
-            // The same stock counted in depots 1 and 2 on one day: the serial goes to depot 2's count row.
-            Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 1, 0, 3, false));
             Assert.True(NetOpenIslemleri.SayimEkle("S2", T, 2, 0, 4, false));
-            Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 2, 0, "SR1", "", 1, false));
-            Assert.Equal("2|2", Oku(s, "SELECT DEPOKOD, STRA_INC FROM TBLSAYIMSERI"));
+            // S2 is counted in depots 1 and 2 on one day: the serial goes to depot 2's count row.
+            Assert.True(NetOpenIslemleri.SayimSeriEkle("S2", T, 2, 0, "SR1", "SR2", 1, false));
+            Assert.Equal("1|0|1|S1|0|5|2024-03-05 00:00:00;2|0|1|S2|0|3|2024-03-05 00:00:00;3|0|2|S2|0|4|2024-03-05 00:00:00", Oku(s, "SELECT * FROM TBLSAYIM"));
+            Assert.Equal("0|2|S2|1|0|2024-03-05 00:00:00|3|SR1|SR2|G|A|0|A", Oku(s, "SELECT * FROM TBLSAYIMSERI"));
         }
 
         [Fact]
