@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using MyType = Netsis_Kutuphanesi.mytype;
 
 namespace Netsis_Kutuphanesi
 {
@@ -61,12 +60,12 @@ namespace Netsis_Kutuphanesi
 
         /// <summary>
         /// Creates the kernel and opens the company database on MSSQL using the static connection
-        /// fields, which must be set first. Returns false and fills MyType.Hata_Mesaj on failure.
+        /// fields, which must be set first. Returns false and fills mytype.Hata_Mesaj on failure.
         /// </summary>
         public static bool SirketAc(bool mesajgoster)
         {
 
-            MyType.Hata = false;
+            mytype.Hata = false;
             try
             {
 
@@ -85,8 +84,8 @@ namespace Netsis_Kutuphanesi
             }
             catch (System.Exception ex)
             {
-                MyType.Hata = true;
-                MyType.Hata_Mesaj = "Şirket'e Bağlanılırken Aşağıdaki Hatayı Verdi\n " + ex.ToString();
+                mytype.Hata = true;
+                mytype.Hata_Mesaj = "Şirket'e Bağlanılırken Aşağıdaki Hatayı Verdi\n " + ex.ToString();
                 if (mesajgoster)
                 {
                     MessageBox.Show(ex.ToString(), "Şirket Açma Hatası.Dikkat!");
@@ -100,14 +99,14 @@ namespace Netsis_Kutuphanesi
         #region Şirket Kapatma 
 
         /// <summary>
-        /// The company object is released before the kernel. Errors end up in MyType.Hata and
+        /// The company object is released before the kernel. Errors end up in mytype.Hata and
         /// Hata_Mesaj.
         /// </summary>
         public static void SirketKapat(bool Kernelfree)
         {
 
 
-            MyType.Hata = false;
+            mytype.Hata = false;
             try
             {
 
@@ -133,8 +132,8 @@ namespace Netsis_Kutuphanesi
 
             catch (System.Exception ex)
             {
-                MyType.Hata = true;
-                MyType.Hata_Mesaj = "Şirket Kapatılırken Aşağıdaki Hatayı Verdi\n " + ex.Message;
+                mytype.Hata = true;
+                mytype.Hata_Mesaj = "Şirket Kapatılırken Aşağıdaki Hatayı Verdi\n " + ex.Message;
                 return;
             }
 
