@@ -144,13 +144,13 @@ namespace Logo_Kutuphanesi
                             // as a literal, and \, %, _ and [ are escaped for ESCAPE '\'.
                             string stokkodu_sql = stokkodu.Replace("'", "''").Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[");
 
-                            // 18 is kept when the VAT lookup throws. kdv__ is never written to the
+                            // 18 is kept when the VAT lookup throws. kdv is never written to the
                             // line.
-                            int kdv__ = 18;
+                            int kdv = 18;
 
                             try
                             {
-                                kdv__ = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\'", false));
+                                kdv = Convert.ToInt32(sqlsorgularım_logo.sqloku_sorgu("SELECT VAT FROM LG_" + mytype_logo.Sirketno + "_ITEMS  WHERE  CODE LIKE '" + stokkodu_sql + "' ESCAPE '\\'", false));
                             }
                             catch
                             {

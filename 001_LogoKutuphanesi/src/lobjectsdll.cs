@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using System;
-using System.Data;
 using System.Data.Odbc;
 namespace Logo_Kutuphanesi
 {
@@ -85,7 +84,7 @@ namespace Logo_Kutuphanesi
                 dataobje.DataFields.FieldByName("AUXIL_CODE").Value = ozelkod;
                 dataobje.DataFields.FieldByName("DOC_NUMBER").Value = belgeno;
 
-                #region İSLETME OLARAK YAZıLDı
+                #region İSLETME OLARAK YAZILDI
                 dataobje.DataFields.FieldByName("SOURCE_DIVISION_NR").Value = isyeri;
                 dataobje.DataFields.FieldByName("SOURCE_DEPARTMENT_NR").Value = bolum;
                 #endregion

@@ -378,7 +378,6 @@ namespace Netsis_Kutuphanesi
         public static string sqloku_komut_nesne(SqlCommand komut,bool hata_goster)
         {
             //geriye string bir deger döndürür
-             mytype cu=new mytype();
             SqlConnection conn = mytype.SqlBaglanti;
             if (conn.State.ToString() == "Closed") { conn.Open(); }
             komut.Connection = conn;
