@@ -556,7 +556,6 @@ namespace Logo_Kutuphanesi
                         double isktut4 = 0;
                         double isktut5 = 0;
                         double isktut6 = 0;
-                        double isktut7 = 0;
                         // Discount amounts are computed from the line gross, one rate after
                         // another. For a gross of 100 and Isk1 of 10, isktut1 is 10.
                         double toplam = siparisKalem.Brut;
@@ -565,37 +564,31 @@ namespace Logo_Kutuphanesi
                         if (siparisKalem.Isk1 != 0)
                         {
                             isktut1 = (toplam / 100) * siparisKalem.Isk1;
-                            isktut7 = (isktut7 + isktut1);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut1);
                         }
                         if (siparisKalem.Isk2 != 0)
                         {
                             isktut2 = (toplam / 100) * siparisKalem.Isk2;
-                            isktut7 = (isktut7 + isktut2);
                             toplam = (toplam - isktut2);
                         }
                         if (siparisKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * siparisKalem.Isk3;
-                            isktut7 = (isktut7 + isktut3);
                             toplam = (toplam - isktut3);
                         }
                         if (siparisKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * siparisKalem.Isk4;
-                            isktut7 = (isktut7 + isktut4);
                             toplam = (toplam - isktut4);
                         }
                         if (siparisKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * siparisKalem.Isk5;
-                            isktut7 = (isktut7 + isktut5);
                             toplam = (toplam - isktut5);
                         }
                         if (siparisKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * siparisKalem.Isk6;
-                            isktut7 = (isktut7 + isktut6);
                             toplam = (toplam - isktut6);
                         }
                         #region Iskontolar
@@ -847,44 +840,37 @@ namespace Logo_Kutuphanesi
                         double isktut4 = 0;
                         double isktut5 = 0;
                         double isktut6 = 0;
-                        double isktut7 = 0;
                         double toplam = faturaKalem.Brut;
 
 
                         if (faturaKalem.Isk1 != 0)
                         {
                             isktut1 = (toplam / 100) * faturaKalem.Isk1;
-                            isktut7 = (isktut7 + isktut1);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut1);
                         }
                         if (faturaKalem.Isk2 != 0)
                         {
                             isktut2 = (toplam / 100) * faturaKalem.Isk2;
-                            isktut7 = (isktut7 + isktut2);
                             toplam = (toplam - isktut2);
                         }
                         if (faturaKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * faturaKalem.Isk3;
-                            isktut7 = (isktut7 + isktut3);
                             toplam = (toplam - isktut3);
                         }
                         if (faturaKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * faturaKalem.Isk4;
-                            isktut7 = (isktut7 + isktut4);
                             toplam = (toplam - isktut4);
                         }
                         if (faturaKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * faturaKalem.Isk5;
-                            isktut7 = (isktut7 + isktut5);
                             toplam = (toplam - isktut5);
                         }
                         if (faturaKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * faturaKalem.Isk6;
-                            isktut7 = (isktut7 + isktut6);
                             toplam = (toplam - isktut6);
                         }
                         #region Iskontolar
@@ -1131,44 +1117,37 @@ namespace Logo_Kutuphanesi
                         double isktut4 = 0;
                         double isktut5 = 0;
                         double isktut6 = 0;
-                        double isktut7 = 0;
                         double toplam = faturaKalem.Brut;
 
 
                         if (faturaKalem.Isk1 != 0)
                         {
                             isktut1 = (toplam / 100) * faturaKalem.Isk1;
-                            isktut7 = (isktut7 + isktut1);
-                            toplam = (toplam - isktut7);
+                            toplam = (toplam - isktut1);
                         }
                         if (faturaKalem.Isk2 != 0)
                         {
                             isktut2 = (toplam / 100) * faturaKalem.Isk2;
-                            isktut7 = (isktut7 + isktut2);
                             toplam = (toplam - isktut2);
                         }
                         if (faturaKalem.Isk3 != 0)
                         {
                             isktut3 = (toplam / 100) * faturaKalem.Isk3;
-                            isktut7 = (isktut7 + isktut3);
                             toplam = (toplam - isktut3);
                         }
                         if (faturaKalem.Isk4 != 0)
                         {
                             isktut4 = (toplam / 100) * faturaKalem.Isk4;
-                            isktut7 = (isktut7 + isktut4);
                             toplam = (toplam - isktut4);
                         }
                         if (faturaKalem.Isk5 != 0)
                         {
                             isktut5 = (toplam / 100) * faturaKalem.Isk5;
-                            isktut7 = (isktut7 + isktut5);
                             toplam = (toplam - isktut5);
                         }
                         if (faturaKalem.Isk6 != 0)
                         {
                             isktut6 = (toplam / 100) * faturaKalem.Isk6;
-                            isktut7 = (isktut7 + isktut6);
                             toplam = (toplam - isktut6);
                         }
                         #region Iskontolar

@@ -746,9 +746,9 @@ namespace Logo_Kutuphanesi
         #endregion
 
         /// <summary>
-        /// Returns the FIFO unit cost in the main unit for items matching malkod, valued from
-        /// VATMATRAH of receipts up to har_bit_tarih. Returns 0 when the item is missing, when
-        /// there is no stock, or on a division error.
+        /// Returns the FIFO unit cost in the main unit for items matching malkod: the stock on hand
+        /// up to har_bit_tarih is valued from the VATMATRAH of its newest receipts. Returns 0 when
+        /// the item is missing, when there is no stock, or on a division error.
         /// </summary>
         public static double MaliyetBulAnabrm_Fifo(string ambarnolar, DateTime har_bit_tarih, Boolean hata_goster, string malkod,Boolean iadelerdahil)
         {
@@ -822,14 +822,14 @@ namespace Logo_Kutuphanesi
                 // for example 40 + (-25) = 15.
                 toplam_stok += Convert.ToDouble(toplam_stok_tablo.Rows[0][2].ToString());
             }
-            catch (Exception ex)
+            catch
             {
 
             }
 
 
 
-            DataTable fifo_tabolo = new DataTable();
+            DataTable fifo_tablo = new DataTable();
 
             // Column 0 is the signed main-unit quantity of each inbound line, and column 1 is its
             // VATMATRAH. The unit price below is derived as column 1 divided by column 0.
@@ -864,13 +864,12 @@ namespace Logo_Kutuphanesi
 
 
 
-            data_table_islem.data_tablo_doldur_sql_d_source_met(fifo_tabolo, sorgu);
+            data_table_islem.data_tablo_doldur_sql_d_source_met(fifo_tablo, sorgu);
 
           
-            double fifo_toplamiştutarı = 0;
+            double fifo_toplam_tutar = 0;
 
 
-            double kullaninabilir_stok = 0;
             double kalan_toplam_stok = toplam_stok;
 
 
@@ -878,9 +877,9 @@ namespace Logo_Kutuphanesi
             // stock 15, newest receipt 10 units with VATMATRAH 50, next 10 units with 40. After
             // the first, remaining is 5 and value 50. After the second, remaining is -5, so 5 × 4
             // = 20 is taken back, leaving value 70. Cost is 70 / 15 ≈ 4.667.
-            for (int i = 0; i < fifo_tabolo.Rows.Count; i++)
+            for (int i = 0; i < fifo_tablo.Rows.Count; i++)
             {
-                double fiifo_adet = 0;
+                double fifo_adet = 0;
 
                 double fifo_birim_tutar = 0;
 
@@ -890,7 +889,7 @@ namespace Logo_Kutuphanesi
                 {
                     // A NULL quantity (zero AMOUNT or UINFO) fails conversion and the line is
                     // skipped: it adds nothing and does not reduce the remaining stock.
-                    fiifo_adet = Convert.ToDouble(fifo_tabolo.Rows[i][0].ToString());
+                    fifo_adet = Convert.ToDouble(fifo_tablo.Rows[i][0].ToString());
                 }
                 catch
                 {
@@ -899,19 +898,19 @@ namespace Logo_Kutuphanesi
 
                 try
                 {
-                    // fiifo_adet is not 0 here: a line without a quantity was skipped above.
-                    fifo_birim_tutar = Convert.ToDouble(fifo_tabolo.Rows[i][1].ToString()) / fiifo_adet;
+                    // fifo_adet is not 0 here: a line without a quantity was skipped above.
+                    fifo_birim_tutar = Convert.ToDouble(fifo_tablo.Rows[i][1].ToString()) / fifo_adet;
                 }
                 catch
                 {
 
                 }
 
-                kalan_toplam_stok -= (fiifo_adet);
+                kalan_toplam_stok -= (fifo_adet);
 
                
 
-                fifo_toplamiştutarı += (fifo_birim_tutar *fiifo_adet);
+                fifo_toplam_tutar += (fifo_birim_tutar *fifo_adet);
 
                 // The overshoot is the part of the last receipt that is not in stock. Flipping it
                 // positive and removing overshoot × unit price keeps only the units still on hand.
@@ -919,7 +918,7 @@ namespace Logo_Kutuphanesi
                 {
                     kalan_toplam_stok = kalan_toplam_stok * -1;
 
-                    fifo_toplamiştutarı = fifo_toplamiştutarı - (fifo_birim_tutar * kalan_toplam_stok);
+                    fifo_toplam_tutar = fifo_toplam_tutar - (fifo_birim_tutar * kalan_toplam_stok);
                   
                    
                     kalan_toplam_stok = 0;
@@ -941,7 +940,7 @@ namespace Logo_Kutuphanesi
                 // Double division never throws here. Zero stock with zero value gives NaN, which
                 // is mapped to 0 below. When receipts run out before the stock is covered, the
                 // value is divided by the units it covers.
-                double maliyet = fifo_toplamiştutarı / (toplam_stok - kalan_toplam_stok);
+                double maliyet = fifo_toplam_tutar / (toplam_stok - kalan_toplam_stok);
 
                 if (double.IsNaN(maliyet))
                     maliyet = 0;
@@ -3293,8 +3292,8 @@ namespace Logo_Kutuphanesi
         #region Fiyat Getir
         /// <summary>
         /// Per-unit sales price with VAT removed. A customer-specific list entry valid on tarih is
-        /// tried first, then any entry for the item. The price is divided by the conversion factor
-        /// of the list's unit.
+        /// tried first, then an entry of any customer valid on tarih. The price is divided by the
+        /// conversion factor of the list's unit.
         /// </summary>
         public static double SatisFiyatiGetir(DateTime tarih,string carikod,string urunkod)
         {
