@@ -467,14 +467,12 @@ namespace Netsis_Kutuphanesi
                         komut2.Parameters.Add("@P2", SqlDbType.VarChar).Value = fatno_donut ?? "";
                         sqlsorgularım.sqlkomutcalistir_komut_nesne(komut2, false);
                     }
-                    string donut = fatno_donut;
-                    return donut;
+                    return fatno_donut;
                 }
                 catch (Exception exc)
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    string donut = "";
-                    return donut;
+                    return "";
                 }
                 finally
                 {
@@ -497,8 +495,7 @@ namespace Netsis_Kutuphanesi
             catch (Exception exc)
             {
                 MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                string donut = "";
-                return donut;
+                return "";
             }
         }
 
@@ -616,13 +613,10 @@ namespace Netsis_Kutuphanesi
                             }
                             catch { }
 
-                              int urunkacli = 1;
-                          
 
                                try
                             {
                                 kalem.Olcubr = Convert.ToInt32(tablo.Rows[i][4].ToString());
-                                urunkacli = Convert.ToInt32(tablo.Rows[i][4].ToString());
                             }
                             catch
                             {
@@ -635,9 +629,9 @@ namespace Netsis_Kutuphanesi
                             {
                                 // The multiplier is parsed again in each try block, so quantity
                                 // and price are read independently.
-                                double kalitcarpan = Convert.ToDouble( tablo.Rows[i][3].ToString());
+                                double brmcarpan = Convert.ToDouble( tablo.Rows[i][3].ToString());
 
-                                kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) * kalitcarpan;
+                                kalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) * brmcarpan;
                             }
 
                             catch
@@ -650,10 +644,10 @@ namespace Netsis_Kutuphanesi
                             try
                             {
 
-                                double kalitcarpan = Convert.ToDouble( tablo.Rows[i][3].ToString());
+                                double brmcarpan = Convert.ToDouble( tablo.Rows[i][3].ToString());
                                 // A multiplier of 0 makes this division produce infinity or NaN
                                 // rather than throw.
-                                kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString())/kalitcarpan;
+                                kalem.STra_BF = Convert.ToDouble(tablo.Rows[i][5].ToString())/brmcarpan;
                                 break;
                             }
                             catch
@@ -758,14 +752,12 @@ namespace Netsis_Kutuphanesi
 
 
 
-                    string donut = fatno_donut;
-                    return donut;
+                    return fatno_donut;
                 }
                 catch (Exception exc)
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    string donut = "";
-                    return donut;
+                    return "";
                 }
                 finally
                 {
@@ -786,8 +778,7 @@ namespace Netsis_Kutuphanesi
             catch (Exception exc)
             {
                 MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                string donut = "";
-                return donut;
+                return "";
             }
         }
 
@@ -1016,14 +1007,12 @@ namespace Netsis_Kutuphanesi
                         komut2.Parameters.Add("@P2", SqlDbType.VarChar).Value = fatno_donut ?? "";
                         sqlsorgularım.sqlkomutcalistir_komut_nesne(komut2, false);
                     }
-                    string donut = fatno_donut;
-                    return donut;
+                    return fatno_donut;
                 }
                 catch (Exception exc)
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    string donut = "";
-                    return donut;
+                    return "";
                 }
                 finally
                 {
@@ -1044,8 +1033,7 @@ namespace Netsis_Kutuphanesi
             catch (Exception exc)
             {
                 MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + exc.Message + "\n Hata Kaynağı :" + exc.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                string donut = "";
-                return donut;
+                return "";
             }
         }
 
@@ -1069,7 +1057,6 @@ namespace Netsis_Kutuphanesi
             NetOpenX50.Fatura fat = null;
             NetOpenX50.Fatura fat2 = null;
             FatUst ust = null;
-            FatKalem kalem = null;
             try
             {
                 fat = kernel.yeniFatura(sirket, TFaturaTip.ftSSip);
@@ -1104,10 +1091,6 @@ namespace Netsis_Kutuphanesi
                 // quantity reconciliation.
                 try
                 {
-                    if (kalem != null)
-                    {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(kalem);
-                    }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(ust);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(fat2);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(fat);
@@ -1137,8 +1120,7 @@ namespace Netsis_Kutuphanesi
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(fat);
                 }
-                string donut1 = "";
-                return donut1;
+                return "";
             }
 
             try
@@ -1265,11 +1247,7 @@ namespace Netsis_Kutuphanesi
                 {
                     MessageBox.Show("Hata Oluştu Netsis Openx Hata Detayı : \n" + ex.Message + "\n Hata Kaynağı :" + ex.StackTrace, "Hata Oluştu Netopenx", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                string donut1 = "";
-                return donut1;
-            }
-            finally
-            {
+                return "";
             }
 
 
