@@ -36,7 +36,7 @@ namespace Netsis_Kutuphanesi
                 // before conversion, so Siparis2IrsFat has lines to copy.
                 Siparis = kernel.yeniFatura(sirket, TFaturaTip.ftSSip);
 
-                ((IFatura)Siparis).OkuUst(siparisno, carikod);
+                Siparis.OkuUst(siparisno, carikod);
                 Siparis.OkuKalem();
 
                 Irsaliye = kernel.yeniFatura(sirket, TFaturaTip.ftSIrs);
@@ -342,7 +342,7 @@ namespace Netsis_Kutuphanesi
                     int hata = 0;
                     string istisnalar = "";
 
-                    ((IFatura)Fatura).FiyatSistemineGoreHesapla = false;
+                    Fatura.FiyatSistemineGoreHesapla = false;
                     Fatura.KosulluHesapla = false; 
                     Fatura.OtoIskontoGetir = false; 
                     Fatura.OtoVadeGunGetir = false; 

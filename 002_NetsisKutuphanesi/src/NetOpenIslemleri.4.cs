@@ -35,7 +35,7 @@ namespace Netsis_Kutuphanesi
                 // customer code, then its lines are loaded. Siparis2IrsFat needs both the header
                 // and the lines to be present.
                 fatura = kernel.yeniFatura(sirket, TFaturaTip.ftSSip);
-                ((IFatura)fatura).OkuUst(siparisno, carikod);
+                fatura.OkuUst(siparisno, carikod);
                 fatura.OkuKalem();
                 irsFatura = kernel.yeniFatura(sirket, TFaturaTip.ftSIrs);
                 irsaliye = irsFatura.Ust();

@@ -206,7 +206,7 @@ namespace Netsis_Kutuphanesi
                     fatustu = fatura.Ust();
 
                
-                    ((NetOpenX50.IFatura)fatura).OkuUst(fatno, carikod);
+                    fatura.OkuUst(fatno, carikod);
                     // The lines are read in after the header so that kayitSil removes the whole
                     // document, header and lines, together.
                     fatura.OkuKalem();
@@ -398,7 +398,7 @@ namespace Netsis_Kutuphanesi
                     fatustu = fatura.Ust();
 
 
-                    ((NetOpenX50.IFatura)fatura).OkuUst(fatno, carikod);
+                    fatura.OkuUst(fatno, carikod);
                     fatura.OkuKalem();
                     fatura.kayitSil();
                 }
@@ -477,7 +477,7 @@ namespace Netsis_Kutuphanesi
                     // created, so lines are added with price-system calculation already off.
                     fatura.KosulluHesapla = false;
                     fatura.OtoIskontoGetir = false;
-                    ((NetOpenX50.IFatura)fatura).FiyatSistemineGoreHesapla = false;
+                    fatura.FiyatSistemineGoreHesapla = false;
 
                     int hata = 0;
                     string hatalar = "";
@@ -629,7 +629,7 @@ namespace Netsis_Kutuphanesi
                     fatustu.KOD2 = ozelkod2;
                     fatura.KosulluHesapla = false;
                     fatura.OtoIskontoGetir = false;
-                    ((NetOpenX50.IFatura)fatura).FiyatSistemineGoreHesapla = false;
+                    fatura.FiyatSistemineGoreHesapla = false;
 
                     int hata = 0;
                     string hatalar = "";
@@ -960,7 +960,7 @@ namespace Netsis_Kutuphanesi
 
                     fatustu = fatura.Ust();
            
-                    ((NetOpenX50.IFatura)fatura).OkuUst(fatno, carikod);
+                    fatura.OkuUst(fatno, carikod);
                     fatura.OkuKalem();
                     fatura.kayitSil();
                 }

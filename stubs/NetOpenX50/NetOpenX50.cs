@@ -75,13 +75,7 @@ namespace NetOpenX50
         public int Sube { get; internal set; }
     }
 
-    public interface IFatura
-    {
-        bool FiyatSistemineGoreHesapla { get; set; }
-        void OkuUst(string fatirsNo, string cariKod);
-    }
-
-    public class Fatura : ComNesne, IFatura
+    public class Fatura : ComNesne
     {
         static Fatura() { ExtensibleClassFactory.RegisterObjectCreationCallback(p => Marshal.GetIUnknownForObject(new ComKabuk())); }
         readonly Kernel kernel;
