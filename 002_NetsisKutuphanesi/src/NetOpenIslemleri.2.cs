@@ -27,7 +27,6 @@ namespace Netsis_Kutuphanesi
             Fatura Irsaliye = null;
 
             FatUst irsaliyeust = null;
-            FatKalem irsaliyekalem = null;
 
             try
             {
@@ -69,10 +68,6 @@ namespace Netsis_Kutuphanesi
                 try
                 {
 
-                    if (irsaliyekalem != null)
-                    {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyekalem);
-                    }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeust);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(Irsaliye);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(Siparis);
@@ -258,9 +253,6 @@ namespace Netsis_Kutuphanesi
                 // Returns "" even though the note was created in the first phase. Callers cannot
                 // tell that case from no note at all.
                 return "";
-            }
-            finally
-            {
             }
 
 
