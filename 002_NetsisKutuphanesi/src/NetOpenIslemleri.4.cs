@@ -24,11 +24,10 @@ namespace Netsis_Kutuphanesi
 
             // This field is cleared at the start, and both catch blocks below append to it.
             SiparisIrsaliyeKaydetSatisSeriliRapor = "";
-            string varolanFatítnosu="";
+            string fatirsno="";
             Fatura fatura = null;
             Fatura irsFatura = null;
             FatUst irsaliye = null;
-            FatKalem irsaliyeKalem = null;
             try
             {
                 // The order is read as a sales-order document (ftSSip) by order number and
@@ -44,26 +43,20 @@ namespace Netsis_Kutuphanesi
                 // else branch.
                 if (irsaliyenumarasi == "")
                 {
-                    varolanFatítnosu = irsFatura.YeniNumara("0");
+                    fatirsno = irsFatura.YeniNumara("0");
                 }
                 else
                 {
-                    varolanFatítnosu = irsaliyenumarasi;
+                    fatirsno = irsaliyenumarasi;
                 }
-                irsaliye.FATIRS_NO = varolanFatítnosu;
+                irsaliye.FATIRS_NO = fatirsno;
                 // Siparis2IrsFat builds the dispatch note from the order. The number is read back
                 // afterwards because the stored FATIRS_NO is the one that counts for the SQL that
                 // follows.
                 fatura.Siparis2IrsFat(irsFatura);
-                varolanFatítnosu = irsaliye.FATIRS_NO;
+                fatirsno = irsaliye.FATIRS_NO;
                 try
                 {
-                    // irsaliyeKalem is never assigned in this method, so this check is always
-                    // false here.
-                    if (irsaliyeKalem != null)
-                    {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(irsaliyeKalem);
-                    }
                     // The COM objects are released in reverse order of creation. Any failure while
                     // releasing is swallowed so that a saved dispatch note is not reported as
                     // failed.
@@ -103,18 +96,18 @@ namespace Netsis_Kutuphanesi
             try
             {
                 //// silme gereken varmı
-                DataTable tabloooo = new DataTable();
+                DataTable tabloir = new DataTable();
                 // This loads the lines of the new dispatch note. STHAR_FTIRSIP=3 together with the
                 // customer code in STHAR_ACIKLAMA narrows the rows to this document. The columns
                 // come back in this order: 0 stock code, 1 quantity, 2 order link. Quotes are
                 // doubled by TirnakKacir because the values are placed inside the SQL text.
-                Datatable_islem.data_tablo_doldur_sql_d_source_met(tabloooo, " SELECT STOK_KODU,STHAR_GCMIK,STRA_SIPKONT FROM TBLSTHAR " +
-                                                 " WHERE FISNO='" + TirnakKacir(varolanFatítnosu) + "' AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA='" + TirnakKacir(carikod) + "' ");
-                // tutar counts unreadable table quantities and failed UPDATE or DELETE statements.
+                Datatable_islem.data_tablo_doldur_sql_d_source_met(tabloir, " SELECT STOK_KODU,STHAR_GCMIK,STRA_SIPKONT FROM TBLSTHAR " +
+                                                 " WHERE FISNO='" + TirnakKacir(fatirsno) + "' AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA='" + TirnakKacir(carikod) + "' ");
+                // hatasay counts unreadable table quantities and failed UPDATE or DELETE statements.
                 // hatatext collects a 1-based row message for each, and both are shown at the end.
-                int tutar = 0;
+                int hatasay = 0;
                 string hatatext = "";
-                for (int i = 0; i < tabloooo.Rows.Count; i++)
+                for (int i = 0; i < tabloir.Rows.Count; i++)
                 {
                     bool varMi = false;
                     // tablo uses the same layout: column 0 is the stock code, 1 the wanted
@@ -124,12 +117,12 @@ namespace Netsis_Kutuphanesi
                     {
                         if (tablo.Rows[ii][0].ToString() != "")
                         {
-                            if (tabloooo.Rows[i][2].ToString() == tablo.Rows[ii][2].ToString() && tabloooo.Rows[i][0].ToString() == tablo.Rows[ii][0].ToString())
+                            if (tabloir.Rows[i][2].ToString() == tablo.Rows[ii][2].ToString() && tabloir.Rows[i][0].ToString() == tablo.Rows[ii][0].ToString())
                             {
 
                                 // miktarları kontrol et aynı değilse miktarı düzelt
                                 double Miktar = 0;
-                                double MiktarTablo = 0;
+                                double miktarnetsis = 0;
                                 try
                                 {
                                     // A table quantity that cannot be parsed is counted and
@@ -138,7 +131,7 @@ namespace Netsis_Kutuphanesi
                                 }
                                 catch
                                 {
-                                    tutar++;
+                                    hatasay++;
                                     hatatext = hatatext + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                     varMi = true;
                                     continue;
@@ -146,12 +139,12 @@ namespace Netsis_Kutuphanesi
 
                                 try
                                 {
-                                    MiktarTablo = Convert.ToDouble(tabloooo.Rows[i][1].ToString());
+                                    miktarnetsis = Convert.ToDouble(tabloir.Rows[i][1].ToString());
                                 }
                                 catch { }
                                 // Doubles are compared exactly here. For example, 5 against
                                 // 5.0000001 counts as different and triggers an UPDATE.
-                                if (Miktar != MiktarTablo)
+                                if (Miktar != miktarnetsis)
                                 {
                                     try
                                     {
@@ -162,16 +155,16 @@ namespace Netsis_Kutuphanesi
                                         komutt.CommandText = "UPDATE TBLSTHAR SET STHAR_GCMIK=@P1 WHERE " +
                                              " STOK_KODU=@P2  AND STRA_SIPKONT=@P3 AND FISNO=@P4 AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA=@P5";
                                         komutt.Parameters.Add("@P1", SqlDbType.Float).Value = Miktar;
-                                        komutt.Parameters.Add("@P2", SqlDbType.VarChar).Value = tabloooo.Rows[i][0].ToString();
-                                        komutt.Parameters.AddWithValue("@P3", tabloooo.Rows[i][2]);
-                                        komutt.Parameters.Add("@P4", SqlDbType.VarChar).Value = varolanFatítnosu ?? "";
+                                        komutt.Parameters.Add("@P2", SqlDbType.VarChar).Value = tabloir.Rows[i][0].ToString();
+                                        komutt.Parameters.AddWithValue("@P3", tabloir.Rows[i][2]);
+                                        komutt.Parameters.Add("@P4", SqlDbType.VarChar).Value = fatirsno ?? "";
                                         komutt.Parameters.Add("@P5", SqlDbType.VarChar).Value = carikod ?? "";
                                         
                                         sqlsorgularım.sqlkomutcalistir_komut_nesne(komutt, true);
                                     }
                                     catch
                                     {
-                                        tutar++;
+                                        hatasay++;
                                         hatatext = hatatext + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                     }
                                 }
@@ -191,16 +184,16 @@ namespace Netsis_Kutuphanesi
                             SqlCommand komutt = new SqlCommand();
                             komutt.CommandText = "DELETE FROM TBLSTHAR " +
                           "  WHERE  STOK_KODU=@P1  AND STRA_SIPKONT=@P2 AND FISNO=@P3 AND STHAR_FTIRSIP=3 AND  STHAR_ACIKLAMA=@P4";
-                            komutt.Parameters.Add("@P1", SqlDbType.VarChar).Value = tabloooo.Rows[i][0].ToString();
-                            komutt.Parameters.AddWithValue("@P2", tabloooo.Rows[i][2]);
-                            komutt.Parameters.Add("@P3", SqlDbType.VarChar).Value = varolanFatítnosu ?? "";
+                            komutt.Parameters.Add("@P1", SqlDbType.VarChar).Value = tabloir.Rows[i][0].ToString();
+                            komutt.Parameters.AddWithValue("@P2", tabloir.Rows[i][2]);
+                            komutt.Parameters.Add("@P3", SqlDbType.VarChar).Value = fatirsno ?? "";
                             komutt.Parameters.Add("@P4", SqlDbType.VarChar).Value = carikod ?? "";
                             sqlsorgularım.sqlkomutcalistir_komut_nesne(komutt, true);
 
                         }
                         catch
                         {
-                            tutar++;
+                            hatasay++;
                             hatatext = hatatext + (i + 1).ToString() + ".Satırda SİLME Hatalı! \n ";
                         }
                     }
@@ -212,7 +205,7 @@ namespace Netsis_Kutuphanesi
                     komut.CommandText = "UPDATE TBLFATUIRS SET D_YEDEK10=@P1 WHERE " +
                        " FATIRS_NO=@P2 AND FTIRSIP=3 AND  CARI_KODU=@P3";
                     komut.Parameters.Add("@P1", SqlDbType.DateTime).Value = sevktarihi.Date;
-                    komut.Parameters.Add("@P2", SqlDbType.VarChar).Value = varolanFatítnosu ?? "";
+                    komut.Parameters.Add("@P2", SqlDbType.VarChar).Value = fatirsno ?? "";
                     komut.Parameters.Add("@P3", SqlDbType.VarChar).Value = carikod ?? "";
                     
                     sqlsorgularım.sqlkomutcalistir_komut_nesne(komut, true);
@@ -236,24 +229,24 @@ namespace Netsis_Kutuphanesi
                             // dispatch lines were numbered in the same order as the rows of tablo.
                             // In each serial row, column 0 is the serial number and column 1 is
                             // the second serial. A missing column leaves the value empty.
-                            string stokkodukk = tablo.Rows[id][0].ToString();
-                            string serinokkk = "";
+                            string stokkodu = tablo.Rows[id][0].ToString();
+                            string serino1 = "";
                             try
                             {
-                                serinokkk = row[0].ToString();
+                                serino1 = row[0].ToString();
                             }
                             catch { }
-                            string serinokkk2 = "";
+                            string serino2 = "";
                             try
                             {
-                                serinokkk2 = row[1].ToString();
+                                serino2 = row[1].ToString();
                             }
                             catch { }
 
                             // "C" marks an outgoing movement and "J" is the document type. Every
                             // serial row is written with a quantity of 1.
-                            bool eaklımı = SeriEkle(stokkodukk, varolanFatítnosu, sevktarihi, "C", carikod, depo, netsisSube, id + 1, "J", serinokkk, serinokkk2, 1, true, siparisno);
-                            if (!eaklımı)
+                            bool eklendimi = SeriEkle(stokkodu, fatirsno, sevktarihi, "C", carikod, depo, netsisSube, id + 1, "J", serino1, serino2, 1, true, siparisno);
+                            if (!eklendimi)
                             {
                                 hata = true;
                             }
@@ -276,18 +269,18 @@ namespace Netsis_Kutuphanesi
                     if (MessageBox.Show("Bazı Satırlarda Seri Hatası  Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hatatext, "Bazı Satılar Hatalı !",
                        MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                     {
-                        return (varolanFatítnosu);
+                        return fatirsno;
                     }
                 }
 
                 // This prompt is also asked regardless of mesajgoster. Either answer returns the
                 // same dispatch number.
-                if (tutar > 0)
+                if (hatasay > 0)
                 {
                     if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hatatext, "Bazı Satılar Hatalı !",
                       MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                     {
-                        return (varolanFatítnosu);
+                        return fatirsno;
                     }
                 }
 
@@ -306,11 +299,8 @@ namespace Netsis_Kutuphanesi
                 // so a retry by the caller could create a second one.
                 return "";
             }
-            finally
-            {
-            }
 
-            return (varolanFatítnosu);
+            return fatirsno;
         }
 ///<summary>
 /// serili stokların  hareketlerine karşılık gelen seri kayıtını giren fonksiyondur bir stok için bir defa çalıştırılmalıdır
@@ -400,9 +390,6 @@ namespace Netsis_Kutuphanesi
                 }
                 return false;
             }
-            finally
-            {
-            }
         }
       /// <summary>
       /// Bu Kod ile Sayimdaki Stokların Hareketine Karışılık gelen Sayım bölümünde hareket eklenir
@@ -449,9 +436,6 @@ namespace Netsis_Kutuphanesi
                                             "Hata Oluştu Netopenx", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 }
                 return false;
-            }
-            finally
-            {
             }
         }
 
@@ -519,9 +503,6 @@ namespace Netsis_Kutuphanesi
                 }
                 return false;
             }
-            finally
-            {
-            }
 
         }
 
@@ -553,7 +534,7 @@ namespace Netsis_Kutuphanesi
             faturaSatisIrsaliyesiRapor = "";
             try
             {
-                string varolanFatítnosu;
+                string fatirsno;
                 Fatura fatura = null;
                 FatUst irsaliye = null;
                 FatKalem irsaliyeKalem = null;
@@ -612,7 +593,7 @@ namespace Netsis_Kutuphanesi
                     irsaliye.KOD2 = ozelkod2;
 
                     int hata = 0;
-                    string hataa = "";
+                    string hatalar = "";
                     // Expected columns in tablo: 0 stock code, 1 gross quantity, 4 unit index, 5
                     // price, 6–11 line discounts 1–6, 12 payment days, 13 warehouse, 14 free-goods
                     // quantity. Rows with an empty stock code are skipped.
@@ -642,30 +623,30 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
                                 hata = hata + 1;
-                                hataa = hataa + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Birimi Hatalı! \n ";
                                 continue;
                             }
 
 
-                            double malfazquantity = 0;
+                            double malfazlasi = 0;
                             try
                             {
-                                malfazquantity = Convert.ToDouble(tablo.Rows[i][14].ToString());
+                                malfazlasi = Convert.ToDouble(tablo.Rows[i][14].ToString());
                             }
                             catch { }
 
-                            irsaliyeKalem.STra_MALFISK = malfazquantity;
+                            irsaliyeKalem.STra_MALFISK = malfazlasi;
                             try
                             {
                                 // The free-goods quantity is taken out of the charged quantity.
                                 // For example, 10 in column 1 with 2 in column 14 gives STra_GCMIK
                                 // = 8 and STra_MALFISK = 2.
-                                irsaliyeKalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) - malfazquantity;
+                                irsaliyeKalem.STra_GCMIK = Convert.ToDouble(tablo.Rows[i][1].ToString()) - malfazlasi;
                             }
                             catch
                             {
                                 hata = hata + 1;
-                                hataa = hataa + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Miktarı Hatalı! \n ";
                                 continue;
                             }
 
@@ -682,7 +663,7 @@ namespace Netsis_Kutuphanesi
                             catch
                             {
                                 hata = hata + 1;
-                                hataa = hataa + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
+                                hatalar = hatalar + (i + 1).ToString() + ".Satırda Fiyatı Hatalı! \n ";
                                 continue;
                             }
 
@@ -767,13 +748,13 @@ namespace Netsis_Kutuphanesi
                     fatura.OtoIskontoGetir = false;
 
 
-                    varolanFatítnosu = irsaliye.FATIRS_NO;
+                    fatirsno = irsaliye.FATIRS_NO;
                     if (hata > 0)
                     {
-                        if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hataa, "Bazı Satılar Hatalı !",
+                        if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hatalar, "Bazı Satılar Hatalı !",
                            MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                         {
-                            return (varolanFatítnosu);
+                            return fatirsno;
                         }
                     }
 
@@ -807,7 +788,7 @@ namespace Netsis_Kutuphanesi
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
                     }
                 }
-                return (varolanFatítnosu);
+                return fatirsno;
             }
             catch (Exception x)
             {
@@ -832,7 +813,7 @@ namespace Netsis_Kutuphanesi
             faturaAlimIrsaliyesiRapor = "";
             try
             {
-                string varolanFatítnosu;
+                string fatirsno;
                 Fatura fatura = null;
 
                 FatUst irsaliye = null;
@@ -882,12 +863,11 @@ namespace Netsis_Kutuphanesi
                     irsaliye.KOD2 = ozelkod2;
                     
                     int hata = 0;
-                    string hataa = "";
+                    string hatalar = "";
 
                    
                     irsaliyeKalem = fatura.kalemYeni(urunkodu);
-                    int depo = depokod;
-                    irsaliyeKalem.DEPO_KODU = depo;
+                    irsaliyeKalem.DEPO_KODU = depokod;
                     try
                     {
                         irsaliyeKalem.Olcubr = 1;
@@ -895,9 +875,9 @@ namespace Netsis_Kutuphanesi
                     catch { }
 
 
-                    double malfazquantity = 0;
+                    double malfazlasi = 0;
 
-                    irsaliyeKalem.STra_MALFISK = malfazquantity;
+                    irsaliyeKalem.STra_MALFISK = malfazlasi;
                     try
                     {
                         // miktar is stored in full, because the free-goods quantity here is always
@@ -943,13 +923,13 @@ namespace Netsis_Kutuphanesi
                     fatura.OtoIskontoGetir = false;
 
 
-                    varolanFatítnosu = irsaliye.FATIRS_NO;
+                    fatirsno = irsaliye.FATIRS_NO;
                     if (hata > 0)
                     {
-                        if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hataa, "Bazı Satılar Hatalı !",
+                        if (MessageBox.Show("Bazı Satırlarda Hatalar Oluştu ! \n  Aşağıdaki Hataları Yoksayip Devam Etmek İstiyormusunuz! \n" + hatalar, "Bazı Satılar Hatalı !",
                            MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
                         {
-                            return (varolanFatítnosu);
+                            return fatirsno;
                         }
                     }
 
@@ -983,7 +963,7 @@ namespace Netsis_Kutuphanesi
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(fatura);
                     }
                 }
-                return (varolanFatítnosu);
+                return fatirsno;
             }
             catch (Exception x)
             {
