@@ -327,8 +327,9 @@ namespace Netsis_Kutuphanesi
 
 
         /// <summary>
-        /// Has no catch: an exception from yeniKur or kayitYeni reaches the caller after the object
-        /// is released. Effective buying and selling rates are always saved as 0.
+        /// Has no catch: an exception from kayitYeni reaches the caller after the object is
+        /// released; when yeniKur itself fails, releasing the missing object throws instead.
+        /// Effective buying and selling rates are always saved as 0.
         /// </summary>
         public static void KurKaydet(DateTime tarih, int dovizsirano,double alisfiyat,double satisfiyat)
         {
@@ -868,8 +869,9 @@ namespace Netsis_Kutuphanesi
                     try
                     {
                         // Single quotes in the code are doubled before going into the SQL text, so
-                        // O'1 becomes 'O''1'; a null code is sent as an empty string. If the
-                        // lookup throws, the text is built from the code instead.
+                        // O'1 becomes 'O''1'; a null code is sent as an empty string. A failed or
+                        // empty lookup gives null, so the text is " TAHSİLATI "; only a connection
+                        // that fails to open reaches the catch, which builds it from the code.
                         _kasa.CariHareketAciklama = sqlsorgularım.sqloku_sorgu("SELECT DBO.TRK(KSMAS_NAME) FROM TBLKASAMAS WHERE KSMAS_KOD='" + (KasaKodu ?? "").Replace("'", "''") + "'",false) + " TAHSİLATI ";
                     }
                     catch

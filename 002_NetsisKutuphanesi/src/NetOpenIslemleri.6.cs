@@ -165,8 +165,9 @@ namespace Netsis_Kutuphanesi
 
 
                 // The SQL update runs only after a successful kayitYeni, and after the COM objects
-                // have been released. Any exception it raises reaches the outer catch, which
-                // returns "" even though the document was already saved.
+                // have been released. The helper shows a failing update in a box and the number
+                // is still returned; only a connection that fails to open reaches the outer
+                // catch, which returns "" even though the document was already saved.
                 SqlCommand sqlcomgenel = new SqlCommand();
 
                 // STHAR_FTIRSIP=9 with STHAR_GCKOD='G' limits the update to the receipt lines of
@@ -176,8 +177,7 @@ namespace Netsis_Kutuphanesi
                 sqlcomgenel.Parameters.Add("P1", SqlDbType.VarChar).Value = aciklama;
                 sqlcomgenel.Parameters.Add("P2", SqlDbType.VarChar).Value = sonuc;
 
-                // The second argument is passed as true to the shared SQL helper. Its meaning
-                // lives in that helper.
+                // true: the shared SQL helper shows its error in a box.
                 sqlsorgularım.sqlkomutcalistir_komut_nesne(sqlcomgenel, true);
 
                 return sonuc;
