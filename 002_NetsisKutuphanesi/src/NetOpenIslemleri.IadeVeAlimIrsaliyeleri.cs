@@ -136,7 +136,7 @@ namespace Netsis_Kutuphanesi
                             {
                                 hatalisayisi = hatalisayisi + 1;
                                 hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
-                                continue; // the same cell can never convert: retrying the row looped for ever
+                                continue; // the rest of the row is skipped, as for an unreadable unit or quantity
                             }
 
                         }
@@ -418,7 +418,7 @@ namespace Netsis_Kutuphanesi
                             {
                                 hatalisayisi = hatalisayisi + 1;
                                 hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
-                                continue; // the same cell can never convert: retrying the row looped for ever
+                                continue; // the rest of the row is skipped, as for an unreadable unit or quantity
                             }
                             try
                             {
@@ -710,7 +710,7 @@ namespace Netsis_Kutuphanesi
                             {
                                 hatalisayisi = hatalisayisi + 1;
                                 hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
-                                continue; // the same cell can never convert: retrying the row looped for ever
+                                continue; // the rest of the row is skipped, as for an unreadable unit or quantity
                             }
                             
 
@@ -1002,7 +1002,7 @@ namespace Netsis_Kutuphanesi
                             {
                                 hatalisayisi = hatalisayisi + 1;
                                 hatastokkodlari = hatastokkodlari + tablo.Rows[i][0].ToString() + " Fiyatı Hatalı! \n ";
-                                continue; // the same cell can never convert: retrying the row looped for ever
+                                continue; // the rest of the row is skipped, as for an unreadable unit or quantity
                             }
                             
 
